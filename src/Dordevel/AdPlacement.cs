@@ -1,0 +1,13 @@
+/*
+ * Ad formats a placement can use: interstitial, rewarded, banner or native.
+ */
+namespace Dordevel
+{
+    public enum AdPlacement
+    {
+        Interstitial,
+        Rewarded,
+        Banner,
+        Native
+    }
+}

@@ -1,0 +1,32 @@
+using UI.RainbowEffect;
+using UnityEngine;
+
+public class GuiUnblurController : MonoBehaviour
+{
+    [SerializeField]
+    Transform unblurCanvas;
+    [SerializeField]
+    Canvas canvas;
+    [SerializeField]
+    UnblurUiElement moneyInformation;
+    public void Init()
+    {
+        moneyInformation.Init();
+    }
+
+    public void SetUnblurMoneyInformation()
+    {
+        moneyInformation.SetNewParent(unblurCanvas);
+    }
+
+    public void RefreshMoneyPanelState()
+    {
+        var moneyInformationCanvas = canvas;
+        moneyInformationCanvas.sortingOrder = moneyInformationCanvas.sortingOrder;
+    }
+
+    public void SetBlurMoneyInformation()
+    {
+        moneyInformation.SetDefaultParent();
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ICloudLoader : MonoBehaviour
+{
+    private void Awake()
+    {
+        LoadNextScene();
+    }
+
+    void LoadNextScene()
+    {
+        SceneManager.LoadScene("Comics");
+    }
+}

@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using Dordevel.IDChecker;
+
+namespace IDCheckerInternalDordevel {
+    public class DiffTokenData {
+
+        public Dictionary<TokenType, ChangeType> Tokens = new Dictionary<TokenType, ChangeType>();
+        ChangeType _changed;
+
+        public DiffTokenData(TokenData local, TokenData remote) {
+
+            _changed = ChangeType.Unchanged;
+
+            for (var i = 1; i < 6; i++) {
+
+                var localToken = local != null ? local.Tokens[(TokenType)i] : string.Empty;
+                Tokens.Add((TokenType)i, _compare(localToken, remote.Tokens[(TokenType)i]));
+            }
+        }
+
+        ChangeType _compare(string local, string remote) {
+
+            if (local == remote) {
+
+                return ChangeType.Unchanged;
+            }
+            if (local == string.Empty && remote != string.Empty) {
+
+                return ChangeType.New;
+            }
+
+            if (local != string.Empty && remote == string.Empty) {
+
+                return ChangeType.Deleted;
+            }
+
+            _changed = ChangeType.Changed;
+            return ChangeType.Changed;
+        }
+
+        public ChangeType Changed {
+
+            get { return _changed; }
+        }
+    }
+
+    public class DiffTokenInformation {
+
+            public TokenInformation Combined;
+
+            public List<DiffTokenData> DiffData = new List<DiffTokenData>();
+
+        public ChangeType IsCompleted;
+        public ChangeType ApplicationName;
+        public ChangeType AmplitudeID;
+            public List<ChangeType> Data = new List<ChangeType>();
+
+            public DiffTokenInformation(TokenInformation local, TokenInformation remote) {
+
+                Combined = local;
+
+                if (remote == null) {
+
+                    return;
+                }
+
+                if (local.AmplitudeID == remote.AmplitudeID) {
+
+                    AmplitudeID = ChangeType.Unchanged;
+                }
+
+                if (local.ApplicationName == remote.ApplicationName) {
+
+                    ApplicationName = ChangeType.Unchanged;
+                }
+
+                if (local.IsCompleted == remote.IsCompleted) {
+
+                    IsCompleted = ChangeType.Unchanged;
+                }
+
+                foreach (var data in local.Data) {
+
+                TokenData localTokenData = data;
+                    var remoteTokenData = remote.Data.Find(tokenData => tokenData.PlatformName == localTokenData.PlatformName);
+
+                    if (remoteTokenData == null) {
+
+                        Data.Add(ChangeType.Deleted);
+                        continue;
+                    }
+
+                    var temp = new DiffTokenData(data, remoteTokenData);
+                    DiffData.Add(temp);
+                    Data.Add(temp.Changed);
+                }
+
+                foreach (var data in remote.Data) {
+
+                TokenData remoteTokenData = data;
+
+                    var localTokenData = local.Data.Find(tokenData => tokenData.PlatformName == remoteTokenData.PlatformName);
+
+                if (localTokenData != null) {
+
+                        continue;
+                    }
+
+                    Data.Add(ChangeType.New);
+                var temp = new DiffTokenData(localTokenData, remoteTokenData);
+                    DiffData.Add(temp);
+                Combined.Data.Add(remoteTokenData);
+                }
+            }
+        }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class RegionButton : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class SwipeScript : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IEventSystemHandler
+{
+	private const float RoundValue = 0.35f;
+
+	private TypeSwipe currentSwipe;
+
+	public event Action<TypeSwipe> SwipedEvent;
+
+	private void Awake()
+	{
+	}
+
+	public void OnBeginDrag(PointerEventData eventData)
+	{
+		this.currentSwipe = TypeSwipe.None;
+	}
+
+	public void OnDrag(PointerEventData eventData)
+	{
+		Vector2 vector = eventData.delta.normalized;
+		if (vector.x > -0.35f && vector.x < 0.35f)
+		{
+			vector = vector.SetX(0f);
+		}
+		else
+		{
+			vector = vector.SetX((float)Math.Sign(vector.x));
+		}
+		if (vector.y > -0.35f && vector.y < 0.35f)
+		{
+			vector = vector.SetY(0f);
+		}
+		else
+		{
+			vector = vector.SetY((float)Math.Sign(vector.y));
+		}
+		this.RefreshCurrentSwipe(vector);
+	}
+
+	public void OnEndDrag(PointerEventData eventData)
+	{
+		if (this.SwipedEvent != null)
+		{
+			this.SwipedEvent(this.currentSwipe);
+		}
+	}
+
+	private void RefreshCurrentSwipe(Vector2 delta)
+	{
+		switch ((int)delta.x)
+		{
+		case -1:
+			switch ((int)delta.y)
+			{
+			case -1:
+				this.currentSwipe = TypeSwipe.DownLeft;
+				break;
+			case 0:
+				this.currentSwipe = TypeSwipe.Left;
+				break;
+			case 1:
+				this.currentSwipe = TypeSwipe.UpLeft;
+				break;
+			}
+			break;
+		case 0:
+			switch ((int)delta.y)
+			{
+			case -1:
+				this.currentSwipe = TypeSwipe.Down;
+				break;
+			case 0:
+				this.currentSwipe = TypeSwipe.None;
+				break;
+			case 1:
+				this.currentSwipe = TypeSwipe.Up;
+				break;
+			}
+			break;
+		case 1:
+			switch ((int)delta.y)
+			{
+			case -1:
+				this.currentSwipe = TypeSwipe.DownRight;
+				break;
+			case 0:
+				this.currentSwipe = TypeSwipe.Right;
+				break;
+			case 1:
+				this.currentSwipe = TypeSwipe.UpRight;
+				break;
+			}
+			break;
+		}
+	}
+}

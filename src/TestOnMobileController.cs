@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TestOnMobileController : MonoBehaviour
+{
+	public void Init()
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class TextSortingLayer : MonoBehaviour {
+
+    public Cat           CatObject;
+
+
+
+	
+	// Update is called once per frame
+	void Update () {
+
+        GetComponent<MeshRenderer>().sortingLayerID = CatObject.GetRenderer(0).sortingLayerID;
+    }
+
+
+
+
+
+}

@@ -1,0 +1,10 @@
+/*
+ * Gradient options: Global or Local mode, and vertical, horizontal or diagonal direction.
+ */
+using UnityEngine;
+
+namespace UnityEngine.UI.Extensions
+{
+    public enum GradientMode { Global, Local }
+    public enum GradientDir { Vertical, Horizontal, DiagonalLeftToRight, DiagonalRightToLeft }
+}
