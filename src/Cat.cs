@@ -183,7 +183,7 @@ public class Cat : MonoBehaviour
                 catsRenderingLogic.LevelText = PlayerData.PlayerProgressData.GetCountOpenedCatsInRegion(actualCatInfo.IdRegion).ToString();
             }
 
-            var typeAi = isLastCatInUniverse ? TypeAI.IdleCat : TypeAI.WalkingCat;
+            var typeAi = isLastCatInUniverse ? TypeAI.MegaCat : TypeAI.Normal;
             catAI = new CatAI(myTransform, typeAi);
             catAI.CatGivesCoinEvent += GenerateCoin;
             catAI.CatGivesCoinEvent += catAI.Resume;

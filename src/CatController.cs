@@ -184,7 +184,7 @@ public class CatController : MonoBehaviour
         {
             Id = nextCatId,
             IdRegion = nextCatDbItem.IdRegion,
-            Position = !isLastCatInUniverse ? position : CatsLifeZone.GetCenterOfZone
+            Position = !isLastCatInUniverse ? position : (Vector3)CatsLifeZone.GetCenterOfZone
         };
 
         if (isHigherCatSummoned)

@@ -405,7 +405,7 @@ public class GameController : MonoBehaviour
 
 	private void RestartGame()
 	{
-		using(CatMoneyGeneratorLogic catMoneyGeneratorLogic = new CatMoneyGeneratorLogic())
+		using(CatMoneyGeneratorLogic catMoneyGeneratorLogic = new CatMoneyGeneratorLogic(null))
 		{
 			//Генерируем 30 алмазов
 			for(int i=0; i<30; i++)

@@ -82,7 +82,7 @@ public class StartCollectPopup : FallAnimationPopup
 
     public void Take()
     {
-        PlayerData.PlayerResourcesData.AddMoney(coins);
+        PlayerData.PlayerResourcesData.AddMoney(coins, TypeMoney.Coin);
         Close();
     }
 
@@ -90,7 +90,7 @@ public class StartCollectPopup : FallAnimationPopup
     {
         Dordevel.DordevelLocator.getPlugin().ShowRewardedVideoAd(() =>
         {
-            PlayerData.PlayerResourcesData.AddMoney(coins * 2);
+            PlayerData.PlayerResourcesData.AddMoney(coins * 2, TypeMoney.Coin);
             Analitics.AdsShowX2(coins * 2);
             Close();
         }, null);

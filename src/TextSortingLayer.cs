@@ -10,7 +10,7 @@ public class TextSortingLayer : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        GetComponent<MeshRenderer>().sortingLayerID = CatObject.GetRenderer(0).sortingLayerID;
+        GetComponent<MeshRenderer>().sortingLayerID = CatObject.GetRenderingLogicObject().sortingLayerID;
     }
 
 

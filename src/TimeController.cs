@@ -4,13 +4,13 @@
  * any running timer whose end has passed and raises TimerStatusChangedEvent for it, then raises
  * OnUpdateEvent. Init must run first, because Save and all callers go through Instance.
  */
-using PlayerData;
 using System;
 using UnityEngine;
 
 public class TimeController : MonoBehaviour, ITimeController
 {
     public static ITimeController Instance { get; private set; }
+    private static PlayerTimersDataWrapper PlayerTimersDataWrapper => PlayerData.PlayerTimersDataWrapper;
 
     private SynchronizedTime syncTime;
     private TimerObject timer;

@@ -8,6 +8,7 @@ namespace Dordevel.IDChecker
 		AdMob_Rewarded, 
 		Unity, 
 		Dordevel_Token,
+		DordeVel = Dordevel_Token,
 		Adcolony_app_id,
 		Adcolony_interstitial,
 		Adcolony_rewarded, 
@@ -31,6 +32,7 @@ namespace Dordevel.IDChecker
 		Queue_interstitial_for_fill,
 		Queue_banner_for_fill,
 		Queue_native,
-		AdMob_Native
+		AdMob_Native,
+		Flurry
 	}
 }

@@ -1,0 +1,9 @@
+namespace IDCheckerInternalDordevel {
+    public enum ChangeType {
+
+        Unchanged,
+        New,
+        Deleted,
+        Changed
+    }
+}

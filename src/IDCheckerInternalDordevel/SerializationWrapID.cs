@@ -1,0 +1,7 @@
+namespace IDCheckerInternalDordevel {
+    [System.Serializable]
+    public class SerializationWrapID {
+
+        public string oid;
+    }
+}
