@@ -68,7 +68,7 @@ public class ImprovementsDB : ScriptableObject
         //skiping 2 lines of description
         for (int i = 2; i < itemsSplited.Length; i++)
         {
-            string[] noteSplitted = itemsSplited[i].Split(new[] {','});
+            string[] noteSplitted = itemsSplited[i].Trim().Split(new[] {','});
             string dictKey = noteSplitted[0];
 
             string[] noteValues = noteSplitted.Skip(1).Where(x => !string.IsNullOrEmpty(x)).ToArray();

@@ -1,5 +1,7 @@
-// Scene "Init", built in code as the Unity scene file would hold it: the start script, the sound
-// controller with its 3D sound prefab, the music player and the tap sound source.
+// Scene "Init", built in code as the Unity scene file would hold it: the start script, the ad
+// plugin (started by the start script after the first run), the sound controller with its 3D sound
+// prefab, the music player and the tap sound source.
+using Dordevel;
 using UnityEngine;
 
 namespace Scenes
@@ -9,6 +11,7 @@ namespace Scenes
         public static void Build()
         {
             new GameObject("InitSceneScript", typeof(InitSceneScript));
+            new GameObject("UnityDordevelSDKPlugin", typeof(DordevelPlugin)).GetComponent<DordevelPlugin>().Set("InitAtAwake", false);
 
             GameObject sound3D = SceneKit.Prefab("Sound3D", go => go.AddComponent<AudioSource>());
             new GameObject("SoundController", typeof(SoundController)).GetComponent<SoundController>()

@@ -25,5 +25,15 @@ namespace Scenes
             ((RectTransform)go.transform).Stretch();
             return go;
         }
+
+        /// <summary>A button (with its picture and label) whose press calls the given method.</summary>
+        public static Button Button(GameObject parent, string name, UnityEngine.Events.UnityAction onClick)
+        {
+            GameObject go = SceneKit.Child(parent, name, typeof(Image), typeof(Button));
+            SceneKit.Child(go, "Text", typeof(Text));
+            var button = go.GetComponent<Button>();
+            button.onClick.AddListener(onClick);
+            return button;
+        }
     }
 }
