@@ -114,7 +114,8 @@ namespace DG.Tweening
             active = false;
         }
 
-        // As DOTween's safe mode: an error inside a callback is logged and the tweens go on.
+        // As DOTween's safe mode: an error inside a callback is logged (and kept with the engine's
+        // errors) and the tweens go on.
         internal static void Call(TweenCallback callback)
         {
             if (callback == null)
@@ -125,7 +126,7 @@ namespace DG.Tweening
             }
             catch (Exception e)
             {
-                Debug.LogWarning("DOTween: an error inside a tween callback was taken care of > " + e);
+                Engine.Report(e);
             }
         }
     }

@@ -465,17 +465,6 @@ namespace UnityEngine
         }
 
         #endregion
-
-        /// <summary>Forgets every object, routine and pending call: a new game in the same process.</summary>
-        internal static void Clear()
-        {
-            objects.Clear();
-            routines.Clear();
-            invocations.Clear();
-            toDestroy.Clear();
-            delayed.Clear();
-            Errors.Clear();
-        }
     }
 
     public static class Time

@@ -19,6 +19,33 @@ public static class Player
         WaitFor(() => Scene == scene, 30f, "scene " + scene);
     }
 
+    /// <summary>A new player who has passed the given tutorial scenarios taps through the comics
+    /// and plays until the Game scene is up.</summary>
+    public static void StartPlaying(params TypeTutorialScenario[] passed)
+    {
+        StartUntil("Comics");
+        foreach (TypeTutorialScenario scenario in passed) PlayerData.PlayerProgressData.SetTypeTutorialScenarioAsPass(scenario);
+        var comics = Find<ComicsController>();
+        while (Scene == "Comics") Tap(comics);
+        WaitFor(() => Scene == "Game", 10f, "the Game scene");
+        Engine.Step();
+    }
+
+    /// <summary>Drags the thing to the world position, as a finger on the screen.</summary>
+    public static void Drag(Component thing, Vector3 to)
+    {
+        GameObject go = thing.gameObject;
+        Vector3 from = Camera.main.WorldToScreenPoint(thing.transform.position);
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = from }, ExecuteEvents.beginDragHandler);
+        Engine.Step();
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = Camera.main.WorldToScreenPoint(to) }, ExecuteEvents.dragHandler);
+        Engine.Step();
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = Camera.main.WorldToScreenPoint(to) }, ExecuteEvents.endDragHandler);
+        Engine.Step();
+    }
+
+    public static T[] FindAll<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();
+
     /// <summary>Plays until the condition holds; fails the test if it doesn't within the seconds.</summary>
     public static void WaitFor(Func<bool> condition, float seconds, string what)
     {
