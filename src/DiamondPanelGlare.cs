@@ -11,14 +11,6 @@ public class DiamondPanelGlare : MonoBehaviour
 
     private Sequence glaringSequence;
 
-    private void Start()
-    {
-        if (BasePopup.GetCountPopups == 0)
-        {
-            StartGlaring();
-        }
-    }
-
     public void StartGlaring()
     {
         if (glaringSequence != null)
