@@ -85,6 +85,8 @@ public class GameController : MonoBehaviour
 		GuiController.Instance.StartChangeRegionEvent += (newRegion) => {StartChangeRegionHandler (newRegion);};
 		GuiController.Instance.EndChangeRegionEvent += CompliteProcessOfChangingRegion;
 		GuiController.Instance.StartRestartGameEvent += RestartGame;
+		GuiController.Instance.StartMagnetProcessEvent += StartMagnetProcessHandler;
+		periodicMagnetController.FinishUsingPeriodicMagnetEvent += MagnetUsageFinishedHandler;
 	}
 
 	public ButtonInLaboratory GetUpgradeShopButton()
@@ -410,7 +412,7 @@ public class GameController : MonoBehaviour
 			//Генерируем 30 алмазов
 			for(int i=0; i<30; i++)
 			{
-				catMoneyGeneratorLogic.GenerateDiamond(CatsLifeZone.GetMinPointOfCatsLifeZone, CatsLifeZone.GetMaxPointOfCatsLifeZone);
+				catMoneyGeneratorLogic.GenerateDiamond(CatsLifeZone.GetMinPointOfCatsLifeZone, CatsLifeZone.GetMaxPointOfCatsLifeZone, false);
 			}
 		}
 
@@ -490,6 +492,35 @@ public class GameController : MonoBehaviour
 		List<CatItem> items = mainGameWindow.TryApplyMagnet ();
 		Debug.Log (items);
 		return items;
+	}
+
+	private void StartMagnetProcessHandler()
+	{
+		catsItemToMerge = CanUseMagnet ();
+		catsToMerge = catController.GetAllActiveCats ().FindAll (x => catsItemToMerge != null && x.GetId == catsItemToMerge[0].Id);
+		if (periodicMagnetController.GetMagnetActivatingState () || !periodicMagnetController.SetMergingPairFromActiveCats (catsToMerge))
+		{
+			return;
+		}
+		PlayerData.IsMagnetActivated = true;
+		PlayerData.PlayerResourcesData.RemoveMoney (1, TypeMoney.Diamond);
+		SetPauseMagnet (true);
+		periodicMagnetController.StartMagnetProcess ();
+	}
+
+	private void MagnetUsageFinishedHandler()
+	{
+		if (!PlayerData.IsMagnetActivated)
+		{
+			return;
+		}
+		PlayerData.IsMagnetActivated = false;
+		SetPauseMagnet (false);
+		GuiController.Instance.SetBlockOfMainCanvas (false);
+		if (MagnetUsageFinishedEvent != null)
+		{
+			MagnetUsageFinishedEvent ();
+		}
 	}
 
 	[ContextMenu("Capsule")]

@@ -39,4 +39,9 @@ public class HatsDB : ScriptableObject
     {
         return Current.OrganicHats[idHat];
     }
+
+    public static int GetCountOrganicHats()
+    {
+        return Current.OrganicHats.Count;
+    }
 }

@@ -51,7 +51,7 @@ public class LaboratoryPanel : MonoBehaviour
         catShopButton.ResetAnimConditionState();
     }
 
-    private int CalculateBuiyngAmountPossibility()
+    public int CalculateBuiyngAmountPossibility()
     {
         int availableCatsPostCount = 0;
         int openedAmount = PlayerData.PlayerProgressData.GetCountOpenedCats();

@@ -291,7 +291,7 @@ public class PlayerData
 
     public static void Save()
     {
-        TimeController.Save();
+        if (TimeController.Instance != null) TimeController.Save();
         #region Cloud save
         if (PlayerResourcesData != null)
             PlayerResourcesData.RefreshSaveMoney();

@@ -13,7 +13,7 @@ public class StoreDiamondPopup : FallAnimationPopup
     protected override void Init()
     {
         base.Init();
-        StoreElem[] piggyBanks = GetComponentsInChildren<StoreElem>();
+        StoreElem[] piggyBanks = GetComponentsInChildren<StoreElem>(true);
         foreach (var piggy in piggyBanks)
         {
             piggy.Init();

@@ -1,6 +1,6 @@
 // Scene "Game", built in code as the Unity scene file would hold it: where the game is played. The
 // world (cats, capsules, coins) lies under "GameObjects" in world units seen by the main camera; the
-// screen-space canvases hold the region pages, the main window and the popups. What is not stated
+// a canvas in the world holds the region pages; screen-space canvases the main window and the popups. What is not stated
 // here is filled when the scene is built (SceneKit.Fill): blank children for unset components.
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -31,14 +31,24 @@ namespace Scenes
             var hole = SceneKit.Child(magnet, "Hole", typeof(SkeletonAnimation)).GetComponent<SkeletonAnimation>();
             Transform ufo = new GameObject("UFO").transform;
 
-            // The region pages behind the field: one background per region, swiped by the scroll.
+            // The region pages behind the field: one background per region, swiped by the scroll. The
+            // canvas lies in the world (a pixel of it a pixel on screen), as the background changer moves
+            // the world with the pages' left edges, which it reads in world units.
             GameObject backCanvas = Ui.Canvas("BackgroundCanvas");
+            backCanvas.transform.position = Vector3.zero;
+            backCanvas.transform.localScale = Vector3.one * (2f * camera.GetComponent<Camera>().orthographicSize / Screen.height);
             var under = Ui.Panel(backCanvas, "BackgroundUnder", typeof(Image)).GetComponent<Image>();
             var above = Ui.Panel(backCanvas, "BackgroundAbove", typeof(Image)).GetComponent<Image>();
             var scroll = Ui.Panel(backCanvas, "Regions", typeof(HorizontalScrollSnap)).GetComponent<HorizontalScrollSnap>();
             GameObject content = Ui.Panel(scroll.gameObject, "Content");
             var pages = new Transform[5];
-            for (int i = 0; i < pages.Length; i++) pages[i] = Ui.Panel(content, "Region" + i).transform;
+            var leftEdges = new Transform[5];
+            for (int i = 0; i < pages.Length; i++)
+            {
+                pages[i] = Ui.Panel(content, "Region" + i).transform;
+                leftEdges[i] = SceneKit.Child(pages[i].gameObject, "LeftEdge").transform;
+                ((RectTransform)leftEdges[i]).anchorMin = ((RectTransform)leftEdges[i]).anchorMax = new Vector2(0f, 0.5f);
+            }
 
             // The main window.
             GameObject mainCanvas = Ui.Canvas("MainCanvas");
@@ -65,6 +75,7 @@ namespace Scenes
                 .Set("labButtonSpript", labButton.GetComponent<TabButtonSpript>())
                 .Set("labPanelSpript", labPanel.GetComponent<TabButtonSpript>())
                 .Set("closeLabBigButton", closeLab).Set("capsuleProgress", capsuleProgress);
+            scroll.OnSelectionPageChangedEvent.AddListener(window.TryChangeRegion);
 
             GameObject moneyPanel = SceneKit.Child(windowObject, "MoneyInformationPanel", typeof(MoneyInformationPanel), typeof(UnblurUiElement));
             GameObject settings = SceneKit.Child(windowObject, "SettingsButton", typeof(Image), typeof(Button));
@@ -94,7 +105,7 @@ namespace Scenes
                 .Set("canvas", unblurCanvas.GetComponent<Canvas>()).Set("moneyInformation", moneyPanel.GetComponent<UnblurUiElement>());
             guiObject.GetComponent<BackGroundChangerScript>().Set("backGroundAboveImage", above).Set("backGroundUnderImage", under)
                 .Set("gameObjectsTransform", world.transform).Set("ufoTransform", ufo).Set("easeAnimate", DG.Tweening.Ease.Linear)
-                .Set("horizontalScrollSnap", scroll).Set("backgrounds", pages);
+                .Set("horizontalScrollSnap", scroll).Set("backgrounds", leftEdges);
             guiObject.GetComponent<BlurManager>().Set("blurOptimized", camera.GetComponent<BlurOptimized>());
             Popups.AddTo(guiObject.GetComponent<GuiPopupController>(), (RectTransform)popupsParent.transform);
 
@@ -107,13 +118,17 @@ namespace Scenes
                 .Set("doubleCoinsInfoTimer", doubleCoins.GetComponent<DoubleCoinsInfoTimer>())
                 .Set("periodicMagnetController", gameObject.GetComponent<PeriodicMagnetController>());
             var wiki = LabButton(labPanel, "WikiButton", gui.OpenWikiPopup);
-            var upgrade = LabButton(labPanel, "UpgradeButton", gui.OpenUpgradePopup);
+            var upgrade = LabButton(labPanel, "UpgradeShop", gui.OpenUpgradePopup);
             var catShop = LabButton(labPanel, "CatShopButton", gui.OpenCatsShopPopup);
             var hatShop = LabButton(labPanel, "HatShopButton", gui.OpenHatShopPopup);
             game.Set("wikiButton", wiki).Set("upgradeButton", upgrade).Set("catShopButton", catShop);
             lab.Set("wikiButton", wiki).Set("upgradeButton", upgrade).Set("catShopButton", catShop).Set("hatShopButton", hatShop);
             settings.GetComponent<Button>().onClick.AddListener(gui.OpenSettingsPopup);
             diamonds.GetComponent<Button>().onClick.AddListener(gui.OpenStoreDiamond);
+            GameObject magnetButton = SceneKit.Child(windowObject, "MagnetProgress", typeof(Image), typeof(CanvasGroup), typeof(Button), typeof(MagnetProgress));
+            ((RectTransform)magnetButton.transform).anchoredPosition = new Vector2(400f, 700f);
+            magnetButton.GetComponent<Button>().onClick.AddListener(gui.OpenMagnetPopup);
+            window.Set("magnetProgress", magnetButton.GetComponent<MagnetProgress>().Set("canvasGroup", magnetButton.GetComponent<CanvasGroup>()));
             doubleCoins.GetComponent<Button>().onClick.AddListener(gui.OpenDoubleCoinsForAdsPopup);
             capsuleProgress.gameObject.AddComponent<Button>().onClick.AddListener(game.CapsuleClickHandler);
 
@@ -133,8 +148,10 @@ namespace Scenes
                 .Set("rocketPrefab", SceneKit.Prefab("SmallRocket", go => go.AddComponent<SpriteRenderer>().gameObject.AddComponent<SmallRocket>()));
 
             var tutorial = SceneKit.Child(main.gameObject, "TutorialController", typeof(TutorialController)).GetComponent<TutorialController>();
+            TutorialScenarios.AddTo(tutorial, game);
             var offers = SceneKit.Child(main.gameObject, "OfferPurchasesController", typeof(OfferPurchasesController))
                 .GetComponent<OfferPurchasesController>().Set("firstOpenOfferPurchaseSound", (SoundName)"OfferOpen");
+            new GameObject("RemoteSettingsManager", typeof(RemoteSettingsManager));
             main.Set("guiController", gui).Set("gameController", game)
                 .Set("testOnMobileController", SceneKit.Child(main.gameObject, "TestOnMobileController", typeof(TestOnMobileController)).GetComponent<TestOnMobileController>())
                 .Set("moneyObjectsPool", pools.GetComponent<MoneyObjectsPool>())
@@ -184,7 +201,7 @@ namespace Scenes
             GameObject go = SceneKit.Child(panel, name, typeof(Image), typeof(Button), typeof(ButtonInLaboratory));
             go.GetComponent<Button>().onClick.AddListener(onClick);
             return go.GetComponent<ButtonInLaboratory>().Set("backImageOfButton", go.GetComponent<Image>())
-                .Set("canvasGroupOfButton", go.GetComponent<CanvasGroup>());
+                .Set("canvasGroupOfButton", go.GetComponent<CanvasGroup>()).Set("glowing", SceneKit.Child(go, "Glowing", typeof(Image)).GetComponent<Image>());
         }
 
         static GameObject CatPrefab()

@@ -10,7 +10,6 @@ namespace Scenes
     {
         public static void Build()
         {
-            new GameObject("InitSceneScript", typeof(InitSceneScript));
             new GameObject("UnityDordevelSDKPlugin", typeof(DordevelPlugin)).GetComponent<DordevelPlugin>().Set("InitAtAwake", false);
 
             GameObject sound3D = SceneKit.Prefab("Sound3D", go => go.AddComponent<AudioSource>());
@@ -21,6 +20,8 @@ namespace Scenes
                 .Set("musics", new AudioClip[2]);
 
             new GameObject("TapSource", typeof(AudioSource), typeof(TapSourceSingleton));
+            // Last, so its Start sets the volumes after SoundController's Start has made its sources.
+            new GameObject("InitSceneScript", typeof(InitSceneScript));
         }
     }
 }

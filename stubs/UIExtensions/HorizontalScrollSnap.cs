@@ -3,8 +3,9 @@
 // object's first child (the content, as under a scroll view). On Start the pages are laid side by side one
 // page width apart (this object's width, else the screen's) and StartingScreen is shown. GoToScreen(page)
 // raises OnSelectionPageChangedEvent with the page, slides the content there over TransitionTime seconds
-// with _moveStarted true, then raises OnSelectionChangeEndEvent. A drag moves the content; on release a
-// swipe of more than a fifth of a page goes to the next or previous page, a shorter one back.
+// with _moveStarted true (still true in the frame it arrives), then raises OnSelectionChangeEndEvent. A drag
+// moves the content; on release a swipe of more than a fifth of a page goes to the next or previous page, a
+// shorter one back.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -32,6 +33,7 @@ namespace UnityEngine.UI.Extensions
         private float pageWidth;
         private int currentPage;
         private bool lerp;
+        private bool arrived;
         private float moveTime;
         private float moveFromX;
         private float dragStartX;
@@ -107,12 +109,19 @@ namespace UnityEngine.UI.Extensions
             Setup();
             _moveStarted = true;
             lerp = true;
+            arrived = false;
             moveTime = 0f;
             moveFromX = GetContentX();
         }
 
         private void Update()
         {
+            if (arrived)
+            {
+                arrived = false;
+                _moveStarted = false;
+                OnSelectionChangeEndEvent.Invoke(currentPage);
+            }
             if (!lerp)
             {
                 return;
@@ -125,14 +134,14 @@ namespace UnityEngine.UI.Extensions
                 return;
             }
             lerp = false;
-            _moveStarted = false;
-            OnSelectionChangeEndEvent.Invoke(currentPage);
+            arrived = true;
         }
 
         public void OnBeginDrag(PointerEventData eventData)
         {
             Setup();
             lerp = false;
+            arrived = false;
             _moveStarted = true;
             dragStartX = eventData.position.x;
             dragContentStartX = GetContentX();

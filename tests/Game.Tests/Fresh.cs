@@ -48,7 +48,7 @@ public static class Fresh
     {
         protected override Assembly Load(AssemblyName name)
         {
-            if (name.Name == "Game" || name.Name == typeof(Fresh).Assembly.GetName().Name)
+            if (name.Name == "Game" || name.Name == "System.Runtime.Serialization.Formatters" || name.Name == typeof(Fresh).Assembly.GetName().Name)
                 return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
             return null;
         }

@@ -30,12 +30,15 @@ public class StartTests
             PlayerData.PlayerStatisticData.IsComicsShown = true;
             PlayerData.PlayerResourcesData.AddMoney(7, TypeMoney.Diamond, false);
             PlayerData.Save();
+            Assert.Equal(1u, SaveController.LoadPrefData<SaveData>("Data").SaveCount);
             Engine.Quit();
         }, folder);
         Fresh.Run(() =>
         {
             Player.StartUntil("Loading");
             Assert.Equal(12ul, PlayerData.PlayerResourcesData.Diamonds);
+            PlayerData.Save();
+            Assert.Equal(2u, SaveController.LoadPrefData<SaveData>("Data").SaveCount);
         }, folder);
     }
 }
