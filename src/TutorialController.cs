@@ -24,6 +24,11 @@ public class TutorialController : MonoBehaviour
             tutorialScenario.TutorialScenarioStartedEvent += TutorialScenarioStartedHandler;
             tutorialScenario.TutorialScenarioFinishedEvent += TutorialScenarioFinishedHandler;
         }
+
+        if (CanStartNormalGame())
+        {
+            GuiController.Instance.MainGameWindow.SetActiveLabButton(true);
+        }
     }
 
     public TypeTutorialScenario GetActiveTypeTutorialScenario =>
@@ -76,6 +81,11 @@ public class TutorialController : MonoBehaviour
         }
 
         PlayerData.Save();
+
+        if (typeTutorialScenario == TypeTutorialScenario.DragMerge)
+        {
+            GuiController.Instance.MainGameWindow.SetActiveLabButton(true);
+        }
 
         if (TutorialScenarioFinishedEvent != null)
         {

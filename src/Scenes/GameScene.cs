@@ -1,7 +1,8 @@
 // Scene "Game", built in code as the Unity scene file would hold it: where the game is played. The
 // world (cats, capsules, coins) lies under "GameObjects" in world units seen by the main camera; the
-// a canvas in the world holds the region pages; screen-space canvases the main window and the popups. What is not stated
-// here is filled when the scene is built (SceneKit.Fill): blank children for unset components.
+// region pages lie on a canvas in the world, the main window and the popups on screen-space canvases.
+// What is not stated here is filled when the scene is built (SceneKit.Fill): blank children for unset
+// components.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

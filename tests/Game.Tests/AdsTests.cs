@@ -125,7 +125,7 @@ public class AdsTests
     /// <summary>Opens the laboratory and taps its wiki button; what the game logs meanwhile.</summary>
     static string OpenWiki()
     {
-        Player.Tap(Player.FindAll<UnityEngine.UI.Button>().First(b => b.name == "LabButton"));
+        Player.OpenLab();
         Engine.Run(0.5f);
         return Log(() => Player.Tap(Player.FindAll<ButtonInLaboratory>().First(b => b.name == "WikiButton")));
     }

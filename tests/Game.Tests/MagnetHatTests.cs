@@ -102,6 +102,7 @@ public class MagnetHatTests
             for (int id = 0; id < 2; id++) GameController.Instance.CreateCat(id, CatsLifeZone.GetRandomVector2, false);
             SetDiamonds(1);
 
+            Player.OpenLab();
             Player.Tap(Player.FindAll<ButtonInLaboratory>().First(b => b.name == "HatShopButton"));
             Press("HatShopPopup", "CatsScrollNext");
             Press("HatShopPopup", "HatsScrollNext");

@@ -44,6 +44,13 @@ public static class Player
         Engine.Step();
     }
 
+    /// <summary>Opens the laboratory panel by its tab, unless it is open.</summary>
+    public static void OpenLab()
+    {
+        if (!Find<LaboratoryPanel>().GetComponent<CanvasGroup>().blocksRaycasts)
+            Tap(FindAll<UnityEngine.UI.Button>().First(b => b.name == "LabButton"));
+    }
+
     public static T[] FindAll<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();
 
     /// <summary>Plays until the condition holds; fails the test if it doesn't within the seconds.</summary>
@@ -57,6 +64,8 @@ public static class Player
     public static void Tap(Component target)
     {
         Assert.True(target.gameObject.activeInHierarchy, target.name + " is not on screen");
+        for (Transform t = target.transform; t != null; t = t.parent)
+            Assert.True(t.GetComponent<CanvasGroup>() == null || t.GetComponent<CanvasGroup>().blocksRaycasts, target.name + " can't be touched");
         ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         Engine.Step();
     }

@@ -38,7 +38,11 @@ public class ShopTests
     static void Press(Component parent, string button) => Player.Tap(Child<Button>(parent, button));
 
     /// <summary>Presses the laboratory's button (its field name in LaboratoryPanel).</summary>
-    static void Open(string labButton) => Player.Tap(((Component)Player.Find<LaboratoryPanel>().Get(labButton)).GetComponent<Button>());
+    static void Open(string labButton)
+    {
+        Player.OpenLab();
+        Player.Tap(((Component)Player.Find<LaboratoryPanel>().Get(labButton)).GetComponent<Button>());
+    }
 
     [Fact]
     public void CatShopBuysForCoinsAndDiamondsAndShortagePopupsReturnToIt() => Fresh.Run(() =>

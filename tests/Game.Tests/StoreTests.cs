@@ -171,6 +171,7 @@ public class StoreTests
         Fresh.Run(() =>
         {
             NextSession();
+            Player.OpenLab();
             Player.Tap(GameObject.Find("CatShopButton").GetComponent<Button>());
             var elem = Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[0];
             Player.WaitFor(() => ((GameObject)elem.Get("adsButton")).activeSelf, 1f, "the ad button");
