@@ -11,11 +11,6 @@ public class Bubble : MonoBehaviour
 
     public void ShowAt(Vector3 position, Vector3 scale, Sprite sprite, GameObject pointToJump)
     {
-        if (flying != null)
-        {
-            flying.Kill();
-        }
-
         var myTransform = transform;
         myTransform.position = position;
         myTransform.localScale = Vector3.zero;

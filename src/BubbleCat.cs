@@ -13,8 +13,6 @@ public class BubbleCat : MonoBehaviour
         this.position = position;
 
         transform.localPosition = position;
-
-        Refresh();
     }
 
     public void Refresh()

@@ -13,11 +13,6 @@ public class DiamondPanelGlare : MonoBehaviour
 
     public void StartGlaring()
     {
-        if (glaringSequence != null)
-        {
-            return;
-        }
-
         var glareTransform = glareImage.rectTransform;
         glareImage.gameObject.SetActive(true);
         glareTransform.anchoredPosition = glareTransform.anchoredPosition.SetX(-glareDistance);

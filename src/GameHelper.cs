@@ -1,8 +1,8 @@
 /*
- * Text helpers for the screens: prices and amounts, the collection progress bar and timers.
+ * Helpers for the screens: the text of prices, amounts and timers, and the share the collection
+ * progress bar shows.
  */
 using System.Globalization;
-using UnityEngine;
 
 public static class GameHelper
 {
@@ -40,7 +40,7 @@ public static class GameHelper
     public static float GetFakeAmountProgressOpenedCat()
     {
         int countCats = CatsAndUniversesDB.GetCountCatsInUniverse(PlayerData.PlayerProgressData.GetActualUniverse);
-        return Mathf.Clamp01((float)PlayerData.PlayerProgressData.GetCountOpenedCats() / countCats);
+        return (float)PlayerData.PlayerProgressData.GetCountOpenedCats() / countCats;
     }
 
     /// <summary>

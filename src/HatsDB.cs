@@ -1,6 +1,6 @@
 /*
- * The hats cats can wear. Hat 0 is the one every cat has from the start. A hat's price is in
- * diamonds when below 100, else in coins.
+ * The hats cats can wear. Hat 0 is the one every cat has from the start; every other hat costs its
+ * Price in its TypeMoney.
  */
 using System;
 using System.Collections.Generic;

@@ -20,7 +20,7 @@ public static class SPlayerPrefs
         return Convert.ToBase64String(Xor(Encoding.UTF8.GetBytes(value)));
     }
 
-    public static string Decrypt(string value)
+    private static string Decrypt(string value)
     {
         return Encoding.UTF8.GetString(Xor(Convert.FromBase64String(value)));
     }

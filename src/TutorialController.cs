@@ -52,7 +52,7 @@ public class TutorialController : MonoBehaviour
 
     private void Update()
     {
-        if (tutorialScenarios == null || activeTutorialScenario != null)
+        if (activeTutorialScenario != null)
         {
             return;
         }
@@ -75,10 +75,7 @@ public class TutorialController : MonoBehaviour
     {
         activeTutorialScenario = null;
 
-        if (!PlayerData.PlayerProgressData.IsTypeTutorialScenarioPassed(typeTutorialScenario))
-        {
-            PlayerData.PlayerProgressData.SetTypeTutorialScenarioAsPass(typeTutorialScenario);
-        }
+        PlayerData.PlayerProgressData.SetTypeTutorialScenarioAsPass(typeTutorialScenario);
 
         PlayerData.Save();
 

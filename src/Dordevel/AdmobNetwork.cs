@@ -26,13 +26,11 @@ namespace Dordevel {
         }
 
         bool INetworkInterstitial.IsInterstitialReady() {
-            return isInterstitialEnabled && interstitial != null && interstitial.IsLoaded();
+            return isInterstitialEnabled && interstitial.IsLoaded();
         }
 
         void INetworkInterstitial.ShowInterstitial() {
-            if (isInterstitialEnabled && interstitial != null && interstitial.IsLoaded()) {
-                interstitial.Show();
-            }
+            interstitial.Show();
         }
 
         bool INetworkInterstitial.IsInterstitialEnabled() {
@@ -62,23 +60,20 @@ namespace Dordevel {
 
             isRewardedEnabled = !string.IsNullOrEmpty(IDChecker.DordevelIDChecker.GetTokenByType(IDChecker.TokenType.AdMob_Rewarded));
 
-            // RewardBasedVideoAd is one shared object, so its handlers are added only once.
-            if (rewardBasedVideo == null) {
-                rewardBasedVideo = RewardBasedVideoAd.Instance;
-                rewardBasedVideo.OnAdLoaded += (sender, args) => { Debug.Log("Admob rewarded loaded"); };
-                rewardBasedVideo.OnAdFailedToLoad += (sender, args) => { Debug.Log("Admob rewarded failed to load: " + args.Message); };
-                rewardBasedVideo.OnAdRewarded += (sender, args) => {
-                    if (this.onComplete != null) {
-                        this.onComplete();
-                    }
-                };
-                rewardBasedVideo.OnAdClosed += (sender, args) => {
-                    if (this.onClose != null) {
-                        this.onClose();
-                    }
-                    RequestRewarded();
-                };
-            }
+            rewardBasedVideo = RewardBasedVideoAd.Instance;
+            rewardBasedVideo.OnAdLoaded += (sender, args) => { Debug.Log("Admob rewarded loaded"); };
+            rewardBasedVideo.OnAdFailedToLoad += (sender, args) => { Debug.Log("Admob rewarded failed to load: " + args.Message); };
+            rewardBasedVideo.OnAdRewarded += (sender, args) => {
+                if (this.onComplete != null) {
+                    this.onComplete();
+                }
+            };
+            rewardBasedVideo.OnAdClosed += (sender, args) => {
+                if (this.onClose != null) {
+                    this.onClose();
+                }
+                RequestRewarded();
+            };
         }
 
         void INetworkRewarded.OnBeginLoadRewarded() {
@@ -88,13 +83,11 @@ namespace Dordevel {
         }
 
         bool INetworkRewarded.IsRewardedReady() {
-            return isRewardedEnabled && rewardBasedVideo != null && rewardBasedVideo.IsLoaded();
+            return isRewardedEnabled && rewardBasedVideo.IsLoaded();
         }
 
         void INetworkRewarded.ShowRewarded() {
-            if (isRewardedEnabled && rewardBasedVideo != null && rewardBasedVideo.IsLoaded()) {
-                rewardBasedVideo.Show();
-            }
+            rewardBasedVideo.Show();
         }
 
         bool INetworkRewarded.IsRewardedEnabled() {

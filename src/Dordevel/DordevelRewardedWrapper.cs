@@ -30,10 +30,6 @@ namespace Dordevel
                                       };
             foreach (var network in networksQueue)
             {
-                if (this.networkWrappers.ContainsKey(network))
-                {
-                    continue;
-                }
                 var networkWrapper = NetworksFactory.GetWrapperFor(network);
                 networkWrapper.GetRewarded().OnInitRewarded(this.OnNetworkComplete, this.OnNetworkClose);
                 this.networkWrappers.Add(network, networkWrapper);
@@ -95,13 +91,12 @@ namespace Dordevel
                     return;
                 }
             }
-            this.isShowing = false;
         }
 
         private bool TryShowNetwork(AdNetwork network)
         {
-            NetworkSingleton wrapper;
-            if (!this.networkWrappers.TryGetValue(network, out wrapper) || !wrapper.GetRewarded().IsRewardedReady())
+            var wrapper = this.networkWrappers[network];
+            if (!wrapper.GetRewarded().IsRewardedReady())
             {
                 return false;
             }
@@ -134,13 +129,7 @@ namespace Dordevel
         {
             lock (this.callbacks)
             {
-                // Taken once, so a repeated report does not reward twice.
-                var onComplete = this.onComplete;
-                this.onComplete = null;
-                if (onComplete != null)
-                {
-                    this.callbacks.Enqueue(onComplete);
-                }
+                this.callbacks.Enqueue(this.onComplete);
             }
         }
 
@@ -149,7 +138,6 @@ namespace Dordevel
             lock (this.callbacks)
             {
                 var onClose = this.onClose;
-                this.onClose = null;
                 this.callbacks.Enqueue(() =>
                 {
                     this.isShowing = false;

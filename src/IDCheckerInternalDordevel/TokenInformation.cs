@@ -7,6 +7,6 @@ namespace IDCheckerInternalDordevel {
         public bool IsCompleted;
         public string ApplicationName;
         public string AmplitudeID;
-        public List<TokenData> Data = new List<TokenData>();
+        public List<TokenData> Data;
     }
 }

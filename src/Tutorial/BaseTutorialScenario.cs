@@ -14,7 +14,7 @@ public abstract class BaseTutorialScenario : MonoBehaviour, ITutorialScenario
     private Transform pointFrom;
     private Transform pointTo;
 
-    protected bool IsActive { get; private set; }
+    private bool isActive;
 
     public event Action<TypeTutorialScenario> TutorialScenarioStartedEvent;
     public event Action<TypeTutorialScenario> TutorialScenarioFinishedEvent;
@@ -28,7 +28,7 @@ public abstract class BaseTutorialScenario : MonoBehaviour, ITutorialScenario
             return false;
         }
 
-        IsActive = true;
+        isActive = true;
         StartScenario();
 
         if (TutorialScenarioStartedEvent != null)
@@ -51,7 +51,7 @@ public abstract class BaseTutorialScenario : MonoBehaviour, ITutorialScenario
 
     protected void Finish()
     {
-        IsActive = false;
+        isActive = false;
         PointAt(null);
         pointer.gameObject.SetActive(false);
 
@@ -88,14 +88,14 @@ public abstract class BaseTutorialScenario : MonoBehaviour, ITutorialScenario
 
     private void Update()
     {
-        if (!IsActive)
+        if (!isActive)
         {
             return;
         }
 
         UpdateScenario();
 
-        bool isVisible = IsActive && pointFrom != null && pointFrom.gameObject.activeInHierarchy;
+        bool isVisible = pointFrom != null && pointFrom.gameObject.activeInHierarchy;
         pointer.gameObject.SetActive(isVisible);
 
         if (isVisible)

@@ -7,7 +7,7 @@ using UnityEngine;
 public abstract class LabTutorialScenario : BaseTutorialScenario
 {
     [SerializeField]
-    protected LaboratoryPanel laboratoryPanel;
+    private LaboratoryPanel laboratoryPanel;
 
     [SerializeField]
     private GameObject closeLabBigButton;

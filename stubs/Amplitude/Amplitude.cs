@@ -1,7 +1,5 @@
 // Stand-in for the Amplitude analytics SDK (Amplitude): there is no analytics service here, so
-// init has nothing to set up and each logged event is written to the log instead of being sent.
-using System.Collections.Generic;
-using UnityEngine;
+// init has nothing to set up; the game logs no events through it.
 
 public class Amplitude
 {
@@ -23,23 +21,5 @@ public class Amplitude
 
     public void init(string apiKey)
     {
-    }
-
-    public void logEvent(string eventType)
-    {
-        logEvent(eventType, null);
-    }
-
-    public void logEvent(string eventType, IDictionary<string, object> eventProperties)
-    {
-        var text = "Amplitude event: " + eventType;
-        if (eventProperties != null)
-        {
-            foreach (var property in eventProperties)
-            {
-                text += " " + property.Key + "=" + property.Value;
-            }
-        }
-        Debug.Log(text);
     }
 }

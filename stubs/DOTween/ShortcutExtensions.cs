@@ -36,9 +36,9 @@ namespace DG.Tweening
             return c;
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
-            return DOTweenComponent.Kill(target, complete);
+            return DOTweenComponent.Kill(target);
         }
 
         // Transform
@@ -171,11 +171,9 @@ namespace DG.Tweening
 
         // RectTransform
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return To(target, () => target.anchoredPosition,
-                v => target.anchoredPosition = snapping ? new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y)) : v,
-                endValue, duration, Lerp);
+            return To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, Lerp);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
@@ -188,12 +186,12 @@ namespace DG.Tweening
             }, endValue, duration, Lerp);
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             return To(target, () => target.anchoredPosition.y, y =>
             {
                 Vector2 v = target.anchoredPosition;
-                v.y = snapping ? (float)Math.Round(y) : y;
+                v.y = y;
                 target.anchoredPosition = v;
             }, endValue, duration, Lerp);
         }

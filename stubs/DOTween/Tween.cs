@@ -11,8 +11,8 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
-    // Unset (the value of an unassigned serialized field) behaves as the default, OutQuad.
-    public enum Ease { Unset, Linear, InSine, OutQuad, InCubic, OutCubic, InOutQuint, OutCirc, OutBack, OutBounce }
+    // Unset (the value of an unassigned serialized field) behaves as DOTween's default ease, OutQuad.
+    public enum Ease { Unset, Linear, InSine, InCubic, OutCubic, InOutQuint, OutCirc, OutBack, OutBounce }
     public enum LoopType { Restart, Yoyo }
 
     public abstract class Tween
@@ -247,7 +247,7 @@ namespace DG.Tweening
                     if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
                     if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
                     t -= 2.625f / 2.75f; return 7.5625f * t * t + 0.984375f;
-                default: return t * (2f - t); // OutQuad, DOTween's default ease
+                default: return t * (2f - t); // Unset: OutQuad, DOTween's default ease
             }
         }
     }
@@ -270,14 +270,14 @@ namespace DG.Tweening
             tweens.Add(t);
         }
 
-        internal static int Kill(object target, bool complete)
+        internal static int Kill(object target)
         {
             int count = 0;
             foreach (Tween t in tweens.ToArray())
             {
                 if (t.active && t.parent == null && ReferenceEquals(t.target, target))
                 {
-                    t.Kill(complete);
+                    t.Kill();
                     count++;
                 }
             }

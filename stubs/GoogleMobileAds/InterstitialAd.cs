@@ -1,5 +1,5 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api.InterstitialAd): every load succeeds at
-// once; Show plays the ad through at once, raising opening then closed, and uses the ad up.
+// once; Show plays the ad through at once, raising closed, and uses the ad up.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -10,7 +10,6 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId)
@@ -38,10 +37,6 @@ namespace GoogleMobileAds.Api
                 return;
             }
             loaded = false;
-            if (OnAdOpening != null)
-            {
-                OnAdOpening(this, EventArgs.Empty);
-            }
             if (OnAdClosed != null)
             {
                 OnAdClosed(this, EventArgs.Empty);

@@ -1,7 +1,7 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api.RewardBasedVideoAd, Reward): the one shared
 // rewarded video. Every load succeeds at once; Show plays the video through at once, raising
-// opening, started, rewarded and closed in that order, and uses the video up. The real SDK raises
-// these events off the main thread; here they come synchronously.
+// rewarded then closed, and uses the video up. The real SDK raises these events off the main
+// thread; here they come synchronously.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -18,8 +18,6 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 
@@ -54,14 +52,6 @@ namespace GoogleMobileAds.Api
             }
             // Used up before the events, so a load started from a handler stands.
             loaded = false;
-            if (OnAdOpening != null)
-            {
-                OnAdOpening(this, EventArgs.Empty);
-            }
-            if (OnAdStarted != null)
-            {
-                OnAdStarted(this, EventArgs.Empty);
-            }
             if (OnAdRewarded != null)
             {
                 OnAdRewarded(this, new Reward());

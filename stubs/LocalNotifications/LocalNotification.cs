@@ -15,11 +15,6 @@ public static class LocalNotification
     {
         public int Id;
         public long DelaySeconds;
-        public string Title;
-        public string Message;
-        public AndroidSmallIcon SmallIcon;
-        public Texture2D BigIcon;
-        public bool Sound;
     }
 
     public static readonly List<Notification> Scheduled = new List<Notification>();
@@ -31,12 +26,7 @@ public static class LocalNotification
         Scheduled.Add(new Notification
         {
             Id = id,
-            DelaySeconds = delaySeconds,
-            Title = title,
-            Message = message,
-            SmallIcon = smallIcon,
-            BigIcon = bigIcon,
-            Sound = sound
+            DelaySeconds = delaySeconds
         });
     }
 

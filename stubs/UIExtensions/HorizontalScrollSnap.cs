@@ -1,32 +1,26 @@
 // Stand-in for UI Extensions' HorizontalScrollSnap (UnityEngine.UI.Extensions): a small working replacement
 // of the members this game calls. The pages are ChildObjects; left empty, they are the children of this
 // object's first child (the content, as under a scroll view). On Start the pages are laid side by side one
-// page width apart (this object's width, else the screen's) and StartingScreen is shown. GoToScreen(page)
-// raises OnSelectionPageChangedEvent with the page, slides the content there over TransitionTime seconds
-// with _moveStarted true (still true in the frame it arrives), then raises OnSelectionChangeEndEvent. A drag
-// moves the content; on release a swipe of more than a fifth of a page goes to the next or previous page, a
-// shorter one back.
+// page width apart (this object's width, else the screen's) and the first page is shown. GoToScreen(page)
+// raises OnSelectionPageChangedEvent with the page and slides the content there over TransitionTime seconds
+// with _moveStarted true (still true in the frame it arrives). A drag moves the content; on release a swipe
+// of more than a fifth of a page goes to the next or previous page, a shorter one back.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
 {
-    public class HorizontalScrollSnap : MonoBehaviour, IScrollSnap, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable]
         public class SelectionPageChangedEvent : UnityEvent<int> { }
 
-        [Serializable]
-        public class SelectionChangeEndEvent : UnityEvent<int> { }
-
         private const float TransitionTime = 0.25f;
 
-        public int StartingScreen;
         public GameObject[] ChildObjects;
         public bool _moveStarted;
         public SelectionPageChangedEvent OnSelectionPageChangedEvent = new SelectionPageChangedEvent();
-        public SelectionChangeEndEvent OnSelectionChangeEndEvent = new SelectionChangeEndEvent();
 
         private bool ready;
         private Transform content;
@@ -75,7 +69,6 @@ namespace UnityEngine.UI.Extensions
                 position.x = i * pageWidth;
                 ChildObjects[i].transform.localPosition = position;
             }
-            currentPage = ClampPage(StartingScreen);
             SetContentX(-currentPage * pageWidth);
         }
 
@@ -86,22 +79,6 @@ namespace UnityEngine.UI.Extensions
             _moveStarted = true;
             OnSelectionPageChangedEvent.Invoke(currentPage);
             StartScreenChange();
-        }
-
-        public void ChangePage(int page)
-        {
-            GoToScreen(page);
-        }
-
-        public void SetLerp(bool value)
-        {
-            lerp = value;
-        }
-
-        public int CurrentPage()
-        {
-            Setup();
-            return currentPage;
         }
 
         public void StartScreenChange()
@@ -120,7 +97,6 @@ namespace UnityEngine.UI.Extensions
             {
                 arrived = false;
                 _moveStarted = false;
-                OnSelectionChangeEndEvent.Invoke(currentPage);
             }
             if (!lerp)
             {

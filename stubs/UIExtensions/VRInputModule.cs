@@ -1,25 +1,18 @@
 // Stand-in for UI Extensions' VRInputModule (UnityEngine.UI.Extensions), plain: the static members VRCursor
-// (src/UnityEngine/UI/Extensions) calls. It keeps the cursor position and the object the cursor is over;
-// a submit presses that object's Button.
+// (src/UnityEngine/UI/Extensions) calls. It keeps the cursor position it is given; entering and leaving an
+// object keep nothing, as nothing here asks what the cursor is over; a submit presses that object's Button.
 namespace UnityEngine.UI.Extensions
 {
     public class VRInputModule : MonoBehaviour
     {
         public static Vector3 cursorPosition;
 
-        private static GameObject targetObject;
-
         public static void PointerEnter(GameObject obj)
         {
-            targetObject = obj;
         }
 
         public static void PointerExit(GameObject obj)
         {
-            if (targetObject == obj)
-            {
-                targetObject = null;
-            }
         }
 
         public static void PointerSubmit(GameObject obj)

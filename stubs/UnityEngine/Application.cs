@@ -1,6 +1,6 @@
-// Stand-in for Unity's Application, Debug, PlayerPrefs, Screen and Camera on a 1080x1920 portrait
-// Android phone. The data folder (persistentDataPath) is a setting: the environment variable
-// GAME_DATA_PATH, else a folder "Game" under the user's local application data.
+// Stand-in for Unity's Application, Debug, PlayerPrefs, Screen, Camera, UnityException and WWW on a
+// 1080x1920 portrait Android phone. The data folder (persistentDataPath) is a setting: the environment
+// variable GAME_DATA_PATH, else a folder "Game" under the user's local application data.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -42,8 +42,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
 
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
 
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
@@ -51,7 +49,6 @@ namespace UnityEngine
 
     public sealed class PlayerPrefsException : Exception
     {
-        public PlayerPrefsException(string error) : base(error) { }
     }
 
     /// <summary>Keys and values in one JSON file in the data folder, written on Save and on quit.</summary>
@@ -84,11 +81,11 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) =>
             Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
+        public static float GetFloat(string key) =>
+            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : 0f;
 
-        public static string GetString(string key, string defaultValue = "") =>
-            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
+        public static string GetString(string key) =>
+            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : "";
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
@@ -119,11 +116,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera: orthographicSize world units from the screen's centre to its top.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
-
-        public float orthographicSize { get; set; } = 5f;
-
-        public float aspect => (float)Screen.width / Screen.height;
+        public float orthographicSize { get; } = 5f;
 
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 
@@ -164,7 +157,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             request = Fetch(url);
         }
 
@@ -173,8 +165,6 @@ namespace UnityEngine
             using (var client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
                 return await client.GetStringAsync(url).ConfigureAwait(false);
         }
-
-        public string url { get; }
 
         public bool isDone => request.IsCompleted;
 

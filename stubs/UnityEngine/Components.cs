@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine components (renderers, TextMesh, colliders, Canvas, CanvasGroup):
-// plain components holding their state; only the members the game calls.
+// Stand-in for Unity's UnityEngine components (renderers, TextMesh, colliders, Canvas, CanvasGroup) and
+// RectOffset: plain objects holding their state; only the members the game calls.
 using System;
 using System.Collections.Generic;
 
@@ -61,7 +61,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public sealed class BoxCollider2D : Collider2D
@@ -72,7 +71,7 @@ namespace UnityEngine
     {
         public float radius { get; set; } = 0.5f;
 
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {

@@ -1,7 +1,7 @@
 // The stand-in's engine: the one player loop of Unity on simulated time. It keeps the live objects,
 // sends the messages by name as Unity does (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate,
-// OnDisable, OnDestroy, OnApplicationPause/Focus/Quit), runs coroutines and Invoke, destroys objects
-// at the end of the frame and loads scenes. The host paces it in real time; tests step it directly.
+// OnDisable, OnDestroy, OnApplicationPause/Focus/Quit), runs coroutines, destroys objects at the end
+// of the frame and loads scenes. The host paces it in real time; tests step it directly.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,9 +18,7 @@ namespace UnityEngine
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Routine> routines = new List<Routine>();
-        static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly List<Object> toDestroy = new List<Object>();
-        static readonly List<(Object obj, float time)> delayed = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int suspended;
 
@@ -42,15 +40,9 @@ namespace UnityEngine
             ForEachLive(Updatable, c => Send(c, "FixedUpdate", null));
             Resume(r => r.wait is WaitForFixedUpdate);
             ForEachLive(Updatable, c => Send(c, "Update", null));
-            RunInvocations();
             Resume(r => r.wait == null || r.wait is WaitForSeconds || r.wait is IEnumerator || r.wait is Coroutine || r.wait is AsyncOperation);
             ForEachLive(Updatable, c => Send(c, "LateUpdate", null));
             Resume(r => r.wait is WaitForEndOfFrame);
-            foreach (var d in delayed.Where(d => d.time <= Time.time).ToList())
-            {
-                delayed.Remove(d);
-                if (d.obj) toDestroy.Add(d.obj);
-            }
             foreach (Object o in toDestroy.ToList()) if (o) DestroyNow(o);
             toDestroy.Clear();
         }
@@ -222,8 +214,6 @@ namespace UnityEngine
             if (!toDestroy.Contains(obj)) toDestroy.Add(obj);
         }
 
-        internal static void DestroyLater(Object obj, float time) => delayed.Add((obj, time));
-
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
@@ -285,11 +275,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Send(GameObject go, string message, object arg)
-        {
-            foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour) Send((object)c, message, arg);
-        }
-
         internal static void Report(Exception ex)
         {
             Errors.Add(ex);
@@ -321,12 +306,11 @@ namespace UnityEngine
             public float until;
             public int frame;
             public Coroutine handle;
-            public IEnumerator root;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var r = new Routine { owner = owner, handle = new Coroutine { owner = owner }, root = routine };
+            var r = new Routine { owner = owner, handle = new Coroutine() };
             r.stack.Push(routine);
             routines.Add(r);
             Advance(r);
@@ -337,11 +321,6 @@ namespace UnityEngine
         {
             if (c == null) return;
             foreach (Routine r in routines.Where(r => r.handle == c).ToList()) Finish(r);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator e)
-        {
-            foreach (Routine r in routines.Where(r => r.owner == (object)owner && r.root == e).ToList()) Finish(r);
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
@@ -422,49 +401,6 @@ namespace UnityEngine
         }
 
         #endregion
-
-        #region Invoke
-
-        sealed class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float time;
-            public float repeat;
-        }
-
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invocations.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invocations.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invocations.Any(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        static void RunInvocations()
-        {
-            foreach (Invocation i in invocations.ToList())
-            {
-                if (!invocations.Contains(i) || i.time > Time.time) continue;
-                if (!i.owner)
-                {
-                    invocations.Remove(i);
-                    continue;
-                }
-                if (i.repeat > 0f) i.time += i.repeat;
-                else invocations.Remove(i);
-                Send((object)i.owner, i.method, null);
-            }
-        }
-
-        #endregion
     }
 
     public static class Time
@@ -473,14 +409,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
-        public static float fixedTime => time;
-        public static float smoothDeltaTime => deltaTime;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
+        public static float timeScale { get; } = 1f;
+        public static float fixedDeltaTime { get; } = Engine.FrameTime;
         public static int frameCount { get; private set; }
-        internal static float levelLoadTime;
 
         internal static void Advance(float step)
         {

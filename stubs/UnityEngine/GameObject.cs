@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.GameObject: components, hierarchy through its transform (always a
-// RectTransform), active state, tags and the Find calls.
+// RectTransform), active state, tags and Find.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,8 +70,10 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (var req in type.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>())
-                foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (r != null && GetComponent(r) == null && !r.IsAbstract) AddComponent(r);
+            {
+                Type r = req.m_Type0;
+                if (r != null && GetComponent(r) == null && !r.IsAbstract) AddComponent(r);
+            }
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             Component c = AttachNew(type);
             Engine.ComponentAdded(c);
@@ -91,15 +93,9 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -132,16 +128,5 @@ namespace UnityEngine
 
         static string Path(GameObject go) => go.transform.parent == null ? "/" + go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 
-        public static GameObject FindWithTag(string tag) => Engine.LiveObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public void SendMessage(string methodName, object value = null) => Engine.Send(this, methodName, value);
-
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            Engine.Send(this, methodName, value);
-            foreach (Transform child in transform) child.gameObject.BroadcastMessage(methodName, value);
-        }
     }
 }

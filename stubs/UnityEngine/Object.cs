@@ -27,8 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => instanceId;
-
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -48,14 +46,12 @@ namespace UnityEngine
 
         public override int GetHashCode() => instanceId;
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(Object obj)
         {
-            if (IsNull(obj)) return;
-            if (t > 0f) Engine.DestroyLater(obj, Time.time + t);
-            else Engine.DestroyAtEndOfFrame(obj);
+            if (!IsNull(obj)) Engine.DestroyAtEndOfFrame(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
+        public static void DestroyImmediate(Object obj)
         {
             if (!IsNull(obj)) Engine.DestroyNow(obj);
         }
@@ -67,8 +63,6 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
@@ -85,29 +79,19 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Cloner.Clone(original, parent, worldPositionStays, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Cloner.Clone(original, null, false, (position, rotation));
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Cloner.Clone(original, parent, false, (position, rotation));
-
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
-
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null);
+            => (T)Cloner.Clone(original, parent, worldPositionStays);
     }
 
     /// <summary>Copies a GameObject tree as Unity's Instantiate does: serialized state only, references
     /// into the tree pointed at the copies.</summary>
     static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? place)
+        public static Object Clone(Object original, Transform parent, bool worldStays)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so)
@@ -126,12 +110,7 @@ namespace UnityEngine
                 clone.name = source.name + "(Clone)";
                 if (parent != null) clone.transform.SetParent(parent, worldStays);
                 else clone.transform.SetParent(null, false);
-                if (place.HasValue)
-                {
-                    clone.transform.position = place.Value.Item1;
-                    clone.transform.rotation = place.Value.Item2;
-                }
-                else if (parent == null || worldStays)
+                if (parent == null || worldStays)
                 {
                     clone.transform.position = source.transform.position;
                 }

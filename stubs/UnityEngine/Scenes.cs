@@ -4,7 +4,6 @@
 // DontDestroyOnLoad ones; AsyncOperation honours allowSceneActivation.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -16,14 +15,11 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 
@@ -43,7 +39,6 @@ namespace UnityEngine
             if (build == null) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
             foreach (GameObject root in Engine.SceneRoots(Active)) Engine.DestroyNow(root);
             Active = new Scene(nextHandle++, name);
-            Time.levelLoadTime = Time.time;
             var roots = new List<GameObject>();
             using (Engine.Suspend())
             {
@@ -95,8 +90,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         readonly int handle;
@@ -108,12 +101,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name { get; }
-
-        public bool isLoaded => handle != 0;
-
-        public bool IsValid() => handle != 0;
-
-        public GameObject[] GetRootGameObjects() => Engine.SceneRoots(this).ToArray();
 
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
 
@@ -130,10 +117,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) => SceneRegistry.LoadNextFrame(sceneName);
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => SceneRegistry.LoadNextFrame(sceneName);
-
         public static AsyncOperation LoadSceneAsync(string sceneName) => SceneRegistry.LoadAsync(sceneName);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => SceneRegistry.LoadAsync(sceneName);
     }
 }

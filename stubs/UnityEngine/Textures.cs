@@ -136,12 +136,10 @@ namespace UnityEngine
             rect = new Rect(0f, 0f, 100f, 100f);
         }
 
-        public Texture2D texture { get; private set; }
-
         public Rect rect { get; private set; }
 
         public Rect textureRect => rect;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect };
     }
 }

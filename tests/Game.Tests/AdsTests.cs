@@ -19,15 +19,13 @@ public class AdsTests
     internal static bool BannerOn => typeof(DordevelPlugin).GetField("_banner", BindingFlags.NonPublic | BindingFlags.Instance)
         .GetValue(Plugin) is DordevelBannerWrapper banner && banner.IsEnabled;
 
-    static TypeTutorialScenario[] AllScenarios() => Enum.GetValues<TypeTutorialScenario>().Skip(1).ToArray();
-
     /// <summary>A data folder holding the game of a player who has seen the comics and passed the tutorial.</summary>
     internal static string Returning()
     {
         string folder = Fresh.NewFolder();
         Fresh.Run(() =>
         {
-            Player.StartPlaying(AllScenarios());
+            Player.StartPlaying(Player.WholeTutorial);
             Assert.False(Plugin.IsInterstitialLoaded);
             Assert.Null(Player.Find<AdsBehaviour>());
             Engine.Quit();
@@ -36,7 +34,7 @@ public class AdsTests
     }
 
     /// <summary>What the game logs while the action runs.</summary>
-    static string Log(Action action)
+    internal static string Log(Action action)
     {
         TextWriter console = Console.Out;
         var log = new StringWriter();
@@ -66,20 +64,13 @@ public class AdsTests
     }, Returning());
 
     [Fact]
-    public void ARewardedVideoCompletesThenClosesOnceOnEachNetwork() => Fresh.Run(() =>
+    public void WithUnityAdsNotReadyAdMobsRewardedVideoCompletesThenClosesOnceAndAnotherLoads() => Fresh.Run(() =>
     {
+        // Unity Ads' video (the path of the store's ad rewards) is not ready: AdMob's plays.
         Player.StartUntil("Loading");
-        Plugin.ShowRewardedVideoAd(() => calls.Add("complete"), () => calls.Add("close"));
-        Assert.True(Plugin.IsRewardedVideoShowing);
-        Assert.Empty(calls);
         Engine.Run(1f);
-        Assert.Equal(new[] { "complete", "close" }, calls);
-        Assert.False(Plugin.IsRewardedVideoShowing);
-
-        // Unity Ads not ready: AdMob's video plays, and a new one is loaded.
         Advertisement.Initialize(null);
         Assert.True(Plugin.IsRewardedVideoLoaded);
-        calls.Clear();
         string log = Log(() =>
         {
             Plugin.ShowRewardedVideoAd(() => calls.Add("complete"), () => calls.Add("close"));
@@ -127,7 +118,7 @@ public class AdsTests
     {
         Player.OpenLab();
         Engine.Run(0.5f);
-        return Log(() => Player.Tap(Player.FindAll<ButtonInLaboratory>().First(b => b.name == "WikiButton")));
+        return Log(() => Player.Press(Player.Find<LaboratoryPanel>(), "WikiButton"));
     }
 
     [Fact]

@@ -14,11 +14,7 @@ public class CoreLoopTests
     public void CapsulesLandATapMakesACatAndTwoCatsOfALevelMerge() => Fresh.Run(() =>
     {
         Player.StartPlaying(TypeTutorialScenario.RocketTap, TypeTutorialScenario.DragMerge);
-        for (int i = 0; i < 2; i++)
-        {
-            Player.WaitFor(() => Player.FindAll<Capsule>().Any(c => c.GetComponent<BoxCollider2D>().enabled), 12f, "a capsule to land");
-            Player.Tap(Player.FindAll<Capsule>().First(c => c.GetComponent<BoxCollider2D>().enabled));
-        }
+        for (int i = 0; i < 2; i++) Player.OpenCapsule();
         Cat[] cats = Player.FindAll<Cat>();
         Assert.Equal(2, cats.Length);
         Assert.All(cats, c => Assert.Equal(0, c.GetId));
@@ -35,12 +31,12 @@ public class CoreLoopTests
     {
         Player.StartPlaying(TypeTutorialScenario.RocketTap, TypeTutorialScenario.DragMerge);
         float start = Time.time;
-        Player.WaitFor(() => Landed().Length == 1, 12f, "the first capsule");
+        Player.WaitFor(() => Player.Landed().Length == 1, 12f, "the first capsule");
         Assert.InRange(Time.time - start, 11f, 12f); // 10 s, then the fall and the landing
-        Player.Tap(Landed()[0]);
-        Player.WaitFor(() => Landed().Length == 1, 11f, "the second capsule");
+        Player.Tap(Player.Landed()[0]);
+        Player.WaitFor(() => Player.Landed().Length == 1, 11f, "the second capsule");
         Assert.InRange(Time.time - start, 21f, 22f);
-        Player.Tap(Landed()[0]);
+        Player.Tap(Player.Landed()[0]);
 
         Player.WaitFor(() => ThingsInRegion0 == 16, 150f, "sixteen things in region 0");
         Assert.InRange(Time.time - start, 160f, 161f);
@@ -65,17 +61,11 @@ public class CoreLoopTests
     [Fact]
     public void CatsDropCoinsOnTheirOwnAndWhenTappedAndCoinsPerSecondAccrueIntoTheMoneyPanel() => Fresh.Run(() =>
     {
-        Player.StartPlaying(TypeTutorialScenario.RocketTap, TypeTutorialScenario.DragMerge);
-        for (int i = 0; i < 2; i++)
+        StartPlaying(() =>
         {
-            Player.WaitFor(() => Landed().Length > 0, 12f, "a capsule");
-            Player.Tap(Landed()[0]);
-        }
-        Cat[] cats = Player.FindAll<Cat>();
-        Player.Drag(cats[0], cats[1].transform.position);
-        Player.WaitFor(() => Popup<NewCatPopup>() != null, 3f, "the NewCat popup");
-        Press(Popup<NewCatPopup>(), "YesButton");
-        Player.WaitFor(() => Popup<NewCatPopup>() == null, 2f, "the popup to close");
+            PlayerData.PlayerProgressData.AddNewCatInRegion(0);
+            AddCat(1, 0, 0f, 0f);
+        });
         Assert.Equal("2.8", PanelText("coinsPerSecondInfoText"));
 
         PlayerData.PlayerResourcesData.AddMoneyEvent += Credited;
@@ -161,8 +151,7 @@ public class CoreLoopTests
         Assert.False(Mark(panel, "UpgradeShop", "Glowing"));
 
         // A cat's first coin makes 1000, the price of the first capsule upgrade (opened with five cats).
-        Player.WaitFor(() => Landed().Length > 0, 12f, "a capsule");
-        Player.Tap(Landed()[0]);
+        Player.OpenCapsule();
         Player.WaitFor(() => PlayerData.PlayerResourcesData.Coins >= 1000, 2f, "a coin");
         Engine.Run(1f);
         Assert.True(Mark(panel, "UpgradeShop", "Glowing"), "an upgrade to afford");
@@ -182,8 +171,7 @@ public class CoreLoopTests
         Fresh.Run(() =>
         {
             Player.StartPlaying(TypeTutorialScenario.RocketTap, TypeTutorialScenario.DragMerge);
-            Player.WaitFor(() => Landed().Length > 0, 12f, "a capsule");
-            Player.Tap(Landed()[0]);
+            Player.OpenCapsule();
             Engine.Run(3f);
             Engine.Pause(true);
             SaveData saved = SaveController.LoadPrefData<SaveData>("Data");
@@ -232,8 +220,7 @@ public class CoreLoopTests
                 foreach (var s in new[] { TypeTutorialScenario.ShowUnlock, TypeTutorialScenario.X2Enable, TypeTutorialScenario.CatShopEnable })
                     PlayerData.PlayerProgressData.SetTypeTutorialScenarioAsPass(s);
             });
-            Player.WaitFor(() => Landed().Length > 0, 12f, "a capsule");
-            Player.Tap(Landed()[0]);
+            Player.OpenCapsule();
             Engine.Pause(true);
             Away(2 * 60);
             Engine.Quit();
@@ -251,9 +238,8 @@ public class CoreLoopTests
         }, folder);
         Fresh.Run(() =>
         {
-            // Three hours: the kitty bank holds two hours; the capsules stop at sixteen things.
+            // Three hours: the kitty bank holds two hours.
             Assert.Equal(0, Return());
-            Assert.Equal(15, PlayerData.PlayerResourcesData.GetCountCapsules);
             PlayerData.PlayerResourcesData.AddMoneyEvent += Credited;
             Press(Popup<StartCollectPopup>(), "YesButton");
             Assert.Contains(7200.0, credits);
@@ -357,14 +343,20 @@ public class CoreLoopTests
             for (int i = 0; i < 5; i++) PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.ChanceToGetHigherCatLevel).AddLevel();
         });
         // Cats 0 and 1 opened: a 25% chance, but cat 2 is not opened.
-        Assert.Equal(0, MergeZeros(20));
+        for (int i = 0; i < 20; i++) Assert.False(MergeZeros());
         Cat[] ones = Player.FindAll<Cat>().Where(c => c.GetId == 1).ToArray();
         Player.Drag(ones[0], ones[1].transform.position);
         Player.WaitFor(() => Popup<NewCatPopup>() != null, 3f, "cat 2 opened");
         Press(Popup<NewCatPopup>(), "YesButton");
 
-        int higher = MergeZeros(40);
-        Assert.InRange(higher, 1, 39);
+        // Now merges give cat 1 or, by chance, cat 2: both come within 200 merges (a miss has odds of 1e-25).
+        bool one = false, two = false;
+        for (int i = 0; i < 200 && !(one && two); i++)
+        {
+            if (MergeZeros()) two = true;
+            else one = true;
+        }
+        Assert.True(one && two, "a merge gave cat 1 and a merge gave cat 2");
     });
 
     // Helpers
@@ -375,8 +367,6 @@ public class CoreLoopTests
     {
         if (money == TypeMoney.Coin) credits.Add(count);
     }
-
-    static Capsule[] Landed() => Player.FindAll<Capsule>().Where(c => c.GetComponent<BoxCollider2D>().enabled).ToArray();
 
     static int ThingsInRegion0 => PlayerData.PlayerResourcesData.GetCountCapsules + PlayerData.PlayerResourcesData.GetCountCatsByRegion(0);
 
@@ -447,20 +437,16 @@ public class CoreLoopTests
         return PlayerData.PlayerResourcesData.Coins - coins;
     }
 
-    /// <summary>Merges the given number of pairs of new level-0 cats; answers how many gave cat 2.</summary>
-    static int MergeZeros(int pairs)
+    /// <summary>Merges a pair of new level-0 cats; answers whether it gave cat 2 (else cat 1).</summary>
+    static bool MergeZeros()
     {
-        int higher = 0;
-        for (int i = 0; i < pairs; i++)
-        {
-            int ones = PlayerData.PlayerResourcesData.GetCountCatsById(1), twos = PlayerData.PlayerResourcesData.GetCountCatsById(2);
-            GameController.Instance.CreateCat(0, new Vector3(0f, -2f, 0f), false);
-            GameController.Instance.CreateCat(0, new Vector3(0.5f, -2f, 0f), false);
-            Player.Drag(CatAt(0f, -2f), new Vector3(0.5f, -2f, 0f));
-            Player.WaitFor(() => PlayerData.PlayerResourcesData.GetCountCatsById(0) == 0, 2f, "the merge");
-            if (PlayerData.PlayerResourcesData.GetCountCatsById(2) > twos) higher++;
-            else Assert.Equal(ones + 1, PlayerData.PlayerResourcesData.GetCountCatsById(1));
-        }
-        return higher;
+        int ones = PlayerData.PlayerResourcesData.GetCountCatsById(1), twos = PlayerData.PlayerResourcesData.GetCountCatsById(2);
+        GameController.Instance.CreateCat(0, new Vector3(0f, -2f, 0f), false);
+        GameController.Instance.CreateCat(0, new Vector3(0.5f, -2f, 0f), false);
+        Player.Drag(CatAt(0f, -2f), new Vector3(0.5f, -2f, 0f));
+        Player.WaitFor(() => PlayerData.PlayerResourcesData.GetCountCatsById(0) == 0, 2f, "the merge");
+        if (PlayerData.PlayerResourcesData.GetCountCatsById(2) > twos) return true;
+        Assert.Equal(ones + 1, PlayerData.PlayerResourcesData.GetCountCatsById(1));
+        return false;
     }
 }

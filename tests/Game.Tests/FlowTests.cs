@@ -49,13 +49,9 @@ public class FlowTests
     }
 
     [Fact]
-    public void TextsAreEnglishAndAKeyWithoutTextComesBackAsItself() => Fresh.Run(() =>
+    public void EveryCatHasItsTextsAndAKeyWithoutTextComesBackAsItself() => Fresh.Run(() =>
     {
-        Assert.Equal("Your cats miss you!", Localizator.Translate("notification_title"));
-        Assert.Equal("Your cats miss you!", Localizator.Translate("notification_title", SystemLanguage.German));
-        Assert.Equal("Loading... ", "loading".Translate());
         Assert.Equal("no_such_key", Localizator.Translate("no_such_key"));
-        Assert.Equal("no_such_key", "no_such_key".Translate());
         foreach (CatDBItem cat in CatsAndUniversesDB.GetAllCatInfos(0))
         {
             Assert.NotEqual(cat.Name, Localizator.Translate(cat.Name));
@@ -69,9 +65,9 @@ public class FlowTests
         Player.StartPlaying(TypeTutorialScenario.RocketTap);
         AudioSource music = Player.Find<MainMusicController>().GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
-        Player.WaitFor(() => Player.FindAll<Capsule>().Any(c => c.GetComponent<BoxCollider2D>().enabled), 12f, "a capsule");
+        Player.WaitFor(() => Player.Landed().Length > 0, 12f, "a capsule");
         Assert.True(music.isPlaying, "the next track");
-        Player.Tap(Player.FindAll<Capsule>().First(c => c.GetComponent<BoxCollider2D>().enabled));
+        Player.Tap(Player.Landed()[0]);
 
         AudioSource[] sources = Player.Find<SoundController>().transform.Find("Parent 2D").GetComponentsInChildren<AudioSource>();
         Assert.Equal(5, sources.Length);

@@ -5,14 +5,12 @@ using Xunit;
 
 public class MagnetHatTests
 {
-    /// <summary>Every tutorial scenario, so none steps in.</summary>
-    static readonly TypeTutorialScenario[] Passed = System.Enum.GetValues<TypeTutorialScenario>().Skip(1).ToArray();
     static int magnetUsagesFinished;
 
     [Fact]
     public void UfoMagnetPullsAPairIntoTheNextCat() => Fresh.Run(() =>
     {
-        Player.StartPlaying(Passed);
+        Player.StartPlaying(Player.WholeTutorial);
         PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.UseMagnetTime).AddLevel();
         GameController.Instance.UseMagnetTimerDriver();
         PlayerData.PlayerProgressData.AddNewCatInRegion(0);
@@ -28,7 +26,7 @@ public class MagnetHatTests
     [Fact]
     public void MagnetPopupMergesThePairForADiamond() => Fresh.Run(() =>
     {
-        Player.StartPlaying(Passed);
+        Player.StartPlaying(Player.WholeTutorial);
         GameController.Instance.MagnetUsageFinishedEvent += () => magnetUsagesFinished++;
         PlayerData.PlayerProgressData.AddNewCatInRegion(0);
         SetDiamonds(0);
@@ -53,7 +51,7 @@ public class MagnetHatTests
     [Fact]
     public void MagnetPairIsTheLowestLevelAndNeverIntoALockedRegion() => Fresh.Run(() =>
     {
-        Player.StartPlaying(Passed);
+        Player.StartPlaying(Player.WholeTutorial);
         foreach (int id in new[] { 5, 5, 2, 1, 1, 2 }) PlayerData.PlayerResourcesData.AddNewCat(new CatItem { Id = id, IdRegion = 0 });
         Assert.Equal(new[] { 1, 1 }, GuiController.Instance.MainGameWindow.TryApplyMagnet().Select(c => c.Id));
 
@@ -67,7 +65,7 @@ public class MagnetHatTests
     [Fact]
     public void MagnetPopupSpendsNothingOnAPairPastLevel22() => Fresh.Run(() =>
     {
-        Player.StartPlaying(Passed);
+        Player.StartPlaying(Player.WholeTutorial);
         for (int region = 0; region < 5; region++)
             while (PlayerData.PlayerProgressData.GetCountOpenedCatsInRegion(region) < (region < 4 ? 6 : 1))
                 PlayerData.PlayerProgressData.AddNewCatInRegion(region);
@@ -97,13 +95,12 @@ public class MagnetHatTests
         string folder = Fresh.NewFolder();
         Fresh.Run(() =>
         {
-            Player.StartPlaying(Passed);
+            Player.StartPlaying(Player.WholeTutorial);
             PlayerData.PlayerProgressData.AddNewCatInRegion(0);
             for (int id = 0; id < 2; id++) GameController.Instance.CreateCat(id, CatsLifeZone.GetRandomVector2, false);
             SetDiamonds(1);
 
-            Player.OpenLab();
-            Player.Tap(Player.FindAll<ButtonInLaboratory>().First(b => b.name == "HatShopButton"));
+            Player.OpenLab("HatShopButton");
             Press("HatShopPopup", "CatsScrollNext");
             Press("HatShopPopup", "HatsScrollNext");
             Press("HatShopPopup", "BuyButton");
@@ -125,7 +122,7 @@ public class MagnetHatTests
     [Fact]
     public void HatIsBoughtOnceForItsPriceThenChosenFree() => Fresh.Run(() =>
     {
-        Player.StartPlaying(Passed);
+        Player.StartPlaying(Player.WholeTutorial);
         GameController.Instance.CreateCat(0, CatsLifeZone.GetRandomVector2, false);
         SetDiamonds(0);
         PlayerData.PlayerResourcesData.RemoveMoney(PlayerData.PlayerResourcesData.Coins, TypeMoney.Coin, false, true);

@@ -31,6 +31,30 @@ public static class Player
         Engine.Step();
     }
 
+    /// <summary>Every tutorial scenario: a player past the tutorial, where none steps in.</summary>
+    public static TypeTutorialScenario[] WholeTutorial => Enum.GetValues<TypeTutorialScenario>().Where(s => s != TypeTutorialScenario.None).ToArray();
+
+    /// <summary>The capsules that have landed and can be opened.</summary>
+    public static Capsule[] Landed() => FindAll<Capsule>().Where(c => c.GetComponent<BoxCollider2D>().enabled).ToArray();
+
+    /// <summary>Waits for a capsule to land and opens it.</summary>
+    public static void OpenCapsule()
+    {
+        WaitFor(() => Landed().Length > 0, 12f, "a capsule to land");
+        Tap(Landed()[0]);
+    }
+
+    /// <summary>Waits until the popup of the class is shown and can be pressed.</summary>
+    public static T Shown<T>() where T : BasePopup
+    {
+        WaitFor(() => GuiController.Instance?.GetActivePopup<T>() is T p && p.GetComponent<CanvasGroup>().interactable, 3f, typeof(T).Name);
+        return GuiController.Instance.GetActivePopup<T>();
+    }
+
+    /// <summary>Presses the named button on screen inside the thing.</summary>
+    public static void Press(Component root, string button) =>
+        Tap(root.GetComponentsInChildren<UnityEngine.UI.Button>(true).Where(b => b.name == button).OrderBy(b => !b.gameObject.activeInHierarchy).First());
+
     /// <summary>Drags the thing to the world position, as a finger on the screen.</summary>
     public static void Drag(Component thing, Vector3 to)
     {
@@ -44,11 +68,12 @@ public static class Player
         Engine.Step();
     }
 
-    /// <summary>Opens the laboratory panel by its tab, unless it is open.</summary>
-    public static void OpenLab()
+    /// <summary>Opens the laboratory panel by its tab, unless it is open, then presses the named button in it.</summary>
+    public static void OpenLab(string button = null)
     {
         if (!Find<LaboratoryPanel>().GetComponent<CanvasGroup>().blocksRaycasts)
             Tap(FindAll<UnityEngine.UI.Button>().First(b => b.name == "LabButton"));
+        if (button != null) Press(Find<LaboratoryPanel>(), button);
     }
 
     public static T[] FindAll<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();

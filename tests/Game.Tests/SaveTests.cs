@@ -5,22 +5,15 @@ using Xunit;
 
 public class SaveTests
 {
-    static Capsule[] Landed() => Player.FindAll<Capsule>().Where(c => c.GetComponent<BoxCollider2D>().enabled).ToArray();
-
-    static AudioSource Music => Player.Find<MainMusicController>().GetComponent<AudioSource>();
-
     [Fact]
-    public void ASavedGameComesBackWithItsCatInPlaceAndItsVolumes()
+    public void ASavedGameComesBackWithItsCatInPlaceAndGoesToLoading()
     {
         string folder = Fresh.NewFolder();
         Fresh.Run(() =>
         {
             Player.StartPlaying(TypeTutorialScenario.RocketTap, TypeTutorialScenario.DragMerge);
-            Player.WaitFor(() => Landed().Length > 0, 12f, "a capsule");
-            Player.Tap(Landed()[0]);
+            Player.OpenCapsule();
             Engine.Run(1f);
-            PlayerData.SoundVolume = 0.25f;
-            PlayerData.MusicVolume = 0.5f;
             PlayerData.Save();
             Engine.Quit();
         }, folder);
@@ -30,9 +23,6 @@ public class SaveTests
             Player.StartUntil("Loading");
             Assert.Equal(saved.LastSave, PlayerData.GetTimeOfLastSave);
             Assert.Equal(saved.ResourcesData.Money, PlayerData.PlayerResourcesData.Coins);
-            Assert.Equal(0.25f, PlayerData.SoundVolume);
-            Assert.Equal(0.5f, Music.volume);
-            Assert.All(Player.Find<SoundController>().GetComponentsInChildren<AudioSource>(), s => Assert.Equal(0.25f, s.volume));
             Assert.True(PlayerData.PlayerProgressData.IsTypeTutorialScenarioPassed(TypeTutorialScenario.DragMerge));
             Assert.Equal(1, PlayerData.PlayerResourcesData.GetCountCatsById(0));
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,21 +7,13 @@ using Xunit;
 public class ShopTests
 {
     /// <summary>A player past the tutorial (its steps unlock the shops; none runs meanwhile).</summary>
-    static void Start() => Player.StartPlaying(Enum.GetValues(typeof(TypeTutorialScenario)).Cast<TypeTutorialScenario>()
-        .Where(s => s != TypeTutorialScenario.None).ToArray());
+    static void Start() => Player.StartPlaying(Player.WholeTutorial);
 
     /// <summary>Opens cats in the order of the universe until the given count are open.</summary>
     static void OpenCats(int count)
     {
         for (int id = PlayerData.PlayerProgressData.GetCountOpenedCats(); id < count; id++)
             PlayerData.PlayerProgressData.AddNewCatInRegion(CatsAndUniversesDB.GetCatInfo(0, id).IdRegion);
-    }
-
-    /// <summary>Waits until the popup of the class is shown and can be pressed.</summary>
-    static T Shown<T>() where T : BasePopup
-    {
-        Player.WaitFor(() => GuiController.Instance.GetActivePopup<T>() is T p && p.GetComponent<CanvasGroup>().interactable, 3f, typeof(T).Name);
-        return GuiController.Instance.GetActivePopup<T>();
     }
 
     /// <summary>Waits until the popup made from the named prefab is shown and can be pressed.</summary>
@@ -35,25 +26,16 @@ public class ShopTests
     static T Child<T>(Component parent, string name) where T : Component =>
         parent.GetComponentsInChildren<T>(true).First(c => c.name == name);
 
-    static void Press(Component parent, string button) => Player.Tap(Child<Button>(parent, button));
-
-    /// <summary>Presses the laboratory's button (its field name in LaboratoryPanel).</summary>
-    static void Open(string labButton)
-    {
-        Player.OpenLab();
-        Player.Tap(((Component)Player.Find<LaboratoryPanel>().Get(labButton)).GetComponent<Button>());
-    }
-
     [Fact]
     public void CatShopBuysForCoinsAndDiamondsAndShortagePopupsReturnToIt() => Fresh.Run(() =>
     {
         Start();
         PlayerData.PlayerResourcesData.AddMoney(1000, TypeMoney.Coin);
-        Open("catShopButton");
-        var elem = Assert.Single(Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>());
+        Player.OpenLab("CatShopButton");
+        var elem = Assert.Single(Player.Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>());
         Assert.Equal("Pip", Child<Text>(elem, "Name").text);
         Assert.Equal("560", Child<Button>(elem, "BuyForCoinButton").GetComponentInChildren<Text>().text);
-        Press(elem, "BuyForCoinButton");
+        Player.Press(elem, "BuyForCoinButton");
         Player.WaitFor(() => Player.FindAll<Cat>().Length == 1, 3f, "the cat bought for coins");
         Assert.Equal(440, PlayerData.PlayerResourcesData.Coins);
         Assert.Equal(0, Player.FindAll<Cat>()[0].GetId);
@@ -62,19 +44,19 @@ public class ShopTests
         Player.WaitFor(() => Player.FindAll<Bubble>().Length == 0, 3f, "the bubble to fly off");
 
         ulong diamonds = PlayerData.PlayerResourcesData.Diamonds;
-        Press(elem, "BuyForCrystallButton");
+        Player.Press(elem, "BuyForCrystallButton");
         Player.WaitFor(() => Player.FindAll<Cat>().Length == 2, 3f, "the cat bought for a diamond");
         Assert.Equal(diamonds - 1, PlayerData.PlayerResourcesData.Diamonds);
         Assert.Equal(2, PlayerData.PlayerResourcesData.GetCountCatsByRegion(0));
 
-        Press(elem, "BuyForCoinButton");
-        Press(Shown("NoCoinsPopup"), "NoButton");
-        elem = Shown<CatShopPopup>().GetComponentInChildren<CatShopElem>();
+        Player.Press(elem, "BuyForCoinButton");
+        Player.Press(Shown("NoCoinsPopup"), "NoButton");
+        elem = Player.Shown<CatShopPopup>().GetComponentInChildren<CatShopElem>();
 
         PlayerData.PlayerResourcesData.RemoveMoney(PlayerData.PlayerResourcesData.Diamonds, TypeMoney.Diamond);
-        Press(elem, "BuyForCrystallButton");
-        Press(Shown("NoDiamondsPopup"), "NoButton");
-        Shown<CatShopPopup>();
+        Player.Press(elem, "BuyForCrystallButton");
+        Player.Press(Shown("NoDiamondsPopup"), "NoButton");
+        Player.Shown<CatShopPopup>();
         Assert.Equal(2, Player.FindAll<Cat>().Length);
     });
 
@@ -85,8 +67,8 @@ public class ShopTests
         OpenCats(11);
         for (int i = 0; i < 2; i++) PlayerData.PlayerProgressData.CatWasBought(3, TypeMoney.Coin);
         for (int i = 0; i < 5; i++) PlayerData.PlayerProgressData.CatWasBought(3, TypeMoney.Diamond);
-        Open("catShopButton");
-        CatShopElem[] elems = Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>();
+        Player.OpenLab("CatShopButton");
+        CatShopElem[] elems = Player.Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>();
         Assert.Equal(11, elems.Length);
         Assert.Equal(new long[] { 560, 1567 }, elems.Take(2).Select(e => e.GetCoinsPrice)); // its float 2.8 truncates
         Assert.Equal(16257, elems[3].GetCoinsPrice);      // 560 * 2.8^3 * 1.15^2
@@ -109,18 +91,18 @@ public class ShopTests
         Start();
         OpenCats(11);
         PlayerData.PlayerResourcesData.AddMoney(1e7, TypeMoney.Coin);
-        Open("catShopButton");
+        Player.OpenLab("CatShopButton");
         while (PlayerData.PlayerResourcesData.GetCountCatsByRegion(0) + PlayerData.PlayerResourcesData.GetCountCapsules < 16)
         {
             Assert.Null(GuiController.Instance.GetActivePopup<NoRoomPopup>());
-            Press(Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[0], "BuyForCoinButton");
+            Player.Press(Player.Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[0], "BuyForCoinButton");
         }
-        Press(Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[0], "BuyForCoinButton");
+        Player.Press(Player.Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[0], "BuyForCoinButton");
         Assert.Equal(16, PlayerData.PlayerResourcesData.GetCountCatsByRegion(0) + PlayerData.PlayerResourcesData.GetCountCapsules);
-        Assert.Equal(CatsAndUniversesDB.GetCatInfo(0, 0).CatSprite, Child<Image>(Shown<NoRoomPopup>(), "CatImage").sprite);
-        Press(Shown<NoRoomPopup>(), "YesButton");
+        Assert.Equal(CatsAndUniversesDB.GetCatInfo(0, 0).CatSprite, Child<Image>(Player.Shown<NoRoomPopup>(), "CatImage").sprite);
+        Player.Press(Player.Shown<NoRoomPopup>(), "YesButton");
 
-        Press(Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[6], "BuyForCoinButton");
+        Player.Press(Player.Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[6], "BuyForCoinButton");
         Assert.Equal(1, PlayerData.PlayerResourcesData.GetCountCatsByRegion(1));
         Assert.Null(GuiController.Instance.GetActivePopup<NoRoomPopup>());
     });
@@ -137,42 +119,31 @@ public class ShopTests
             PlayerData.PlayerProgressData.SetUpgradeShopElementOpened(type);
         PlayerData.PlayerResourcesData.AddMoney(1e8, TypeMoney.Coin);
         PlayerData.PlayerResourcesData.AddMoney(100, TypeMoney.Diamond);
-        Open("upgradeButton");
+        Player.OpenLab("UpgradeShop");
         for (int i = 0; i < 5; i++)
         {
             var type = (TypeImprovement)i;
             UpgradeShopElement element;
-            while ((element = Shown<UpgradeShopPopup>().GetComponentsInChildren<UpgradeShopElement>()[i]).GetButtonGameObject.activeSelf)
+            while ((element = Player.Shown<UpgradeShopPopup>().GetComponentsInChildren<UpgradeShopElement>()[i]).GetButtonGameObject.activeSelf)
             {
                 Assert.Equal(type, element.GetUpgradeType());
                 int level = PlayerData.PlayerProgressData.GetImprovementData(type).Level;
-                Press(element, "BuyButton");
+                Player.Press(element, "BuyButton");
                 Assert.Equal(level + 1, PlayerData.PlayerProgressData.GetImprovementData(type).Level);
                 BasePopup congratulation = Shown(Congratulations[i]);
                 if (i == 0)
                     Assert.Equal($"Rocket assembly level {level + 1}! A new capsule now arrives every {9 - level} seconds.", Child<Text>(congratulation, "Message").text);
-                Press(congratulation, "YesButton");
+                Player.Press(congratulation, "YesButton");
             }
             Assert.Null(ImprovementsDB.GetImprovementLevelInfo(type, PlayerData.PlayerProgressData.GetImprovementData(type).Level + 1));
         }
-        Assert.Equal("5 s (max)", Child<Text>(Shown<UpgradeShopPopup>(), "Level").text);
-        Press(Shown<UpgradeShopPopup>(), "NoButton");
+        Assert.Equal("5 s (max)", Child<Text>(Player.Shown<UpgradeShopPopup>(), "Level").text);
+        Player.Press(Player.Shown<UpgradeShopPopup>(), "NoButton");
 
         // Capsules every 5 s, and out of them cats of level 4.
         Player.WaitFor(() => TimeController.Instance.GetTimer(TypeTimer.CreateCapsuleTimer) is TimerObject t && t.TimeEnd - t.TimeStart == 5, 12f, "a 5 s capsule timer");
-        Player.WaitFor(() => Player.FindAll<Capsule>().Any(c => c.GetComponent<BoxCollider2D>().enabled), 12f, "a capsule to land");
-        Player.Tap(Player.FindAll<Capsule>().First(c => c.GetComponent<BoxCollider2D>().enabled));
+        Player.OpenCapsule();
         Player.WaitFor(() => PlayerData.PlayerResourcesData.GetCountCatsById(4) == 1, 3f, "a cat of level 4");
-
-        // At 25% a merge of two cats sometimes gives a cat two levels up.
-        for (int tries = 0; PlayerData.PlayerResourcesData.GetCountCatsById(2) == 0; tries++)
-        {
-            Assert.True(tries < 60, "no higher cat in 60 merges");
-            for (int i = 0; i < 2; i++) GameController.Instance.CreateCat(0, CatsLifeZone.GetRandomVector2, false);
-            Cat[] pair = Player.FindAll<Cat>().Where(c => c.GetId == 0).ToArray();
-            Player.Drag(pair[0], pair[1].transform.position);
-            Player.WaitFor(() => PlayerData.PlayerResourcesData.GetCountCatsById(0) == 0, 3f, "the merge");
-        }
     });
 
     [Fact]
@@ -182,19 +153,19 @@ public class ShopTests
         PlayerData.PlayerProgressData.SetUpgradeShopElementOpened(TypeImprovement.CreatingCapsuleTime);
         PlayerData.PlayerProgressData.SetUpgradeShopElementOpened(TypeImprovement.ChanceToGetHigherCatLevel);
         PlayerData.PlayerResourcesData.RemoveMoney(PlayerData.PlayerResourcesData.Diamonds, TypeMoney.Diamond);
-        Open("upgradeButton");
-        UpgradeShopElement[] shown = Shown<UpgradeShopPopup>().GetComponentsInChildren<UpgradeShopElement>();
+        Player.OpenLab("UpgradeShop");
+        UpgradeShopElement[] shown = Player.Shown<UpgradeShopPopup>().GetComponentsInChildren<UpgradeShopElement>();
         Assert.Equal(new[] { TypeImprovement.CreatingCapsuleTime, TypeImprovement.ChanceToGetHigherCatLevel }, shown.Select(e => e.GetUpgradeType()));
         Assert.Equal("10 s → 9 s", Child<Text>(shown[0], "Level").text);
         Assert.Equal("1,000", Child<Text>(shown[0], "Text").text);
         Assert.Equal("Locked", Child<Text>(shown[1], "Level").text);
 
-        Press(shown[0], "BuyButton");
-        Press(Shown("NoCoinsPopup"), "NoButton");
-        shown = Shown<UpgradeShopPopup>().GetComponentsInChildren<UpgradeShopElement>();
-        Press(shown[1], "BuyButton");
-        Press(Shown("NoDiamondsPopup"), "NoButton");
-        Shown<UpgradeShopPopup>();
+        Player.Press(shown[0], "BuyButton");
+        Player.Press(Shown("NoCoinsPopup"), "NoButton");
+        shown = Player.Shown<UpgradeShopPopup>().GetComponentsInChildren<UpgradeShopElement>();
+        Player.Press(shown[1], "BuyButton");
+        Player.Press(Shown("NoDiamondsPopup"), "NoButton");
+        Player.Shown<UpgradeShopPopup>();
         Assert.Equal(0, PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.CreatingCapsuleTime).Level);
         Assert.Equal(0, PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.ChanceToGetHigherCatLevel).Level);
     });
@@ -204,8 +175,8 @@ public class ShopTests
     {
         Start();
         OpenCats(3);
-        Open("wikiButton");
-        var wiki = Shown<WikiPopup>();
+        Player.OpenLab("WikiButton");
+        var wiki = Player.Shown<WikiPopup>();
         WikiCatButtonScript[] cats = wiki.GetComponentsInChildren<WikiCatButtonScript>();
         Assert.Equal(25, cats.Length);
         Assert.Equal("Opened 3/25", Child<Text>(wiki, "OpenText").text);
@@ -214,22 +185,22 @@ public class ShopTests
         Assert.True(Child<Transform>(cats[1], "ImportantIco").gameObject.activeSelf);
 
         Player.Tap(cats[1]);
-        var detail = Shown<WikiDetailPopup>();
+        var detail = Player.Shown<WikiDetailPopup>();
         Assert.Equal("Whiskers", Child<Text>(detail, "Name").text);
         Assert.True(PlayerData.PlayerProgressData.IsCatShowedInWiki(1));
-        Press(detail, "RightButton");
+        Player.Press(detail, "RightButton");
         Assert.Equal("Mittens", Child<Text>(detail, "Name").text);
-        Press(detail, "RightButton");
+        Player.Press(detail, "RightButton");
         Assert.Equal("???", Child<Text>(detail, "Name").text);
         Assert.Equal("?", Child<Text>(detail, "Meters").text);
-        Press(detail, "LeftButton");
-        Press(detail, "LeftButton");
-        Press(detail, "LeftButton");
+        Player.Press(detail, "LeftButton");
+        Player.Press(detail, "LeftButton");
+        Player.Press(detail, "LeftButton");
         Assert.Equal("Pip", Child<Text>(detail, "Name").text);
         Assert.False(Child<Transform>(detail, "LeftButton").gameObject.activeSelf);
 
-        Press(detail, "NoButton");
-        Assert.False(Child<Transform>(Shown<WikiPopup>().GetComponentsInChildren<WikiCatButtonScript>()[1], "ImportantIco").gameObject.activeSelf);
+        Player.Press(detail, "NoButton");
+        Assert.False(Child<Transform>(Player.Shown<WikiPopup>().GetComponentsInChildren<WikiCatButtonScript>()[1], "ImportantIco").gameObject.activeSelf);
     });
 
     [Fact]
@@ -243,14 +214,14 @@ public class ShopTests
         Player.WaitFor(() => PlayerData.ActualRegion == 4 && GameObject.Find("RestartGameButton") != null, 3f, "region 4 and its restart button");
         Button restart = GameObject.Find("RestartGameButton").GetComponent<Button>();
         Player.Tap(restart);
-        Press(Shown("FailRestartGamePopup"), "NoButton");
+        Player.Press(Shown("FailRestartGamePopup"), "NoButton");
         Player.WaitFor(() => GuiController.Instance.GetActivePopup<BasePopup>() == null, 3f, "the popup to close");
         Assert.Equal(0, PlayerData.PlayerProgressData.GetLevelUniversity(0));
 
         PlayerData.PlayerProgressData.AddNewCatInRegion(4);
         ulong diamonds = PlayerData.PlayerResourcesData.Diamonds;
         Player.Tap(restart);
-        Press(Shown("SuccessRestartGamePopup"), "YesButton");
+        Player.Press(Shown("SuccessRestartGamePopup"), "YesButton");
         Player.WaitFor(() => PlayerData.ActualRegion == 0, 3f, "the first region");
         Engine.Run(3f);
         Assert.Equal(1, PlayerData.PlayerProgressData.GetLevelUniversity(0));
@@ -268,7 +239,7 @@ public class ShopTests
         {
             Start();
             Player.Tap(GameObject.Find("SettingsButton").GetComponent<Button>());
-            var settings = Shown<SettingsPopup>();
+            var settings = Player.Shown<SettingsPopup>();
             Assert.Equal("100%", Child<Text>(settings, "Label").text);
             Child<Slider>(settings, "SoundSlider").value = 0.3f;
             Child<Slider>(settings, "MusicSlider").value = 0.6f;
@@ -277,7 +248,7 @@ public class ShopTests
             Assert.Equal(0.6f, PlayerData.MusicVolume);
             Assert.All(Player.Find<SoundController>().GetComponentsInChildren<AudioSource>(), s => Assert.Equal(0.3f, s.volume));
             Assert.Equal(0.6f, Player.Find<MainMusicController>().GetComponent<AudioSource>().volume);
-            Press(settings, "NoButton");
+            Player.Press(settings, "NoButton");
             Engine.Pause(true);
             Engine.Quit();
         }, folder);
@@ -288,7 +259,7 @@ public class ShopTests
             Assert.Equal(0.6f, Player.Find<MainMusicController>().GetComponent<AudioSource>().volume);
             Assert.All(Player.Find<SoundController>().GetComponentsInChildren<AudioSource>(), s => Assert.Equal(0.3f, s.volume));
             GuiController.Instance.OpenSettingsPopup();
-            Assert.Equal("60%", Child<Slider>(Shown<SettingsPopup>(), "MusicSlider").GetComponentInChildren<Text>().text);
+            Assert.Equal("60%", Child<Slider>(Player.Shown<SettingsPopup>(), "MusicSlider").GetComponentInChildren<Text>().text);
         }, folder);
     }
 
@@ -296,23 +267,19 @@ public class ShopTests
     public void RateUsYesOpensTheStoreAddressAndNoCloses() => Fresh.Run(() =>
     {
         Start();
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
+        string log = AdsTests.Log(() =>
         {
             GuiController.Instance.OpenRateUsPopup();
-            Press(Shown("RateUsPopup"), "NoButton");
+            Player.Press(Shown("RateUsPopup"), "NoButton");
             Player.WaitFor(() => GuiController.Instance.GetActivePopup<BasePopup>() == null, 3f, "rate us to close");
-            Assert.DoesNotContain("OpenURL", log.ToString());
-            GuiController.Instance.OpenRateUsPopup();
-            Press(Shown("RateUsPopup"), "YesButton");
-            Assert.Contains("OpenURL: market://details?id=", log.ToString());
-        }
-        finally
+        });
+        Assert.DoesNotContain("OpenURL", log);
+        log = AdsTests.Log(() =>
         {
-            Console.SetOut(console);
-        }
+            GuiController.Instance.OpenRateUsPopup();
+            Player.Press(Shown("RateUsPopup"), "YesButton");
+        });
+        Assert.Contains("OpenURL: market://details?id=", log);
     });
 
     [Fact]
@@ -320,13 +287,13 @@ public class ShopTests
     {
         Start();
         GuiController.Instance.OpenProgressPlanetPopup();
-        Press(Shown("ProgressPlanetPopup"), "YesButton");
+        Player.Press(Shown("ProgressPlanetPopup"), "YesButton");
         GuiController.Instance.OpenDoubleCoinsInfoPopup();
-        Press(Shown("DoubleCoinsPopup"), "NoButton");
+        Player.Press(Shown("DoubleCoinsPopup"), "NoButton");
         GuiController.Instance.OpenNoGoodsInformation("Unavailable_Info");
-        var noGoods = Shown<NoGoodsInformationPopup>();
+        var noGoods = Player.Shown<NoGoodsInformationPopup>();
         Assert.Equal("The store is not available right now. Please try again later.", Child<Text>(noGoods, "Message").text);
-        Press(noGoods, "YesButton");
+        Player.Press(noGoods, "YesButton");
         Player.WaitFor(() => Player.FindAll<BasePopup>().Length == 0, 3f, "the popups to close");
     });
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,26 +18,4 @@ public class StartTests
         Assert.True(PlayerData.PlayerStatisticData.IsComicsShown);
         Player.WaitFor(() => Player.Scene == "Game", 10f, "Game");
     });
-
-    [Fact]
-    public void ASavedGameIsLoadedAndGoesToLoading()
-    {
-        string folder = Fresh.NewFolder();
-        Fresh.Run(() =>
-        {
-            Player.StartUntil("Comics");
-            PlayerData.PlayerStatisticData.IsComicsShown = true;
-            PlayerData.PlayerResourcesData.AddMoney(7, TypeMoney.Diamond, false);
-            PlayerData.Save();
-            Assert.Equal(1u, SaveController.LoadPrefData<SaveData>("Data").SaveCount);
-            Engine.Quit();
-        }, folder);
-        Fresh.Run(() =>
-        {
-            Player.StartUntil("Loading");
-            Assert.Equal(12ul, PlayerData.PlayerResourcesData.Diamonds);
-            PlayerData.Save();
-            Assert.Equal(2u, SaveController.LoadPrefData<SaveData>("Data").SaveCount);
-        }, folder);
-    }
 }

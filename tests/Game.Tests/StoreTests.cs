@@ -14,20 +14,8 @@ using Xunit;
 
 public class StoreTests
 {
-    static readonly TypeTutorialScenario[] AllScenarios =
-        ((TypeTutorialScenario[])Enum.GetValues(typeof(TypeTutorialScenario))).Where(s => s != TypeTutorialScenario.None).ToArray();
-
-    static T Shown<T>() where T : BasePopup
-    {
-        Player.WaitFor(() => GuiController.Instance?.GetActivePopup<T>() is T p && p.GetComponent<CanvasGroup>().interactable, 3f, typeof(T).Name);
-        return GuiController.Instance.GetActivePopup<T>();
-    }
-
     static void Gone<T>() where T : BasePopup =>
         Player.WaitFor(() => GuiController.Instance.GetActivePopup<T>() == null && BasePopup.GetCountPopups == 0, 3f, typeof(T).Name + " to close");
-
-    static void Press(Component root, string button) =>
-        Player.Tap(root.GetComponentsInChildren<Button>().First(b => b.name == button));
 
     static StoreElem Elem(StoreDiamondPopup store, string key) =>
         store.GetComponentsInChildren<StoreElem>().First(e => ((StoreGoodsKey)e.Get("keyOfGoods")).Key == key);
@@ -35,7 +23,7 @@ public class StoreTests
     static StoreDiamondPopup OpenStore()
     {
         Player.Tap(GameObject.Find("DiamondsButton").GetComponent<Button>());
-        return Shown<StoreDiamondPopup>();
+        return Player.Shown<StoreDiamondPopup>();
     }
 
     const string Pack1 = "com.selrarel.spacecats.crystall1pack";
@@ -43,12 +31,8 @@ public class StoreTests
     /// <summary>A first session past the tutorial: two cats from capsules merged into a new one, saved.</summary>
     static void FirstSession()
     {
-        Player.StartPlaying(AllScenarios);
-        for (int i = 0; i < 2; i++)
-        {
-            Player.WaitFor(() => Player.FindAll<Capsule>().Any(c => c.GetComponent<BoxCollider2D>().enabled), 12f, "a capsule to land");
-            Player.Tap(Player.FindAll<Capsule>().First(c => c.GetComponent<BoxCollider2D>().enabled));
-        }
+        Player.StartPlaying(Player.WholeTutorial);
+        for (int i = 0; i < 2; i++) Player.OpenCapsule();
         Cat[] cats = Player.FindAll<Cat>();
         Player.Drag(cats[0], cats[1].transform.position);
         Player.WaitFor(() => PlayerData.PlayerProgressData.GetCountOpenedCats() == 2, 3f, "the merge");
@@ -66,7 +50,7 @@ public class StoreTests
     [Fact]
     public void StoreListsThePacksAndAPurchaseEndsUnpaid() => Fresh.Run(() =>
     {
-        Player.StartPlaying(AllScenarios);
+        Player.StartPlaying(Player.WholeTutorial);
         ulong diamonds = PlayerData.PlayerResourcesData.Diamonds;
         var store = OpenStore();
         var elems = store.GetComponentsInChildren<StoreElem>();
@@ -76,7 +60,7 @@ public class StoreTests
 
         for (int i = 0; i < 2; i++)
         {
-            Press(Elem(store, Pack1), "BuyButton");
+            Player.Press(Elem(store, Pack1), "BuyButton");
             Gone<StoreDiamondPopup>();
             Assert.False(StoreElem.IsPurchaseProcess);
             Assert.Equal(diamonds, PlayerData.PlayerResourcesData.Diamonds);
@@ -96,14 +80,15 @@ public class StoreTests
             ulong diamonds = PlayerData.PlayerResourcesData.Diamonds;
             var free = Elem(OpenStore(), "Diamond_Free");
             Player.WaitFor(() => ((GameObject)free.Get("buttonBuyAvailable")).activeSelf, 1f, "the free diamond's button");
-            Press(free, "BuyButton");
-            var goods = Shown<TakeDiamondGoodsPopup>();
+            Player.Press(free, "BuyButton");
+            var goods = Player.Shown<TakeDiamondGoodsPopup>();
             Assert.Equal(diamonds + 1, PlayerData.PlayerResourcesData.Diamonds);
             Assert.StartsWith("1 ", ((Text)goods.Get("countText")).text);
-            Press(goods, "YesButton");
-            Shown<StoreDiamondPopup>();
+            Player.Press(goods, "YesButton");
+            Player.Shown<StoreDiamondPopup>();
             Assert.Equal(diamonds + 1, PlayerData.PlayerResourcesData.Diamonds);
             Assert.False(StoreElem.IsPurchaseProcess);
+            Assert.Equal(1, PlayerPrefs.GetInt("IsAdsActive", 1));
         }, folder);
     }
 
@@ -121,7 +106,7 @@ public class StoreTests
             var timeText = (Text)info.Get("timeText");
             Assert.False(timeText.gameObject.activeSelf);
             Player.Tap(info.GetComponent<Button>());
-            var popup = Shown<DoubleCoinsForAdsPopup>();
+            var popup = Player.Shown<DoubleCoinsForAdsPopup>();
             Player.Tap(popup.GetUseAdsButton().GetComponent<Button>());
             Player.WaitFor(() => TimeController.Instance.GetTimer(TypeTimer.DoubleCoinsTimer) != null, 1f, "the double coins timer");
             Assert.Equal(2 * cps, PlayerData.PlayerResourcesData.CoinsPerSecond);
@@ -145,7 +130,7 @@ public class StoreTests
             Player.StartUntil("Loading");
             var save = (SaveData)typeof(PlayerData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null).Get("playerSave");
             save.LastSave = DateTime.Now.AddMinutes(-10);
-            var popup = Shown<StartCollectPopup>();
+            var popup = Player.Shown<StartCollectPopup>();
             double offered = (double)popup.Get("coins");
             Assert.True(offered > 0);
             var video = (Button)popup.Get("videoButton");
@@ -163,7 +148,7 @@ public class StoreTests
         string folder = Fresh.NewFolder();
         Fresh.Run(() =>
         {
-            Player.StartPlaying(AllScenarios);
+            Player.StartPlaying(Player.WholeTutorial);
             for (int i = 0; i < 4; i++) PlayerData.PlayerProgressData.AddNewCatInRegion(0);
             PlayerData.Save();
             Engine.Quit();
@@ -171,12 +156,11 @@ public class StoreTests
         Fresh.Run(() =>
         {
             NextSession();
-            Player.OpenLab();
-            Player.Tap(GameObject.Find("CatShopButton").GetComponent<Button>());
-            var elem = Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[0];
+            Player.OpenLab("CatShopButton");
+            var elem = Player.Shown<CatShopPopup>().GetComponentsInChildren<CatShopElem>()[0];
             Player.WaitFor(() => ((GameObject)elem.Get("adsButton")).activeSelf, 1f, "the ad button");
             Assert.Equal(0, PlayerData.PlayerResourcesData.GetCountCatsByRegion(0));
-            Press(elem, "AdsButton");
+            Player.Press(elem, "AdsButton");
             Player.WaitFor(() => Player.FindAll<Cat>().Any(c => c.GetId == 0), 3f, "the cat");
             Assert.Equal(1, PlayerData.PlayerResourcesData.GetCountCatsById(0));
             Assert.Equal(1, PlayerData.PlayerResourcesData.GetCountCatsByRegion(0));
@@ -236,12 +220,12 @@ public class StoreTests
     }
 
     [Fact]
-    public void RemoteTablesFailedLeaveTheValuesAndFetchedUpdateThem()
+    public void RemoteTablesFailedLeaveTheValuesAndFetchedUpdateThemAndTheDiamondDropChance()
     {
         string folder = Fresh.NewFolder();
         Fresh.Run(() =>
         {
-            Player.StartPlaying(AllScenarios);
+            Player.StartPlaying(Player.WholeTutorial);
             Engine.Run(6f);
             Player.NoErrors();
             Assert.Equal(1000, ImprovementsDB.GetImprovementLevelInfo(TypeImprovement.CreatingCapsuleTime, 1).Price);
@@ -249,10 +233,10 @@ public class StoreTests
             Assert.False(PlayerPrefs.HasKey("managedStoreItemsDBValues") || PlayerPrefs.HasKey("dropChanceCrystal"));
 
             FetchTables("Improvement,Level 0,Level 1\nprice by level,,\nCreatingCapsuleTime,0,2000",
-                "Product,Count\ndropChanceCrystal,0.5\n" + Pack1 + ",70");
+                "Product,Count\ndropChanceCrystal,100\n" + Pack1 + ",70");
             Assert.Equal(2000, ImprovementsDB.GetImprovementLevelInfo(TypeImprovement.CreatingCapsuleTime, 1).Price);
             Assert.Equal(70, StoreItems.Get(Pack1).CountGoods);
-            Assert.Equal(0.5f, PlayerPrefs.GetFloat("dropChanceCrystal"));
+            Assert.Equal(100f, PlayerPrefs.GetFloat("dropChanceCrystal"));
             Engine.Quit();
         }, folder);
         Fresh.Run(() =>
@@ -261,15 +245,24 @@ public class StoreTests
             Engine.Run(6f);
             Player.NoErrors();
             Assert.Equal(2000, ImprovementsDB.GetImprovementLevelInfo(TypeImprovement.CreatingCapsuleTime, 1).Price);
-            Assert.Equal("70", ((Text)Elem(OpenStore(), Pack1).Get("moneyVisual")).text);
-            Assert.Equal(0.5f, GameController.Instance.GetComponent<CatController>().Get("dropCrystallChanceCoefficient"));
+            var store = OpenStore();
+            Assert.Equal("70", ((Text)Elem(store, Pack1).Get("moneyVisual")).text);
+            Player.Press(store, "NoButton");
+            Gone<StoreDiamondPopup>();
+
+            // At a hundred times the drop chance, a merge into cat 1 drops a diamond every time.
+            ulong diamonds = PlayerData.PlayerResourcesData.Diamonds;
+            for (int i = 0; i < 2; i++) GameController.Instance.CreateCat(0, CatsLifeZone.GetRandomVector2, false);
+            Cat[] pair = Player.FindAll<Cat>();
+            Player.Drag(pair[0], pair[1].transform.position);
+            Player.WaitFor(() => PlayerData.PlayerResourcesData.Diamonds == diamonds + 1, 5f, "a diamond from the merge");
         }, folder);
     }
 
     [Fact]
     public void TablesSkipTheirDescriptionAndEmptyCellsAndSetOnlyWhatTheyName() => Fresh.Run(() =>
     {
-        Player.StartPlaying(AllScenarios);
+        Player.StartPlaying(Player.WholeTutorial);
         Engine.Run(6f);
         FetchTables("Improvement,Level 0,Level 1,Level 2,Level 3\r\nCreatingCapsuleTime,9,9,9,9\r\n"
                 + "CreatingCapsuleTime,0,1500,,\r\nChanceToGetHigherCatLevel,0,1,2,3,4,5,6,7",
@@ -286,29 +279,25 @@ public class StoreTests
     [Fact]
     public void APurchaseCreditsItsGoodsAndAPaidOneTurnsAdsOff() => Fresh.Run(() =>
     {
-        Player.StartPlaying(AllScenarios);
+        Player.StartPlaying(Player.WholeTutorial);
         ulong diamonds = PlayerData.PlayerResourcesData.Diamonds;
-        StoreController.Instance.BuyComplite("Diamond_Free");
-        Assert.Equal(diamonds + 1, PlayerData.PlayerResourcesData.Diamonds);
-        Assert.Equal(1, PlayerPrefs.GetInt("IsAdsActive", 1));
-
         UnityEngine.Purchasing.StandInStoreController.TestPaid = true;
-        Press(Elem(OpenStore(), Pack1), "BuyButton");
+        Player.Press(Elem(OpenStore(), Pack1), "BuyButton");
         Gone<StoreDiamondPopup>();
-        Assert.Equal(diamonds + 61, PlayerData.PlayerResourcesData.Diamonds);
+        Assert.Equal(diamonds + 60, PlayerData.PlayerResourcesData.Diamonds);
         Assert.Equal(0, PlayerPrefs.GetInt("IsAdsActive", 1));
         StoreController.Instance.BuyComplite("no.such.product");
-        Assert.Equal(diamonds + 61, PlayerData.PlayerResourcesData.Diamonds);
+        Assert.Equal(diamonds + 60, PlayerData.PlayerResourcesData.Diamonds);
 
         for (int i = 1; i <= 2; i++)
         {
             GuiController.Instance.MainGameWindow.TryOpenOfferPopup();
-            var offer = Shown<StoreDiamondPopup>();
+            var offer = Player.Shown<StoreDiamondPopup>();
             var elem = Elem(offer, "com.selrarel.spacecats.specialoffer01");
             Assert.Equal("1000", ((Text)elem.Get("moneyVisual")).text);
-            Press(elem, "BuyButton");
+            Player.Press(elem, "BuyButton");
             Gone<StoreDiamondPopup>();
-            Assert.Equal(diamonds + 61 + 1000ul * (ulong)i, PlayerData.PlayerResourcesData.Diamonds);
+            Assert.Equal(diamonds + 60 + 1000ul * (ulong)i, PlayerData.PlayerResourcesData.Diamonds);
             Assert.Equal(4, PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.AutoCollectCoins).Level);
         }
         Assert.False(StoreElem.IsPurchaseProcess);
@@ -320,7 +309,7 @@ public class StoreTests
         string folder = Fresh.NewFolder();
         Fresh.Run(() =>
         {
-            Player.StartPlaying(AllScenarios);
+            Player.StartPlaying(Player.WholeTutorial);
             TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.OfferPurchase1000DiamondTimer, 48.0 * 3600.0);
             PlayerData.Save();
             Engine.Quit();

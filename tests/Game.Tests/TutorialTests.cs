@@ -27,27 +27,18 @@ public class TutorialTests
         }, 5f, "the pointer at " + thing.name);
     }
 
-    static T Shown<T>() where T : BasePopup
-    {
-        Player.WaitFor(() => GuiController.Instance.GetActivePopup<T>() is T p && p.GetComponent<CanvasGroup>().interactable, 3f, typeof(T).Name);
-        return GuiController.Instance.GetActivePopup<T>();
-    }
-
-    static void Press(Component popup, string button) =>
-        Player.Tap(popup.GetComponentsInChildren<Button>().First(x => x.name == button));
-
     static void ClosePopups()
     {
         while (GuiController.Instance.AnyPopupShowing())
         {
-            Press(Shown<BasePopup>(), "NoButton");
+            Player.Press(Player.Shown<BasePopup>(), "NoButton");
             Player.WaitFor(() => GuiController.Instance.GetActivePopup<BasePopup>() == null || GuiController.Instance.GetActivePopup<BasePopup>().GetComponent<CanvasGroup>().interactable, 3f, "the popup to close");
         }
     }
 
     static Button Find(string name) => GuiController.Instance.MainGameWindow.GetComponentsInChildren<Button>(true).First(x => x.name == name);
 
-    static Capsule LandedCapsule() => Player.FindAll<Capsule>().FirstOrDefault(x => x.GetComponent<BoxCollider2D>().enabled);
+    static Capsule LandedCapsule() => Player.Landed().FirstOrDefault();
 
     static bool MainCanvasBlocked => ((GameObject)GuiController.Instance.Get("blockPanelOfMainCanvas")).activeSelf;
 
@@ -83,7 +74,7 @@ public class TutorialTests
             Player.Drag(cats[0], cats[1].transform.position);
             Player.WaitFor(() => Passed(TypeTutorialScenario.DragMerge), 3f, "the merge");
             Assert.Equal(1f, GuiController.Instance.MainGameWindow.GetRegionButtonsController().GetComponent<CanvasGroup>().alpha);
-            Press(Shown<NewCatPopup>(), "YesButton");
+            Player.Press(Player.Shown<NewCatPopup>(), "YesButton");
             Player.WaitFor(() => !IsCapsuleTimerPaused && !MainCanvasBlocked, 3f, "the game to go on");
             Assert.False(TutorialController.Instance.IsTutorialActive());
 
@@ -94,7 +85,7 @@ public class TutorialTests
             Assert.True(Find("WikiButton").gameObject.activeSelf);
             WaitForPointerAt(Find("CatShopButton"));
             Player.Tap(Find("CatShopButton"));
-            Shown<CatShopPopup>();
+            Player.Shown<CatShopPopup>();
             Player.WaitFor(() => Passed(TypeTutorialScenario.ShowUnlock), 3f, "ShowUnlock to end");
             ClosePopups();
 
@@ -104,9 +95,9 @@ public class TutorialTests
             Player.WaitFor(() => doubleCoins.anchoredPosition.x == -400f, 3f, "the double coins button on screen");
             WaitForPointerAt(doubleCoins);
             Player.Tap(doubleCoins.GetComponent<Button>());
-            var x2 = Shown<DoubleCoinsForAdsPopup>();
+            var x2 = Player.Shown<DoubleCoinsForAdsPopup>();
             WaitForPointerAt(x2.GetUseAdsButton().transform);
-            Press(x2, "NoButton");
+            Player.Press(x2, "NoButton");
             Player.WaitFor(() => Passed(TypeTutorialScenario.X2Enable), 3f, "X2Enable to end");
 
             // CatShopEnable: the cat shop button, then the first element's coin button; the upgrade button unlocks.
@@ -114,7 +105,7 @@ public class TutorialTests
             Assert.False(Find("UpgradeShop").gameObject.activeSelf);
             WaitForPointerAt(Find("CatShopButton"));
             Player.Tap(Find("CatShopButton"));
-            var shop = Shown<CatShopPopup>();
+            var shop = Player.Shown<CatShopPopup>();
             WaitForPointerAt(shop.GetBuyForCoinsButtonInTheFirstElement().transform);
             Player.Tap(shop.GetBuyForCoinsButtonInTheFirstElement().GetComponent<Button>());
             Player.WaitFor(() => Passed(TypeTutorialScenario.CatShopEnable), 3f, "CatShopEnable to end");
@@ -127,7 +118,7 @@ public class TutorialTests
             WaitForActive(TypeTutorialScenario.UpgradeShop);
             WaitForPointerAt(Find("UpgradeShop"));
             Player.Tap(Find("UpgradeShop"));
-            var upgrades = Shown<UpgradeShopPopup>();
+            var upgrades = Player.Shown<UpgradeShopPopup>();
             WaitForPointerAt(upgrades.GetBuyForCoinsButtonInTheFirstElement().transform);
             Player.Tap(upgrades.GetBuyForCoinsButtonInTheFirstElement().GetComponent<Button>());
             Player.WaitFor(() => Passed(TypeTutorialScenario.UpgradeShop), 3f, "UpgradeShop to end");
@@ -153,9 +144,9 @@ public class TutorialTests
             Assert.True(swipe == null);
 
             // RateUs follows at once; closing it ends the tutorial and frees the main canvas.
-            var rateUs = Shown<BasePopup>();
+            var rateUs = Player.Shown<BasePopup>();
             Assert.Equal(TypeTutorialScenario.RateUs, Active);
-            Press(rateUs, "NoButton");
+            Player.Press(rateUs, "NoButton");
             Player.WaitFor(() => TutorialController.Instance.IsTutorialPass(), 3f, "the tutorial to end");
             Assert.False(MainCanvasBlocked);
             Engine.Quit();

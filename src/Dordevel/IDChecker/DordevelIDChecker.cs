@@ -2,7 +2,7 @@
  * Answers the ad and analytics ids of this application. The token settings are the
  * SerializationWrap asset that Resources finds at LocalTokenStoragePath; they are read once and
  * kept. Amplitude comes from the application's AmplitudeID; every other id comes from the
- * TokenData of the current platform. An id that is not set answers string.Empty.
+ * TokenData of the current platform.
  */
 using IDCheckerInternalDordevel;
 
@@ -18,29 +18,15 @@ namespace Dordevel.IDChecker
 		{
 			if (_tokenInformation == null)
 			{
-				var serializationWrap = SerializationWrap.ReadFromLocalStorage();
-				if (serializationWrap != null)
-				{
-					_tokenInformation = serializationWrap.Deserialize();
-				}
-			}
-			if (_tokenInformation == null)
-			{
-				return string.Empty;
+				_tokenInformation = SerializationWrap.ReadFromLocalStorage().Deserialize();
 			}
 
 			if (type == TokenType.Amplitude)
 			{
-				return _tokenInformation.AmplitudeID ?? string.Empty;
+				return _tokenInformation.AmplitudeID;
 			}
 
-			var tokenData = _tokenInformation.Data.Find(data => data.IsCurrentPlatform);
-			string token;
-			if (tokenData == null || !tokenData.Tokens.TryGetValue(type, out token) || token == null)
-			{
-				return string.Empty;
-			}
-			return token.Trim(' ');
+			return _tokenInformation.Data.Find(data => data.IsCurrentPlatform).Tokens[type];
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with AddListener,
-// RemoveListener, RemoveAllListeners and Invoke. A listener that is a named method of a
+// RemoveListener (UnityEvent) and Invoke. A listener that is a named method of a
 // UnityEngine.Object is kept as target and method name, as a scene file keeps a persistent call, so
 // Instantiate points it at the clone; any other listener is a runtime one and is not cloned.
 using System;
@@ -40,11 +40,6 @@ namespace UnityEngine.Events
             if (listener == null) return;
             calls.RemoveAll(c => c.action != null ? c.action.Equals(listener)
                 : ReferenceEquals(c.target, listener.Target) && c.methodName == listener.Method.Name);
-        }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
         }
 
         protected void InvokeCalls(object[] args)
@@ -89,8 +84,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
-
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
 
         public void Invoke(T0 arg0) => InvokeCalls(new object[] { arg0 });
     }

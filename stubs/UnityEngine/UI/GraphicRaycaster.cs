@@ -13,8 +13,6 @@ namespace UnityEngine.UI
         {
             None = 0,
             TwoD = 1,
-            ThreeD = 2,
-            All = 3,
         }
 
         [SerializeField] BlockingObjects m_BlockingObjects = BlockingObjects.None;

@@ -19,11 +19,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
 
-        public RectOffset padding
-        {
-            get => m_Padding;
-            set => m_Padding = value;
-        }
+        public RectOffset padding => m_Padding;
     }
 
     public class VerticalLayoutGroup : LayoutGroup
