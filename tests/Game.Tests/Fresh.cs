@@ -12,7 +12,7 @@ using Xunit;
 public static class Fresh
 {
     /// <summary>Runs the body (a lambda that captures nothing) in a fresh game on the given data folder,
-    /// or on a new empty one.</summary>
+    /// or on a new empty one that is removed afterwards.</summary>
     public static void Run(Action body, string dataFolder = null)
     {
         string folder = dataFolder ?? NewFolder();
@@ -32,6 +32,10 @@ public static class Fresh
             catch (TargetInvocationException ex)
             {
                 ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+            }
+            finally
+            {
+                if (dataFolder == null) Directory.Delete(folder, true);
             }
         }
     }
