@@ -196,14 +196,14 @@ namespace DG.Tweening
             }, endValue, duration, Lerp);
         }
 
-        // Image, Text, CanvasGroup, SpriteRenderer: a fade changes only the alpha of the colour it finds.
+        // Graphic (Image, Text), CanvasGroup, SpriteRenderer: a fade changes only the alpha of the colour it finds.
 
-        public static Tweener DOFade(this Image target, float endValue, float duration)
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             return To(target, () => target.color.a, a => target.color = WithAlpha(target.color, a), endValue, duration, Lerp);
         }
 
-        public static Tweener DOColor(this Image target, Color endValue, float duration)
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
             return To(target, () => target.color, c => target.color = c, endValue, duration, Lerp);
         }
@@ -211,16 +211,6 @@ namespace DG.Tweening
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
             return To(target, () => target.fillAmount, f => target.fillAmount = f, endValue, duration, Lerp);
-        }
-
-        public static Tweener DOFade(this Text target, float endValue, float duration)
-        {
-            return To(target, () => target.color.a, a => target.color = WithAlpha(target.color, a), endValue, duration, Lerp);
-        }
-
-        public static Tweener DOColor(this Text target, Color endValue, float duration)
-        {
-            return To(target, () => target.color, c => target.color = c, endValue, duration, Lerp);
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
