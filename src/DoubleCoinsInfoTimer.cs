@@ -57,6 +57,9 @@ public class DoubleCoinsInfoTimer : MonoBehaviour
         if ( timer.IsDone )
         {
             timeController.DestroyTimer(timer);
+            // Before the GameController is up (this Awake), it counts the coins without the timer itself.
+            if (GameController.Instance != null)
+                GameController.Instance.ReCalculateCPS();
             
             this.adsIcon.SetActive(true);
             this.timeBack.SetActive( false );

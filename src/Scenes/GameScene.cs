@@ -60,7 +60,7 @@ namespace Scenes
             lifeZone.offsetMax = new Vector2(-60f, -520f);
             new GameObject("CatsLifeZone", typeof(CatsLifeZone)).GetComponent<CatsLifeZone>().Set("catsLifeZoneRectTransform", lifeZone);
 
-            RegionButtonsController regions = RegionButtons(windowObject, window);
+            RegionButtonsController regions = RegionButtons(windowObject, window, scroll);
             GameObject labButton = Tab(windowObject, "LabButton", 0f, 200f);
             GameObject labPanel = Tab(windowObject, "LabPanel", 0f, 400f);
             var lab = labPanel.AddComponent<LaboratoryPanel>();
@@ -76,13 +76,21 @@ namespace Scenes
                 .Set("labButtonSpript", labButton.GetComponent<TabButtonSpript>())
                 .Set("labPanelSpript", labPanel.GetComponent<TabButtonSpript>())
                 .Set("closeLabBigButton", closeLab).Set("capsuleProgress", capsuleProgress);
-            scroll.OnSelectionPageChangedEvent.AddListener(window.TryChangeRegion);
+            // A page of a region not yet opened is the game's locked region (-1): its popup scrolls back.
+            scroll.OnSelectionPageChangedEvent.AddListener(page => window.TryChangeRegion(page < PlayerData.PlayerProgressData.GetCountOpenedRegions ? page : -1));
+            GameObject progress = SceneKit.Child(windowObject, "progress", typeof(Image), typeof(Button), typeof(ProgressBar));
+            window.Set("progress", progress.GetComponent<ProgressBar>());
 
             GameObject moneyPanel = SceneKit.Child(windowObject, "MoneyInformationPanel", typeof(MoneyInformationPanel), typeof(UnblurUiElement));
+            GameObject universe = SceneKit.Child(moneyPanel, "universeInfoObject");
+            moneyPanel.GetComponent<MoneyInformationPanel>().Set("universeInfoObject", universe)
+                .Set("universeInfoText", SceneKit.Child(universe, "universeInfoText", typeof(Text)).GetComponent<Text>());
             GameObject settings = SceneKit.Child(windowObject, "SettingsButton", typeof(Image), typeof(Button));
             GameObject diamonds = SceneKit.Child(moneyPanel, "DiamondsButton", typeof(Image), typeof(Button), typeof(DiamondPanelGlare));
             var doubleCoins = SceneKit.Child(windowObject, "DoubleCoinsInfoTimer", typeof(Image), typeof(Button), typeof(DoubleCoinsInfoTimer));
             ((RectTransform)doubleCoins.transform).anchoredPosition = new Vector2(-400f, 700f);
+            GameObject timeBack = SceneKit.Child(doubleCoins, "timeBack", typeof(Image), typeof(Button));
+            doubleCoins.GetComponent<DoubleCoinsInfoTimer>().Set("timeBack", timeBack);
             GameObject blockMain = Ui.Panel(mainCanvas, "BlockPanel", typeof(Image));
 
             GameObject unblurCanvas = Ui.Canvas("UnblurCanvas");
@@ -131,6 +139,8 @@ namespace Scenes
             magnetButton.GetComponent<Button>().onClick.AddListener(gui.OpenMagnetPopup);
             window.Set("magnetProgress", magnetButton.GetComponent<MagnetProgress>().Set("canvasGroup", magnetButton.GetComponent<CanvasGroup>()));
             doubleCoins.GetComponent<Button>().onClick.AddListener(gui.OpenDoubleCoinsForAdsPopup);
+            timeBack.GetComponent<Button>().onClick.AddListener(gui.OpenDoubleCoinsInfoPopup);
+            progress.GetComponent<Button>().onClick.AddListener(gui.OpenProgressPlanetPopup);
             capsuleProgress.gameObject.AddComponent<Button>().onClick.AddListener(game.CapsuleClickHandler);
 
             gameObject.GetComponent<CatController>().Set("catsParent", cats).Set("catPrefab", CatPrefab());
@@ -162,9 +172,9 @@ namespace Scenes
                 .Set("tutorialController", tutorial).Set("offerPurchasesController", offers);
         }
 
-        /// <summary>The region bar: five region buttons (a picture child each), the lock button, the
-        /// restart button and the glow under the active one.</summary>
-        static RegionButtonsController RegionButtons(GameObject window, MainGameWindow mainGameWindow)
+        /// <summary>The region bar: five region buttons (a picture child each) that scroll to their page,
+        /// the lock button, the restart button and the glow under the active one.</summary>
+        static RegionButtonsController RegionButtons(GameObject window, MainGameWindow mainGameWindow, HorizontalScrollSnap scroll)
         {
             GameObject bar = SceneKit.Child(window, "RegionButtons", typeof(CanvasGroup), typeof(RegionButtonsController));
             ((RectTransform)bar.transform).anchoredPosition = new Vector2(0f, -860f);
@@ -175,7 +185,7 @@ namespace Scenes
                 ((RectTransform)buttons[i].transform).anchoredPosition = new Vector2(-400f + 160f * i, 0f);
                 SceneKit.Child(buttons[i], "Icon", typeof(Image));
                 int region = i;
-                buttons[i].GetComponent<Button>().onClick.AddListener(() => mainGameWindow.TryChangeRegion(region));
+                buttons[i].GetComponent<Button>().onClick.AddListener(() => scroll.GoToScreen(region));
             }
             GameObject lockButton = SceneKit.Child(bar, "LockButton", typeof(Image), typeof(Button), typeof(LockRegionProgressButton));
             lockButton.GetComponent<Button>().onClick.AddListener(() => mainGameWindow.TryChangeRegion(-1));
@@ -201,8 +211,10 @@ namespace Scenes
         {
             GameObject go = SceneKit.Child(panel, name, typeof(Image), typeof(Button), typeof(ButtonInLaboratory));
             go.GetComponent<Button>().onClick.AddListener(onClick);
+            GameObject glowing = SceneKit.Child(go, "Glowing", typeof(Image));
+            glowing.SetActive(false);
             return go.GetComponent<ButtonInLaboratory>().Set("backImageOfButton", go.GetComponent<Image>())
-                .Set("canvasGroupOfButton", go.GetComponent<CanvasGroup>()).Set("glowing", SceneKit.Child(go, "Glowing", typeof(Image)).GetComponent<Image>());
+                .Set("canvasGroupOfButton", go.GetComponent<CanvasGroup>()).Set("glowing", glowing.GetComponent<Image>());
         }
 
         static GameObject CatPrefab()

@@ -91,6 +91,10 @@ public class CoreLoopTests
             AddCat(5, 0, -1f, 0f);
             AddCat(5, 0, 1f, 0f);
         });
+        // One region opened: a swipe left is the locked region, whose popup scrolls back.
+        Swipe(800f, 200f);
+        NoToTheLockedRegion(0);
+
         Cat[] cats = Player.FindAll<Cat>();
         Player.Drag(cats[0], cats[1].transform.position);
         Player.WaitFor(() => Popup<NewCatPopup>() != null, 3f, "the NewCat popup");
@@ -106,20 +110,50 @@ public class CoreLoopTests
         Assert.Equal(6, Player.Find<Cat>().GetId);
         Assert.True((Player.Find<Cat>().transform.position - new Vector3(0f, -1f, 0f)).sqrMagnitude < 1e-4f, "the world moved with the page, under the camera");
 
-        // The scroll, swiped right, goes back to region 0; the region button to region 1.
+        // Swiped right, the scroll goes back to region 0; the region button to region 1, and the scroll
+        // with it: a swipe left from there is the locked region, whose popup scrolls back to region 1.
         Swipe(200f, 800f);
-        Player.WaitFor(() => PlayerData.ActualRegion == 0, 2f, "region 0 by the scroll");
+        InRegion(0);
         Assert.Empty(Player.FindAll<Cat>());
         Player.Tap(RegionBar().Find("RegionButton1").GetComponent<Button>());
-        Player.WaitFor(() => PlayerData.ActualRegion == 1 && Player.FindAll<Cat>().Length == 1, 2f, "region 1 by its button");
-        Assert.False(RegionBar().Find("RegionButton2").GetComponent<Button>().interactable);
+        InRegion(1);
+        Assert.Single(Player.FindAll<Cat>());
+        Swipe(200f, 800f);
+        InRegion(0);
+        Swipe(800f, 200f);
+        InRegion(1);
+        Swipe(800f, 200f);
+        NoToTheLockedRegion(1);
+        Player.Tap(RegionBar().Find("RegionButton0").GetComponent<Button>());
+        InRegion(0);
+        Swipe(800f, 200f);
+        InRegion(1);
 
+        Player.Tap(RegionBar().Find("RegionButton3").GetComponent<Button>());
+        Engine.Run(1f);
+        Assert.Equal(1, PlayerData.ActualRegion);
+        Assert.Empty(Player.FindAll<BasePopup>());
         Player.Tap(RegionBar().Find("LockButton").GetComponent<Button>());
+        NoToTheLockedRegion(1);
+    });
+
+    /// <summary>Plays until the region is shown, the scroll at rest on its page and its cats landed.</summary>
+    static void InRegion(int region)
+    {
+        var scroll = Player.Find<HorizontalScrollSnap>();
+        Player.WaitFor(() => PlayerData.ActualRegion == region && !scroll._moveStarted && Player.Find<MainGameWindow>().CanClickOnRegionButtons, 2f, "region " + region);
+        Engine.Run(1f);
+        Assert.Equal(-region * Screen.width, scroll.transform.GetChild(0).localPosition.x, 1);
+    }
+
+    /// <summary>The locked region's popup is up; its no brings the scroll back to the region.</summary>
+    static void NoToTheLockedRegion(int region)
+    {
         BasePopup locked = Player.FindAll<BasePopup>().Single(p => p.name.StartsWith("LockRegionPopup"));
         Press(locked, "NoButton");
         Player.WaitFor(() => !locked, 2f, "the locked region popup to close");
-        Assert.Equal(1, PlayerData.ActualRegion);
-    });
+        InRegion(region);
+    }
 
     [Fact]
     public void TheLaboratoryOpensAndClosesWithItsMarks() => Fresh.Run(() =>
@@ -148,6 +182,7 @@ public class CoreLoopTests
         Assert.False(Mark(panel, "WikiButton", "attentionObject"));
         Assert.False(Mark(panel, "CatShopButton", "attentionObject"));
         Assert.True(Mark(panel, "CatShopButton", "Glowing"), "a cat to buy for coins");
+        Assert.False(Mark(panel, "WikiButton", "Glowing") || Mark(panel, "HatShopButton", "Glowing"));
         Assert.False(Mark(panel, "UpgradeShop", "Glowing"));
 
         // A cat's first coin makes 1000, the price of the first capsule upgrade (opened with five cats).
@@ -414,7 +449,7 @@ public class CoreLoopTests
 
     /// <summary>Makes the saved game seem saved the given seconds ago: the save time, the timers'
     /// clock at the save and the timers themselves move back, as the game reads them.</summary>
-    static void Away(int seconds)
+    internal static void Away(int seconds)
     {
         SaveData save = SaveController.LoadPrefData<SaveData>("Data");
         save.LastSave = save.LastSave.AddSeconds(-seconds);

@@ -217,6 +217,8 @@ public class ShopTests
         Player.Press(Shown("FailRestartGamePopup"), "NoButton");
         Player.WaitFor(() => GuiController.Instance.GetActivePopup<BasePopup>() == null, 3f, "the popup to close");
         Assert.Equal(0, PlayerData.PlayerProgressData.GetLevelUniversity(0));
+        Transform universe = Player.Find<MoneyInformationPanel>().transform.Find("universeInfoObject");
+        Assert.False(universe.gameObject.activeSelf);
 
         PlayerData.PlayerProgressData.AddNewCatInRegion(4);
         ulong diamonds = PlayerData.PlayerResourcesData.Diamonds;
@@ -225,6 +227,8 @@ public class ShopTests
         Player.WaitFor(() => PlayerData.ActualRegion == 0, 3f, "the first region");
         Engine.Run(3f);
         Assert.Equal(1, PlayerData.PlayerProgressData.GetLevelUniversity(0));
+        Assert.True(universe.gameObject.activeInHierarchy);
+        Assert.Equal("Universe level 1", universe.GetComponentInChildren<Text>().text);
         Assert.Equal(1, PlayerData.PlayerProgressData.GetCountOpenedCats());
         Assert.Equal(0, PlayerData.PlayerResourcesData.Coins);
         Assert.Equal(diamonds + 30, PlayerData.PlayerResourcesData.Diamonds);
@@ -286,10 +290,9 @@ public class ShopTests
     public void InformationPopupsOpenAndClose() => Fresh.Run(() =>
     {
         Start();
-        GuiController.Instance.OpenProgressPlanetPopup();
+        Player.Tap(Player.Find<ProgressBar>().GetComponent<Button>());
         Player.Press(Shown("ProgressPlanetPopup"), "YesButton");
-        GuiController.Instance.OpenDoubleCoinsInfoPopup();
-        Player.Press(Shown("DoubleCoinsPopup"), "NoButton");
+        Player.WaitFor(() => GuiController.Instance.GetActivePopup<BasePopup>() == null, 3f, "the popup to close");
         GuiController.Instance.OpenNoGoodsInformation("Unavailable_Info");
         var noGoods = Player.Shown<NoGoodsInformationPopup>();
         Assert.Equal("The store is not available right now. Please try again later.", Child<Text>(noGoods, "Message").text);

@@ -116,7 +116,43 @@ public class StoreTests
             Assert.InRange(shown.TotalSeconds, 7190, 7200);
             Engine.Run(60f);
             Assert.InRange((shown - TimeSpan.Parse(timeText.text)).TotalSeconds, 59, 61);
+
+            // While it runs, a tap on it tells of the double coins; at its end the coins per second are single again.
+            Player.Tap(((GameObject)info.Get("timeBack")).GetComponent<Button>());
+            BasePopup about = Player.Shown<BasePopup>();
+            Assert.StartsWith("DoubleCoinsPopup", about.name);
+            Player.Press(about, "NoButton");
+            Gone<BasePopup>();
+            TimeController.Instance.GetTimer(TypeTimer.DoubleCoinsTimer).SetCurrentProgress(1f, TimeController.Instance.GetCurrentTime());
+            Engine.Run(1f);
+            Assert.Null(TimeController.Instance.GetTimer(TypeTimer.DoubleCoinsTimer));
+            Assert.False(timeText.gameObject.activeSelf);
+            Assert.Equal(cps, PlayerData.PlayerResourcesData.CoinsPerSecond);
             Player.NoErrors();
+        }, folder);
+    }
+
+    [Fact]
+    public void DoubleCoinsThatEndedWhileAwayAreGoneAtTheStart()
+    {
+        string folder = Fresh.NewFolder();
+        Fresh.Run(() =>
+        {
+            Player.StartPlaying(Player.WholeTutorial);
+            Player.OpenCapsule();
+            TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.DoubleCoinsTimer, 2 * 3600);
+            Engine.Pause(true);
+            CoreLoopTests.Away(2 * 3600 + 60);
+            Engine.Quit();
+        }, folder);
+        Fresh.Run(() =>
+        {
+            Player.StartUntil("Game");
+            Engine.Run(1f);
+            Player.NoErrors();
+            Assert.Null(TimeController.Instance.GetTimer(TypeTimer.DoubleCoinsTimer));
+            Assert.False(((GameObject)Player.Find<DoubleCoinsInfoTimer>().Get("timeBack")).activeSelf);
+            Assert.Equal(CatsAndUniversesDB.GetCatInfo(0, 0).CoinPerSecond, PlayerData.PlayerResourcesData.CoinsPerSecond);
         }, folder);
     }
 
