@@ -45,7 +45,7 @@ public class MagnetHatTests
         Player.WaitFor(() => PlayerData.PlayerResourcesData.GetCountCatsById(1) == 1, 5f, "the pair merged");
         Assert.Equal(0, PlayerData.PlayerResourcesData.GetCountCatsById(0));
         Player.WaitFor(() => magnetUsagesFinished == 1, 2f, "the magnet usage finished");
-        Assert.False(MainCanvasBlocked());
+        Assert.False(Player.MainCanvasBlocked);
     });
 
     [Fact]
@@ -70,7 +70,7 @@ public class MagnetHatTests
             while (PlayerData.PlayerProgressData.GetCountOpenedCatsInRegion(region) < (region < 4 ? 6 : 1))
                 PlayerData.PlayerProgressData.AddNewCatInRegion(region);
         GuiController.Instance.MainGameWindow.TryChangeRegion(3);
-        Player.WaitFor(() => PlayerData.ActualRegion == 3 && !MainCanvasBlocked(), 5f, "region 3");
+        Player.WaitFor(() => PlayerData.ActualRegion == 3 && !Player.MainCanvasBlocked, 5f, "region 3");
         for (int i = 0; i < 2; i++) GameController.Instance.CreateCat(23, CatsLifeZone.GetRandomVector2, false);
         SetDiamonds(5);
 
@@ -80,7 +80,7 @@ public class MagnetHatTests
         Engine.Run(4f);
         Assert.Equal(5UL, PlayerData.PlayerResourcesData.Diamonds);
         Assert.Equal(2, PlayerData.PlayerResourcesData.GetCountCatsById(23));
-        Assert.False(MainCanvasBlocked());
+        Assert.False(Player.MainCanvasBlocked);
 
         for (int i = 0; i < 2; i++) GameController.Instance.CreateCat(22, CatsLifeZone.GetRandomVector2, false);
         Player.Tap(Player.Find<MagnetProgress>());
@@ -176,8 +176,6 @@ public class MagnetHatTests
     }
 
     static void WaitNoPopups() => Player.WaitFor(() => !GuiController.Instance.AnyPopupShowing(), 3f, "the popups closed");
-
-    static bool MainCanvasBlocked() => ((GameObject)GuiController.Instance.Get("blockPanelOfMainCanvas")).activeSelf;
 
     /// <summary>The hat a cat of the level wears in the field.</summary>
     static string HatOf(int idCat)

@@ -51,6 +51,16 @@ public static class Player
         return GuiController.Instance.GetActivePopup<T>();
     }
 
+    /// <summary>Waits until the popup made from the named prefab is shown and can be pressed.</summary>
+    public static BasePopup Shown(string prefab)
+    {
+        WaitFor(() => FindAll<BasePopup>().Any(p => p.name.StartsWith(prefab) && p.GetComponent<CanvasGroup>().interactable), 3f, prefab);
+        return FindAll<BasePopup>().First(p => p.name.StartsWith(prefab));
+    }
+
+    /// <summary>Whether the main canvas is blocked: only the field's things take touches.</summary>
+    public static bool MainCanvasBlocked => ((GameObject)GuiController.Instance.Get("blockPanelOfMainCanvas")).activeSelf;
+
     /// <summary>Presses the named button on screen inside the thing.</summary>
     public static void Press(Component root, string button) =>
         Tap(root.GetComponentsInChildren<UnityEngine.UI.Button>(true).Where(b => b.name == button).OrderBy(b => !b.gameObject.activeInHierarchy).First());

@@ -16,13 +16,6 @@ public class ShopTests
             PlayerData.PlayerProgressData.AddNewCatInRegion(CatsAndUniversesDB.GetCatInfo(0, id).IdRegion);
     }
 
-    /// <summary>Waits until the popup made from the named prefab is shown and can be pressed.</summary>
-    static BasePopup Shown(string prefab)
-    {
-        Player.WaitFor(() => Player.FindAll<BasePopup>().Any(p => p.name.StartsWith(prefab) && p.GetComponent<CanvasGroup>().interactable), 3f, prefab);
-        return Player.FindAll<BasePopup>().First(p => p.name.StartsWith(prefab));
-    }
-
     static T Child<T>(Component parent, string name) where T : Component =>
         parent.GetComponentsInChildren<T>(true).First(c => c.name == name);
 
@@ -50,12 +43,12 @@ public class ShopTests
         Assert.Equal(2, PlayerData.PlayerResourcesData.GetCountCatsByRegion(0));
 
         Player.Press(elem, "BuyForCoinButton");
-        Player.Press(Shown("NoCoinsPopup"), "NoButton");
+        Player.Press(Player.Shown("NoCoinsPopup"), "NoButton");
         elem = Player.Shown<CatShopPopup>().GetComponentInChildren<CatShopElem>();
 
         PlayerData.PlayerResourcesData.RemoveMoney(PlayerData.PlayerResourcesData.Diamonds, TypeMoney.Diamond);
         Player.Press(elem, "BuyForCrystallButton");
-        Player.Press(Shown("NoDiamondsPopup"), "NoButton");
+        Player.Press(Player.Shown("NoDiamondsPopup"), "NoButton");
         Player.Shown<CatShopPopup>();
         Assert.Equal(2, Player.FindAll<Cat>().Length);
     });
@@ -130,7 +123,7 @@ public class ShopTests
                 int level = PlayerData.PlayerProgressData.GetImprovementData(type).Level;
                 Player.Press(element, "BuyButton");
                 Assert.Equal(level + 1, PlayerData.PlayerProgressData.GetImprovementData(type).Level);
-                BasePopup congratulation = Shown(Congratulations[i]);
+                BasePopup congratulation = Player.Shown(Congratulations[i]);
                 if (i == 0)
                     Assert.Equal($"Rocket assembly level {level + 1}! A new capsule now arrives every {9 - level} seconds.", Child<Text>(congratulation, "Message").text);
                 Player.Press(congratulation, "YesButton");
@@ -161,10 +154,10 @@ public class ShopTests
         Assert.Equal("Locked", Child<Text>(shown[1], "Level").text);
 
         Player.Press(shown[0], "BuyButton");
-        Player.Press(Shown("NoCoinsPopup"), "NoButton");
+        Player.Press(Player.Shown("NoCoinsPopup"), "NoButton");
         shown = Player.Shown<UpgradeShopPopup>().GetComponentsInChildren<UpgradeShopElement>();
         Player.Press(shown[1], "BuyButton");
-        Player.Press(Shown("NoDiamondsPopup"), "NoButton");
+        Player.Press(Player.Shown("NoDiamondsPopup"), "NoButton");
         Player.Shown<UpgradeShopPopup>();
         Assert.Equal(0, PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.CreatingCapsuleTime).Level);
         Assert.Equal(0, PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.ChanceToGetHigherCatLevel).Level);
@@ -214,7 +207,7 @@ public class ShopTests
         Player.WaitFor(() => PlayerData.ActualRegion == 4 && GameObject.Find("RestartGameButton") != null, 3f, "region 4 and its restart button");
         Button restart = GameObject.Find("RestartGameButton").GetComponent<Button>();
         Player.Tap(restart);
-        Player.Press(Shown("FailRestartGamePopup"), "NoButton");
+        Player.Press(Player.Shown("FailRestartGamePopup"), "NoButton");
         Player.WaitFor(() => GuiController.Instance.GetActivePopup<BasePopup>() == null, 3f, "the popup to close");
         Assert.Equal(0, PlayerData.PlayerProgressData.GetLevelUniversity(0));
         Transform universe = Player.Find<MoneyInformationPanel>().transform.Find("universeInfoObject");
@@ -223,7 +216,7 @@ public class ShopTests
         PlayerData.PlayerProgressData.AddNewCatInRegion(4);
         ulong diamonds = PlayerData.PlayerResourcesData.Diamonds;
         Player.Tap(restart);
-        Player.Press(Shown("SuccessRestartGamePopup"), "YesButton");
+        Player.Press(Player.Shown("SuccessRestartGamePopup"), "YesButton");
         Player.WaitFor(() => PlayerData.ActualRegion == 0, 3f, "the first region");
         Engine.Run(3f);
         Assert.Equal(1, PlayerData.PlayerProgressData.GetLevelUniversity(0));
@@ -274,14 +267,14 @@ public class ShopTests
         string log = AdsTests.Log(() =>
         {
             GuiController.Instance.OpenRateUsPopup();
-            Player.Press(Shown("RateUsPopup"), "NoButton");
+            Player.Press(Player.Shown("RateUsPopup"), "NoButton");
             Player.WaitFor(() => GuiController.Instance.GetActivePopup<BasePopup>() == null, 3f, "rate us to close");
         });
         Assert.DoesNotContain("OpenURL", log);
         log = AdsTests.Log(() =>
         {
             GuiController.Instance.OpenRateUsPopup();
-            Player.Press(Shown("RateUsPopup"), "YesButton");
+            Player.Press(Player.Shown("RateUsPopup"), "YesButton");
         });
         Assert.Contains("OpenURL: market://details?id=", log);
     });
@@ -291,7 +284,7 @@ public class ShopTests
     {
         Start();
         Player.Tap(Player.Find<ProgressBar>().GetComponent<Button>());
-        Player.Press(Shown("ProgressPlanetPopup"), "YesButton");
+        Player.Press(Player.Shown("ProgressPlanetPopup"), "YesButton");
         Player.WaitFor(() => GuiController.Instance.GetActivePopup<BasePopup>() == null, 3f, "the popup to close");
         GuiController.Instance.OpenNoGoodsInformation("Unavailable_Info");
         var noGoods = Player.Shown<NoGoodsInformationPopup>();

@@ -119,9 +119,7 @@ public class StoreTests
 
             // While it runs, a tap on it tells of the double coins; at its end the coins per second are single again.
             Player.Tap(((GameObject)info.Get("timeBack")).GetComponent<Button>());
-            BasePopup about = Player.Shown<BasePopup>();
-            Assert.StartsWith("DoubleCoinsPopup", about.name);
-            Player.Press(about, "NoButton");
+            Player.Press(Player.Shown("DoubleCoinsPopup"), "NoButton");
             Gone<BasePopup>();
             TimeController.Instance.GetTimer(TypeTimer.DoubleCoinsTimer).SetCurrentProgress(1f, TimeController.Instance.GetCurrentTime());
             Engine.Run(1f);

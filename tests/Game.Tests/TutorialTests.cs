@@ -40,8 +40,6 @@ public class TutorialTests
 
     static Capsule LandedCapsule() => Player.Landed().FirstOrDefault();
 
-    static bool MainCanvasBlocked => ((GameObject)GuiController.Instance.Get("blockPanelOfMainCanvas")).activeSelf;
-
     static bool IsCapsuleTimerPaused => TimeController.Instance.GetTimer(TypeTimer.CreateCapsuleTimer).IsPause;
 
     [Fact]
@@ -56,7 +54,7 @@ public class TutorialTests
 
             // RocketTap: only the field can be touched; the pointer shows the first capsule to land; opening it ends the step.
             WaitForActive(TypeTutorialScenario.RocketTap);
-            Assert.True(MainCanvasBlocked);
+            Assert.True(Player.MainCanvasBlocked);
             Player.WaitFor(() => LandedCapsule() != null, 15f, "the first capsule");
             WaitForPointerAt(LandedCapsule());
             Player.Tap(LandedCapsule());
@@ -64,7 +62,7 @@ public class TutorialTests
 
             // DragMerge: the pointer shows the next capsule, then drags one cat of the pair onto the other.
             WaitForActive(TypeTutorialScenario.DragMerge);
-            Assert.True(MainCanvasBlocked);
+            Assert.True(Player.MainCanvasBlocked);
             Player.WaitFor(() => LandedCapsule() != null, 15f, "the next capsule");
             WaitForPointerAt(LandedCapsule());
             Player.Tap(LandedCapsule());
@@ -75,7 +73,7 @@ public class TutorialTests
             Player.WaitFor(() => Passed(TypeTutorialScenario.DragMerge), 3f, "the merge");
             Assert.Equal(1f, GuiController.Instance.MainGameWindow.GetRegionButtonsController().GetComponent<CanvasGroup>().alpha);
             Player.Press(Player.Shown<NewCatPopup>(), "YesButton");
-            Player.WaitFor(() => !IsCapsuleTimerPaused && !MainCanvasBlocked, 3f, "the game to go on");
+            Player.WaitFor(() => !IsCapsuleTimerPaused && !Player.MainCanvasBlocked, 3f, "the game to go on");
             Assert.False(TutorialController.Instance.IsTutorialActive());
 
             // ShowUnlock: once a cat is affordable the lab opens on the unlocked cat shop and wiki buttons.
@@ -148,7 +146,7 @@ public class TutorialTests
             Assert.Equal(TypeTutorialScenario.RateUs, Active);
             Player.Press(rateUs, "NoButton");
             Player.WaitFor(() => TutorialController.Instance.IsTutorialPass(), 3f, "the tutorial to end");
-            Assert.False(MainCanvasBlocked);
+            Assert.False(Player.MainCanvasBlocked);
             Engine.Quit();
         }, folder);
 
