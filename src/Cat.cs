@@ -147,7 +147,7 @@ public class Cat : MonoBehaviour
 
                 var newCatWindow = GuiController.Instance.OpenNewCatPopup();
                 newCatWindow.SetCatInfo(indexCat);
-                newCatWindow.YesEvent += () =>
+                if (indexCat == savesCatItem.Id) newCatWindow.YesEvent += () =>
                 {
                     ContinueInit(true);
                 };

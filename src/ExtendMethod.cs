@@ -56,9 +56,9 @@ public static class QuaternionExtension {
         float radian = angle * Mathf.Deg2Rad;
         float sinHalfAngle = Mathf.Sin(radian / 2);
         float cosHalfAngle = Mathf.Cos(radian / 2);
-        old.x = axis.x != 0f ? axis.x * sinHalfAngle : old.x;
-        old.y = axis.y != 0f ? axis.y * sinHalfAngle : old.y;
-        old.z = axis.z != 0f ? axis.z * sinHalfAngle : old.z;
+        old.x = axis.x * sinHalfAngle;
+        old.y = axis.y * sinHalfAngle;
+        old.z = axis.z * sinHalfAngle;
         old.w = cosHalfAngle;
         return old;
     }

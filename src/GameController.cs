@@ -60,6 +60,7 @@ public class GameController : MonoBehaviour
 	}
 
 	private List<Cat> oldCatList = new List<Cat> ();
+	private bool isMergingPossible;
 
 	public void Init()
 	{
@@ -285,23 +286,27 @@ public class GameController : MonoBehaviour
 			mainGameWindow.GetMagnetProgress.SetComplete ();
 			if (!checkFinishUsingMagnetEventSubscribe) {
 				checkFinishUsingMagnetEventSubscribe = true;
-				periodicMagnetController.FinishUsingPeriodicMagnetEvent += () => {
-					checkFinishUsingMagnetEventSubscribe = false;
-					useMagnetTimer.SetPause (false, timeController.GetCurrentTime ());
-					CalculateNewTimeTillUseMagnet ();
-				};
+				periodicMagnetController.FinishUsingPeriodicMagnetEvent += FinishUsingPeriodicMagnetHandler;
 			}
 			List<Cat> catsList = catController.GetAllActiveCats ();
-			bool isMergingPossible = false;
-			if (catsList.Count > 1 && oldCatList.Count != catsList.Count) {
+			if (catsList.Count > 1 && oldCatList.Count != catsList.Count && !isMergingPossible) {
 				isMergingPossible = periodicMagnetController.SetMergingPairFromActiveCats (catsList);
 				oldCatList = new List<Cat> (catsList);
 			}
 			if (isMergingPossible && !GuiController.Instance.AnyPopupShowing()) {
+				isMergingPossible = false;
 				useMagnetTimer.SetPause (true, timeController.GetCurrentTime ());
 				periodicMagnetController.StartMagnetProcess ();
 			}
 		}
+	}
+
+	private void FinishUsingPeriodicMagnetHandler()
+	{
+		periodicMagnetController.FinishUsingPeriodicMagnetEvent -= FinishUsingPeriodicMagnetHandler;
+		checkFinishUsingMagnetEventSubscribe = false;
+		useMagnetTimer.SetPause (false, timeController.GetCurrentTime ());
+		CalculateNewTimeTillUseMagnet ();
 	}
 
 	public void GameContinue()
@@ -548,7 +553,7 @@ public class GameController : MonoBehaviour
 		{
 			CapsuleItem capsuleCopy = capsule;
 			bool isRandomPosition = capsuleCopy.Position == null;
-			Vector3 newCapsulePosition = isRandomPosition ? CatsLifeZone.GetRandomVector2 : CatsLifeZone.GetRandomVector2;
+			Vector3 newCapsulePosition = isRandomPosition ? CatsLifeZone.GetRandomVector2 : (Vector3)capsuleCopy.Position;
 			capsuleCopy.Position = (MyVector3)newCapsulePosition;
 
 			if(isRandomPosition)

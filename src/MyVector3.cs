@@ -27,7 +27,7 @@ public class MyVector3
     
   public override string ToString()
   {
-    return string.Format("{0:0.###},{1:0.###},{2:0.###}", x, y, z);
+    return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.###},{1:0.###},{2:0.###}", x, y, z);
   }
     
   /// <summary>
@@ -46,7 +46,7 @@ public class MyVector3
     for (int i = 0; i < 3; i++)
     {
       float n;
-      result &= float.TryParse(ss[i], out n);
+      result &= float.TryParse(ss[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out n);
     }
     return result;
   }
@@ -55,9 +55,9 @@ public class MyVector3
   {
     string[] ss = buffer.Split(',');
     return new MyVector3(
-      float.Parse(ss[0]),
-      float.Parse(ss[1]),
-      float.Parse(ss[2])
+      float.Parse(ss[0], System.Globalization.CultureInfo.InvariantCulture),
+      float.Parse(ss[1], System.Globalization.CultureInfo.InvariantCulture),
+      float.Parse(ss[2], System.Globalization.CultureInfo.InvariantCulture)
     );
   }
 }

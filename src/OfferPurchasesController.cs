@@ -84,6 +84,7 @@ public class OfferPurchasesController : MonoBehaviour
         }
         else
         {
+            BasePopup.CountPopupsChangedEvent -= ChangedCountPopupsHandler;
             BasePopup.CountPopupsChangedEvent += ChangedCountPopupsHandler;
         }
     }

@@ -83,30 +83,30 @@ public static class OldestSavesImporter
 
         int lowBits = PlayerPrefs.GetInt("timeMultifishSet_lowBits", 0);
         int highBits = PlayerPrefs.GetInt("timeMultifishSet_highBits", 0);
-        doubtfulSave.TimeMultifishSet = (((ulong)highBits) << 32) | ((ulong)lowBits);
+        doubtfulSave.TimeMultifishSet = (((ulong)highBits) << 32) | ((ulong)(uint)lowBits);
 
         lowBits = PlayerPrefs.GetInt("lastTimestamp_lowBits", 0);
         highBits = PlayerPrefs.GetInt("lastTimestamp_highBits", 0);
-        doubtfulSave.LastTimeStamp = (((ulong)highBits) << 32) | ((ulong)lowBits);
+        doubtfulSave.LastTimeStamp = (((ulong)highBits) << 32) | ((ulong)(uint)lowBits);
 
         lowBits = PlayerPrefs.GetInt("lastCrateGeneratedTimestamp_lowBits", 0);
         highBits = PlayerPrefs.GetInt("lastCrateGeneratedTimestamp_highBits", 0);
-        doubtfulSave.LastCrateGeneratedTimeStamp = (((ulong)highBits) << 32) | ((ulong)lowBits);
+        doubtfulSave.LastCrateGeneratedTimeStamp = (((ulong)highBits) << 32) | ((ulong)(uint)lowBits);
 
         lowBits = PlayerPrefs.GetInt("lastAllowedAdsCatsGenerated_lowBits", 0);
         highBits = PlayerPrefs.GetInt("lastAllowedAdsCatsGenerated_highBits", 0);
-        doubtfulSave.LastAllowedAdsCatsGenerated = (((ulong)highBits) << 32) | ((ulong)lowBits);
+        doubtfulSave.LastAllowedAdsCatsGenerated = (((ulong)highBits) << 32) | ((ulong)(uint)lowBits);
 
         lowBits = PlayerPrefs.GetInt("timeOfferSet_lowBits", 0);
         highBits = PlayerPrefs.GetInt("timeOfferSet_highBits", 0);
-        doubtfulSave.TimeOffer = (((ulong)highBits) << 32) | ((ulong)lowBits);
+        doubtfulSave.TimeOffer = (((ulong)highBits) << 32) | ((ulong)(uint)lowBits);
         if (!PlayerPrefs.HasKey("timeOfferSet_lowBits"))
         {
             doubtfulSave.TimeOffer = (ulong)((System.DateTime.Now - UpgradeShopPopup.BaseDateTime).TotalSeconds + 259200);
         }
         lowBits = PlayerPrefs.GetInt("timeMagneto_lowBits", 0);
         highBits = PlayerPrefs.GetInt("timeMagneto_highBits", 0);
-        doubtfulSave.TimeMagneto = (((ulong)highBits) << 32) | ((ulong)lowBits);
+        doubtfulSave.TimeMagneto = (((ulong)highBits) << 32) | ((ulong)(uint)lowBits);
         if (!PlayerPrefs.HasKey("timeMagneto_lowBits"))
         {
             doubtfulSave.TimeMagneto = (ulong)((System.DateTime.Now - UpgradeShopPopup.BaseDateTime).TotalSeconds + 7200);

@@ -43,13 +43,8 @@ public class PeriodicMagnetController : MonoBehaviour
     
     public bool SetMergingPairFromActiveCats(List<Cat> cats)
     {
-        CatsLifeZone.LifeZoneCalculatedEvent += () =>
-        {
-            Vector3 pos = CatsLifeZone.GetCenterOfZone;
-
-            skeletonAnimationHole.transform.localPosition = pos;
-            magnetParent.localPosition = pos;
-        };
+        CatsLifeZone.LifeZoneCalculatedEvent -= LifeZoneCalculatedHandler;
+        CatsLifeZone.LifeZoneCalculatedEvent += LifeZoneCalculatedHandler;
 
         Random rnd = new Random();
         Dictionary<int, List<Cat>> catsFiltered = cats.GroupBy(x => x.GetId).Where(g => g.Count() >= 2)
@@ -92,6 +87,19 @@ public class PeriodicMagnetController : MonoBehaviour
         }
 
         return false;
+    }
+
+    private void LifeZoneCalculatedHandler()
+    {
+        Vector3 pos = CatsLifeZone.GetCenterOfZone;
+
+        skeletonAnimationHole.transform.localPosition = pos;
+        magnetParent.localPosition = pos;
+    }
+
+    private void OnDestroy()
+    {
+        CatsLifeZone.LifeZoneCalculatedEvent -= LifeZoneCalculatedHandler;
     }
 
     private void ResetCats()

@@ -225,6 +225,8 @@ public class PlayerResourcesDataWrapper
     public void SetHatAsActualForCat(int idUniverse, int idCat, int idHat)
     {
         HatsOfCatItem hatsOfCatItem = GetHatsOfCatItem(idUniverse, idCat);
+        if (hatsOfCatItem == null && idHat == 0)
+            return;
         int index1 = hatsOfCatItem.BoughtHats.FindIndex((Predicate<int>)(x => x == idHat));
         if (index1 == -1)
             throw new UnityException("PlayerResourcesDataWrapper.SetHatAsActualForCat method. Index not found.");

@@ -75,6 +75,7 @@ public class RemoteSettingsManager : MonoBehaviour
 		}
 
 		PlayerPrefs.Save();
+		www.Dispose();
 	}
 
 	private void SetAdditionalValues(string text)
@@ -88,7 +89,7 @@ public class RemoteSettingsManager : MonoBehaviour
 			.ToString()
 			.Split(',')[1];
 
-		var chance = System.Convert.ToSingle(chanceString);
+		var chance = System.Convert.ToSingle(chanceString, System.Globalization.CultureInfo.InvariantCulture);
 
 		PlayerPrefs.SetFloat("dropChanceCrystal", chance);
 	}

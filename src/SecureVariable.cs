@@ -34,7 +34,7 @@ public class SDouble
 
 public class SFloat
 {
-	private float _Value;
+	private double _Value;
 	private int offset;
 		
 	public SFloat(float value = 0f)
@@ -44,7 +44,7 @@ public class SFloat
 
 	public float Value
 	{ 
-		get{ return _Value + offset;} 
+		get{ return (float)(_Value + offset);} 
 		set
 		{
 			offset = Random.Range(-123456, 123456);

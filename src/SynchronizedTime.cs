@@ -41,6 +41,7 @@ public class SynchronizedTime : MonoBehaviour {
             startInternalTime = Time.time;
             int serverTime = 0;
             int.TryParse(request.text, out serverTime);
+            request.Dispose();
             if (serverTime > 0) {
                startExternalTime = serverTime;
                IsTimeSynced = true;

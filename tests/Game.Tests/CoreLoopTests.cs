@@ -27,6 +27,18 @@ public class CoreLoopTests
     });
 
     [Fact]
+    public void ACatThatOpensTwoCatsAtOnceGoesOnOnceBothPopupsAreClosed() => Fresh.Run(() =>
+    {
+        // Kitty level 2 with only cat 0 opened, as after a restart of the universe: a capsule gives cat 2.
+        StartPlaying(() => { for (int i = 0; i < 2; i++) PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.StartCatLevel).AddLevel(); });
+        Player.OpenCapsule();
+        for (int i = 0; i < 2; i++) Press(Player.Shown<NewCatPopup>(), "YesButton");
+        Player.WaitFor(() => Popup<BasePopup>() == null && Player.FindAll<CoinObjectScript>().Length == 0, 5f, "the popups to close and the coins to be taken");
+        Player.Tap(Player.Find<Cat>());
+        Assert.Single(Player.FindAll<CoinObjectScript>());
+    });
+
+    [Fact]
     public void CapsulesLandEveryTenSecondsUntilSixteenThingsStandInRegionZero() => Fresh.Run(() =>
     {
         Player.StartPlaying(TypeTutorialScenario.RocketTap, TypeTutorialScenario.DragMerge);

@@ -1,6 +1,7 @@
 // The diamond store, the ad rewards (free diamond, double coins, x2 collect, a cat for an ad), the remote
 // settings and the offer purchase, played through the game's own buttons.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -296,6 +297,8 @@ public class StoreTests
     [Fact]
     public void TablesSkipTheirDescriptionAndEmptyCellsAndSetOnlyWhatTheyName() => Fresh.Run(() =>
     {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device that writes 2,5: the tables still write 2.5
         Player.StartPlaying(Player.WholeTutorial);
         Engine.Run(6f);
         FetchTables("Improvement,Level 0,Level 1,Level 2,Level 3\r\nCreatingCapsuleTime,9,9,9,9\r\n"
@@ -308,6 +311,7 @@ public class StoreTests
         Assert.Equal(3000, ImprovementsDB.GetImprovementLevelInfo(TypeImprovement.AutoCollectCoins, 1).Price);
         Assert.Equal(new[] { 65, 200, 3 }, new[] { Pack1, "com.selrarel.spacecats.crystall2pack", "Diamond_Free" }.Select(k => StoreItems.Get(k).CountGoods));
         Assert.Equal(2.5f, PlayerPrefs.GetFloat("dropChanceCrystal"));
+        CultureInfo.CurrentCulture = culture;
     });
 
     [Fact]
