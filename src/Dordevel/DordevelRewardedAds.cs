@@ -141,7 +141,7 @@ namespace Dordevel
 
 		private void HandleRewardBasedVideoRewarded(object sender, GoogleMobileAds.Api.Reward args)
 		{
-			while (_isRewardedVideoShowing)
+			while (_callback != null)
 			{
 				try
 				{
@@ -149,11 +149,13 @@ namespace Dordevel
 					{
 						if (_callback != null)
 						{
+							Action<bool> callback = _callback;
 							_callbacks.Enqueue(() =>
 							{
-								_callback(true);
+								callback(true);
 							});
 						}
+						_callback = null;
 						_isRewardedVideoShowing = false;
 					}
 				}
@@ -192,8 +194,9 @@ namespace Dordevel
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
+				Debug.LogException(e);
 			}
 		}
 	}

@@ -24,6 +24,7 @@ namespace IDCheckerInternalDordevel {
 
                 return ChangeType.Unchanged;
             }
+            _changed = ChangeType.Changed;
             if (local == string.Empty && remote != string.Empty) {
 
                 return ChangeType.New;
@@ -34,7 +35,6 @@ namespace IDCheckerInternalDordevel {
                 return ChangeType.Deleted;
             }
 
-            _changed = ChangeType.Changed;
             return ChangeType.Changed;
         }
 
@@ -67,16 +67,25 @@ namespace IDCheckerInternalDordevel {
                 if (local.AmplitudeID == remote.AmplitudeID) {
 
                     AmplitudeID = ChangeType.Unchanged;
+                } else {
+
+                    AmplitudeID = ChangeType.Changed;
                 }
 
                 if (local.ApplicationName == remote.ApplicationName) {
 
                     ApplicationName = ChangeType.Unchanged;
+                } else {
+
+                    ApplicationName = ChangeType.Changed;
                 }
 
                 if (local.IsCompleted == remote.IsCompleted) {
 
                     IsCompleted = ChangeType.Unchanged;
+                } else {
+
+                    IsCompleted = ChangeType.Changed;
                 }
 
                 foreach (var data in local.Data) {

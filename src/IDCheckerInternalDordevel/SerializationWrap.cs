@@ -41,8 +41,8 @@ namespace IDCheckerInternalDordevel {
                 tokenData.Tokens[TokenType.DordeVel] = platformData.wazzappAdsToken;
                 tokenData.Tokens[TokenType.Flurry] = platformData.flurryId;
                 tokenData.Tokens[TokenType.Unity] = platformData.unityAdsUnits;
-            tokenData.Tokens[TokenType.AdMob_Banner] = platformData.admobUnits[0];
-            tokenData.Tokens[TokenType.AdMob_Interstitial] = platformData.admobUnits[1];
+            tokenData.Tokens[TokenType.AdMob_Banner] = platformData.admobUnits.Length > 0 ? platformData.admobUnits[0] : string.Empty;
+            tokenData.Tokens[TokenType.AdMob_Interstitial] = platformData.admobUnits.Length > 1 ? platformData.admobUnits[1] : string.Empty;
             tokenData.Tokens[TokenType.AdMob_Rewarded] = platformData.admobUnits.Length > 2 ? platformData.admobUnits[2] : string.Empty;
 
                 tokenInformation.Data.Add(tokenData);

@@ -64,6 +64,19 @@ public class AdsTests
     }, Returning());
 
     [Fact]
+    public void TokenSettingsWithOnlyTheBannersAdMobIdLeaveAdMobsInterstitialAndVideoOff() => Fresh.Run(() =>
+    {
+        ((IDCheckerInternalDordevel.SerializationWrap)Resources.Load(Dordevel.IDChecker.DordevelIDChecker.LocalTokenStoragePath))
+            .data[0].admobUnits = new[] { "ca-app-pub-0000000000000000/0000000001" };
+        string log = Log(() => Engine.Start("Init"));
+        Player.NoErrors();
+        Assert.Equal(1, Count(log, "Begin load banner  ca-app-pub-0000000000000000/0000000001"));
+        Assert.Equal(0, Count(log, "Admob interstitial loaded") + Count(log, "Admob rewarded loaded"));
+        Assert.True(Plugin.IsInterstitialLoaded);
+        Assert.True(Plugin.IsRewardedVideoLoaded);
+    }, Returning());
+
+    [Fact]
     public void WithUnityAdsNotReadyAdMobsRewardedVideoCompletesThenClosesOnceAndAnotherLoads() => Fresh.Run(() =>
     {
         // Unity Ads' video (the path of the store's ad rewards) is not ready: AdMob's plays.
