@@ -78,7 +78,7 @@ public class BackGroundChangerScript : MonoBehaviour
         var sequenceOfAnim = DOTween.Sequence().SetEase(this.easeAnimate);
         sequenceOfAnim.Append(this.backGroundAboveTransfrom.DOScale(1f, timeAnim));
         sequenceOfAnim.Join(this.gameObjectsTransform.DOScale(1f, timeAnim));
-        sequenceOfAnim.Join(this.backGroundAboveImage.DOFade(1f, timeAnim));
+        sequenceOfAnim.Join(this.backGroundAboveImage.DOFade(0f, timeAnim));
         sequenceOfAnim.OnComplete(this.EndChange);
     }
 

@@ -108,6 +108,7 @@ public class CatsRenderingLogic : MonoBehaviour
             lightSprite.enabled = value;
             if (!value)
                 return;
+            lightingSequence.Kill();
             lightSprite.color = lightSprite.color.SetAlpha(0f);
             lightSprite.transform.localScale = baseScale;
             lightingSequence = DOTween.Sequence()
@@ -181,6 +182,7 @@ public class CatsRenderingLogic : MonoBehaviour
     {
         if (lightingSequence == null)
             return;
+        lightingSequence.Kill();
         lightingSequence = null;
         lightSprite.enabled = false;
     }

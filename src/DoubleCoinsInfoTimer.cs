@@ -19,6 +19,11 @@ public class DoubleCoinsInfoTimer : MonoBehaviour
         Refresh();
     }
 
+    private void OnDestroy()
+    {
+        TimeController.Instance.OnUpdateEvent -= Refresh;
+    }
+
     private void Refresh()
     {
         if ( adsIcon.activeSelf )

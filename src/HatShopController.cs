@@ -134,7 +134,7 @@ public class HatShopController : MonoBehaviour
 		_currentOrganicHatSprite = BaseProfile.instance.GetOrganicHatForCat(0);
 		_currentOrganicCatSprite = 0;
 		_currentRobotHatSprite = BaseProfile.instance.RobotHat;
-		var temp2 = GameController.CatSprites.Skip(16).Take(robotCatCounts);
+		var temp2 = GameController.CatSprites.Skip(17).Take(robotCatCounts);
 		_robotCats = temp2.ToArray();
 		foreach (var VARIABLE in _organicCats)
 		{
@@ -185,7 +185,7 @@ public class HatShopController : MonoBehaviour
 		_catAnim = _hatAnim = false;
 		if (BaseProfile.instance.HatsBought(0, 0) == 0)
 		{
-			for (int i = 0; i < 16; i++)
+			for (int i = 0; i < 17; i++)
 			{
 				BaseProfile.instance.HatBuy(i, 0);
 			}
@@ -388,14 +388,14 @@ public class HatShopController : MonoBehaviour
 	{
 		if (_currentOrganic)
 		{
-			RobotButton.GetComponent<Image>().sprite = ButtonDisable;;
-			OrganicButton.GetComponent<Image>().sprite = ButtonActive;
+			RobotButton.GetComponent<Image>().sprite = ButtonActive;;
+			OrganicButton.GetComponent<Image>().sprite = ButtonDisable;
 			_currentOrganic = false;
 		}
 		else
 		{
-			RobotButton.GetComponent<Image>().sprite = ButtonActive;
-			OrganicButton.GetComponent<Image>().sprite = ButtonDisable; ;
+			RobotButton.GetComponent<Image>().sprite = ButtonDisable;
+			OrganicButton.GetComponent<Image>().sprite = ButtonActive; ;
 			_currentOrganic = true;
 		}
 	}

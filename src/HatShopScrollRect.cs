@@ -31,7 +31,7 @@ public class HatShopScrollRect : MonoBehaviour
         int firstSkipValue = sprites.Length % 2 != 0 ? startSkipValue + 1 : startSkipValue;
         var firstList  = sprites.Skip(firstSkipValue);
         var secondList = sprites.Take(firstSkipValue);
-        var finalList  = firstList.Union(secondList);
+        var finalList  = firstList.Concat(secondList);
         hatShopScrollElements = new List<HatShopScrollElement>();
         foreach (Sprite sprite in finalList)
         {
@@ -48,6 +48,7 @@ public class HatShopScrollRect : MonoBehaviour
     }
     public void Prev()
     {
+        moveSequence.Kill(true);
         logicalCurrentIndex--;
         if (logicalCurrentIndex < 0)
         {
@@ -60,7 +61,7 @@ public class HatShopScrollRect : MonoBehaviour
         {
             moveSequence.Join(DOVirtual.Float(1.5f, 1f, time, (value) => {
                 hatShopScrollElements[realCurrentIndex].Scale = value;
-                hatShopScrollElements[realCurrentIndex - 1].Scale = 1.5f - (value - 1f);
+                hatShopScrollElements[(realCurrentIndex + hatShopScrollElements.Count - 1) % hatShopScrollElements.Count].Scale = 1.5f - (value - 1f);
             }));
         }
 
@@ -77,6 +78,7 @@ public class HatShopScrollRect : MonoBehaviour
     }
     public void Next()
     {
+        moveSequence.Kill(true);
         logicalCurrentIndex = ++logicalCurrentIndex % hatShopScrollElements.Count;
         moveSequence = DOTween.Sequence();
         moveSequence.Append(scrollRect.DOAnchorPosX(currentXZero - step, time));
@@ -84,7 +86,7 @@ public class HatShopScrollRect : MonoBehaviour
         {
             moveSequence.Join(DOVirtual.Float(1.5f, 1f, time, (value) => {
                 hatShopScrollElements[realCurrentIndex].Scale = value;
-                hatShopScrollElements[realCurrentIndex + 1].Scale = 1.5f - (value - 1f);
+                hatShopScrollElements[(realCurrentIndex + 1) % hatShopScrollElements.Count].Scale = 1.5f - (value - 1f);
             }));
         }
         moveSequence.OnComplete(() =>
@@ -100,6 +102,7 @@ public class HatShopScrollRect : MonoBehaviour
     }
     public void HardSetActiveItem(int id)
     {
+        int steps = (id % hatShopScrollElements.Count - logicalCurrentIndex + hatShopScrollElements.Count) % hatShopScrollElements.Count;
         logicalCurrentIndex = id % hatShopScrollElements.Count;
 
         if (isScaleChanging)
@@ -107,7 +110,7 @@ public class HatShopScrollRect : MonoBehaviour
             hatShopScrollElements[realCurrentIndex].Scale = 1f;
         }
 
-        for (int i = 0; i < logicalCurrentIndex; i++)
+        for (int i = 0; i < steps; i++)
         {
             var element = hatShopScrollElements[0];
             hatShopScrollElements.RemoveAt(0);

@@ -67,6 +67,6 @@ public class LockRegionProgressButton : MonoBehaviour
 
     private void OnValidate()
     {
-        this.SetProgress(this.progress);
+        this.SetProgressValue(this.progress);
     }
 }

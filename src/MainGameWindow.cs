@@ -96,15 +96,15 @@ public class MainGameWindow : MonoBehaviour
 
 	private int CalculateBannerHeight()
 	{
-		if (Screen.height <= 400 * Mathf.RoundToInt(Screen.dpi / 160f))
+		if (Screen.height <= 400 * Screen.dpi / 160f)
 		{
-			return 32 * Mathf.RoundToInt(Screen.dpi / 160f);
+			return Mathf.RoundToInt(32 * Screen.dpi / 160f);
 		}
-		if (Screen.height <= 720 * Mathf.RoundToInt(Screen.dpi / 160f))
+		if (Screen.height <= 720 * Screen.dpi / 160f)
 		{
-			return 50 * Mathf.RoundToInt(Screen.dpi / 160f);
+			return Mathf.RoundToInt(50 * Screen.dpi / 160f);
 		}
-		return 90 * Mathf.RoundToInt(Screen.dpi / 160f);
+		return Mathf.RoundToInt(90 * Screen.dpi / 160f);
 	}
 
 	public void StretchBorders(bool b)

@@ -19,6 +19,8 @@ public class MainMusicController : MonoBehaviour {
     }
 
     private void Awake() {
+        if(current == this)
+            return;
         if(current != null) {
             if(HasDifferents(current.musics, musics)) {
                 current.musics = musics;

@@ -30,6 +30,14 @@ public class MoneyInformationPanel : MonoBehaviour
         RefreshCoinsPerSecond();
     }
 
+    private void OnDestroy()
+    {
+        PlayerData.PlayerResourcesData.CoinsPerSecondChangedEvent -= RefreshCoinsPerSecond;
+        PlayerData.PlayerResourcesData.AddMoneyEvent -= MoneyChanged;
+        PlayerData.PlayerResourcesData.RemoveMoneyEvent -= MoneyChanged;
+        PlayerData.PlayerProgressData.LevelUniverseUppedEvent -= RefreshUniverseLevel;
+    }
+
     void MoneyChanged(double countChanged, TypeMoney typeMoney)
     {
         switch (typeMoney)

@@ -30,7 +30,7 @@ public class MoneyVisual : MonoBehaviour
 
     public void SetValue(int value, Color? colorText = null)
     {
-        valueMoney.text = string.Format("{0:# ##0}", value);
+        valueMoney.text = string.Format(new System.Globalization.NumberFormatInfo { NumberGroupSeparator = " " }, "{0:#,0}", value);
         valueMoney.color = colorText == null ? Color.white : colorText.Value;
     }
 

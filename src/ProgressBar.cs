@@ -24,6 +24,8 @@ public class ProgressBar : MonoBehaviour
     
     public void StartFilling(float targetAmount, float time, bool withShine, System.Action callBack = null)
     {
+        if (filling != null)
+            filling.Kill();
         filling = DOTween.Sequence().OnComplete(() =>
         {
             SetFillAmount(targetAmount);

@@ -121,7 +121,7 @@ public class RegionButtonsController : MonoBehaviour
     public void SetActiveRegionButton(int idRegionButton, bool withAnim = true)
     {
         if (glowingTween != null)    
-            glowingTween.Kill(false);
+            glowingTween.Kill(true);
 
         Vector3 pos = glow.position;
         if (Mathf.Abs(pos.x - regionButtons[idRegionButton].transform.position.x) < 0.01)

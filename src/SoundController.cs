@@ -107,6 +107,7 @@ public class SoundController : MonoBehaviour {
         }
         var randomSource = sources2D[Random.Range(0, sources2DCount)];
         randomSource.clip = soundItem.Audio;
+        randomSource.loop = soundItem.IsLoop;
         randomSource.Play();
     }
 
@@ -115,8 +116,7 @@ public class SoundController : MonoBehaviour {
         for(var i = 0; i < sources3D.Length; i++) {
             if(sources3D[i].IsPlaying)
                 continue;
-            sources3D[i].transform.SetParent(newParent);
-            sources3D[i].transform.localPosition = localPoint;
+            sources3D[i].transform.position = newParent.TransformPoint(localPoint);
             sources3D[i].PlaySoundIsStoppedEvent += trans => {
                 trans.SetParent(parent3D);
             };
@@ -127,7 +127,7 @@ public class SoundController : MonoBehaviour {
 
     public bool IsPlaying(string name) {
         var audioData = SoundsList.Get(name);
-        return sources2D.Any(t => t.clip == audioData.Audio);
+        return sources2D.Any(t => t.isPlaying && t.clip == audioData.Audio);
     }
 
     public void StopAll() {

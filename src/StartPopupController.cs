@@ -20,7 +20,7 @@ public class StartPopupController : PopupController
 	public Text VideoText;
     public override void Show(string text, Action onPositiveClick = null, bool cancel = true, bool blurOff = false)
     {
-		base.Show(text);
+		base.Show(text, null, cancel, blurOff);
 		// Cancels any earlier load check so that a repeated Show runs only one.
 		StopAllCoroutines();
 		OkText.text = Localizator.s("reward_pick_up");
