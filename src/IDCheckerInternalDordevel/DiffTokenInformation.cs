@@ -67,25 +67,16 @@ namespace IDCheckerInternalDordevel {
                 if (local.AmplitudeID == remote.AmplitudeID) {
 
                     AmplitudeID = ChangeType.Unchanged;
-                } else {
-
-                    AmplitudeID = ChangeType.Changed;
                 }
 
                 if (local.ApplicationName == remote.ApplicationName) {
 
                     ApplicationName = ChangeType.Unchanged;
-                } else {
-
-                    ApplicationName = ChangeType.Changed;
                 }
 
                 if (local.IsCompleted == remote.IsCompleted) {
 
                     IsCompleted = ChangeType.Unchanged;
-                } else {
-
-                    IsCompleted = ChangeType.Changed;
                 }
 
                 foreach (var data in local.Data) {
