@@ -21,24 +21,24 @@ public class SwipeScript : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
 	public void OnDrag(PointerEventData eventData)
 	{
-		Vector2 vector = eventData.delta.normalized;
-		if (vector.x > -0.35f && vector.x < 0.35f)
+		Vector2 direction = eventData.delta.normalized;
+		if (direction.x > -RoundValue && direction.x < RoundValue)
 		{
-			vector = vector.SetX(0f);
+			direction = direction.SetX(0f);
 		}
 		else
 		{
-			vector = vector.SetX((float)Math.Sign(vector.x));
+			direction = direction.SetX(Math.Sign(direction.x));
 		}
-		if (vector.y > -0.35f && vector.y < 0.35f)
+		if (direction.y > -RoundValue && direction.y < RoundValue)
 		{
-			vector = vector.SetY(0f);
+			direction = direction.SetY(0f);
 		}
 		else
 		{
-			vector = vector.SetY((float)Math.Sign(vector.y));
+			direction = direction.SetY(Math.Sign(direction.y));
 		}
-		this.RefreshCurrentSwipe(vector);
+		this.RefreshCurrentSwipe(direction);
 	}
 
 	public void OnEndDrag(PointerEventData eventData)
