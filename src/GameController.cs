@@ -326,25 +326,25 @@ public class GameController : MonoBehaviour
 
 		int seconds = (int)allTime.TotalSeconds;
 
-		int intervalOfSpawburg = (10 - PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.CreatingCapsuleTime).Level);
+		int capsuleInterval = (10 - PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.CreatingCapsuleTime).Level);
 
-		int countOfCats = seconds / intervalOfSpawburg;
+		int countOfCapsules = seconds / capsuleInterval;
 
 		int countOldCapsule = PlayerData.PlayerResourcesData.GetCountCapsules + PlayerData.PlayerResourcesData.GetCountCatsByRegion(0);
 
-		countOfCats = Mathf.Clamp(countOfCats, 0, (16 - countOldCapsule));
+		countOfCapsules = Mathf.Clamp(countOfCapsules, 0, (Constants.MaxNumberOfObjectsInRegion - countOldCapsule));
 
-		for(int i=0; i<countOfCats; i++)
+		for(int i=0; i<countOfCapsules; i++)
 		{
 			CreateNewCapsule();
 		}
 
 		float magnetDoubleCoinsTime = (PlayerData.PlayerProgressData.GetImprovementData(TypeImprovement.AutoCollectCoins).Level*0.5f+2f)*60f;
-		TimeSpan magnetCoinoDouble = new TimeSpan(0, (int)magnetDoubleCoinsTime, 0);
+		TimeSpan magnetDoubleCoinsTimeSpan = new TimeSpan(0, (int)magnetDoubleCoinsTime, 0);
 
-		if((magnetCoinoDouble.TotalSeconds - allTime.TotalSeconds) <= 0)
+		if((magnetDoubleCoinsTimeSpan.TotalSeconds - allTime.TotalSeconds) <= 0)
 		{
-			allTime = magnetCoinoDouble;
+			allTime = magnetDoubleCoinsTimeSpan;
 		}
 
 		double doubleSeconds = 0;
@@ -364,9 +364,9 @@ public class GameController : MonoBehaviour
 			else
 			{
 				doubleSeconds = allTime.TotalSeconds;
-				double doubleTimeFull = 7200 - timerDoubleCoinsTimeSpan.TotalSeconds;
+				double doubleTimeFull = Constants.DoubleCoinsTime - timerDoubleCoinsTimeSpan.TotalSeconds;
 
-				timerDoubleCoins.SetCurrentProgress((float)(doubleSeconds+doubleTimeFull)/7200f, TimeController.Instance.GetCurrentTime());
+				timerDoubleCoins.SetCurrentProgress((float)(doubleSeconds+doubleTimeFull)/Constants.DoubleCoinsTime, TimeController.Instance.GetCurrentTime());
 			}
 		}
 
@@ -487,7 +487,7 @@ public class GameController : MonoBehaviour
 		bool canCreate = true;
 
 		// Если слишкой много созданно капсул и котиков на 1-ом экране - не создавать новую капсулу
-		canCreate &= (PlayerData.PlayerResourcesData.GetCountCapsules + PlayerData.PlayerResourcesData.GetCountCatsByRegion(0)) < 16;
+		canCreate &= (PlayerData.PlayerResourcesData.GetCountCapsules + PlayerData.PlayerResourcesData.GetCountCatsByRegion(0)) < Constants.MaxNumberOfObjectsInRegion;
 
 		return canCreate;
 	}
@@ -534,13 +534,13 @@ public class GameController : MonoBehaviour
 		CapsuleItem newCapsule = new CapsuleItem();
 
 		newCapsule.Index = PlayerData.PlayerProgressData.GetNextIndexCapsule;
-		newCapsule.Position = (MyVector3)(Vector3)CatsLifeZone.GetRandomVector2;
+		newCapsule.Position = (Vector3)CatsLifeZone.GetRandomVector2;
 		
 		PlayerData.PlayerResourcesData.AddNewCapsule(newCapsule);
 
 		if(PlayerData.ActualRegion == 0 && !isChangingRegion)
 		{
-			capsuleController.SendCapsule(newCapsule.Index, (Vector3)newCapsule.Position, true);
+			capsuleController.SendCapsule(newCapsule.Index, newCapsule.Position, true);
 		}
 	}
 
@@ -554,14 +554,14 @@ public class GameController : MonoBehaviour
 			CapsuleItem capsuleCopy = capsule;
 			bool isRandomPosition = capsuleCopy.Position == null;
 			Vector3 newCapsulePosition = isRandomPosition ? CatsLifeZone.GetRandomVector2 : (Vector3)capsuleCopy.Position;
-			capsuleCopy.Position = (MyVector3)newCapsulePosition;
+			capsuleCopy.Position = newCapsulePosition;
 
 			if(isRandomPosition)
 			{
 				listWithItemsToResave.Add(capsuleCopy);
 			}
 
-			capsuleController.SendCapsule(capsuleCopy.Index, (Vector3)capsuleCopy.Position, false);
+			capsuleController.SendCapsule(capsuleCopy.Index, capsuleCopy.Position, false);
 		}
 
 		for(int i=0; i<listWithItemsToResave.Count; i++)
@@ -589,7 +589,7 @@ public class GameController : MonoBehaviour
 		CatItem newCatItem = new CatItem();
 		newCatItem.Id = idNewCat;
 		newCatItem.IdRegion = CatsAndUniversesDB.GetCatInfo(PlayerData.PlayerProgressData.GetActualUniverse, idNewCat).IdRegion;
-		newCatItem.Position = (MyVector3)position;
+		newCatItem.Position = position;
 		newCatItem.IsShowedLight = !willShowLight;
 		PlayerData.PlayerResourcesData.AddNewCat(newCatItem);
 
@@ -661,7 +661,7 @@ public class GameController : MonoBehaviour
 			if(catInfo.Position == null)
 			{
 				bool isLastCatInUniverse = CatsAndUniversesDB.IsLastCatInUniverse (PlayerData.PlayerProgressData.GetActualUniverse, CatsAndUniversesDB.GetCatInfo (PlayerData.PlayerProgressData.GetActualUniverse, catInfo.Id));
-				catInfo.Position = (MyVector3)(Vector3)(isLastCatInUniverse ? CatsLifeZone.GetCenterOfZone : CatsLifeZone.GetRandomVector2);
+				catInfo.Position = (Vector3)(isLastCatInUniverse ? CatsLifeZone.GetCenterOfZone : CatsLifeZone.GetRandomVector2);
 			}
 			catController.ShowCat(catInfo, false, false, isNeedLandingDemonstrate);
 
