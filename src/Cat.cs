@@ -46,7 +46,7 @@ public class Cat : MonoBehaviour
         catsRenderingLogic.ChangedPositionEvent += () =>
         {
             if (savesCatItem == null) return;
-            savesCatItem.Position = (MyVector3)myTransform.localPosition;
+            savesCatItem.Position = myTransform.localPosition;
         };
         
         catTapDragLogic.Init();
@@ -76,7 +76,7 @@ public class Cat : MonoBehaviour
         collider.enabled = true;
         
         myTransform.localScale = Vector3.one * actualCatInfo.ScaleFactor;
-        myTransform.localPosition = (Vector3) savesCatItem.Position;
+        myTransform.localPosition = savesCatItem.Position;
 
         catsRenderingLogic.enabled = true;
         catsRenderingLogic.ShowCat();

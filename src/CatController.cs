@@ -166,7 +166,7 @@ public class CatController : MonoBehaviour
                 {
                     isHigherCatSummoned = IsHigherCatSummoned();
                 }    
-            }else if  ((nextCatId + 1) % 6 <= 5 &&  PlayerData.PlayerProgressData.IsCatOpened(nextCatId + 1, PlayerData.ActualRegion))
+            }else if  ((nextCatId + 1) % Constants.CatsInEachRegion <= 5 &&  PlayerData.PlayerProgressData.IsCatOpened(nextCatId + 1, PlayerData.ActualRegion))
             {
                 isHigherCatSummoned = IsHigherCatSummoned();
             }
@@ -237,12 +237,9 @@ public class CatController : MonoBehaviour
 
     private void MergeStarAnimStart(MyVector3 position, Cat cat)
     {
-        var tmpSortingLayerName = cat.GetRenderingLogicObject().sortingLayerName;
-        var tmpSortingOrder = cat.GetRenderingLogicObject().sortingOrder;
-
         var sorter = mergeStar.GetComponent<Renderer>();
-        sorter.sortingLayerName = tmpSortingLayerName;
-        sorter.sortingOrder = tmpSortingOrder + 100;
+        sorter.sortingLayerName = cat.GetRenderingLogicObject().sortingLayerName;
+        sorter.sortingOrder = cat.GetRenderingLogicObject().sortingOrder + 100;
 
         mergeStar.transform.DOKill();
         mergeStar.gameObject.transform.position = new Vector3(position.x, position.y + 1, position.z);

@@ -62,7 +62,7 @@ public class PeriodicMagnetController : MonoBehaviour
         {
             int minCatId = catsFiltered.Keys.Min();
 
-            if ((minCatId + 1) % 6 == 0 && PlayerData.ActualRegion + 1 >= PlayerData.PlayerProgressData.GetCountOpenedRegions)
+            if ((minCatId + 1) % Constants.CatsInEachRegion == 0 && PlayerData.ActualRegion + 1 >= PlayerData.PlayerProgressData.GetCountOpenedRegions)
                 return false;
 
 
