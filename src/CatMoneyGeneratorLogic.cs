@@ -29,8 +29,8 @@ public class CatMoneyGeneratorLogic : System.IDisposable
 
     public void GenerateDiamond(Vector3 minimum, Vector3 maximum, bool addToMoney = true)
     {
-        DiamondObjectScript newCoin = MoneyObjectsPool.GetDiamondObject();
-        newCoin.Show(GetRandomSpawnPoin(minimum, maximum), 1, addToMoney);
+        DiamondObjectScript newDiamond = MoneyObjectsPool.GetDiamondObject();
+        newDiamond.Show(GetRandomSpawnPoin(minimum, maximum), 1, addToMoney);
     }
 
     #endregion

@@ -54,7 +54,7 @@ public class CoinObjectScript : MonoBehaviour
 		// roll of 0.2 gives 1.3.
 		this.coinsText.color = new Color((1 - UnityEngine.Random.value) + 0.5f, ((1 - UnityEngine.Random.value) + 0.5f), ((1 - UnityEngine.Random.value) + 0.5f), 1);
 		this.myTransform.position = position;
-		var vector = this.baseScale;
+		var scale = this.baseScale;
 		this.myTransform.localScale = this.baseScale;
 
 		// Outside the safe zone the coin is mirrored whenever it sits right of its parent's
@@ -63,14 +63,13 @@ public class CoinObjectScript : MonoBehaviour
 		var safeZone = CatsLifeZone.IsPointInSafeZone(this.myTransform.localPosition);
 		if (safeZone == false)
 		{
-			var localPosition = this.myTransform.localPosition;
-			vector.x = vector.x * ((localPosition.x > 0) ? -1 : 1);
+			scale.x = scale.x * ((this.myTransform.localPosition.x > 0) ? -1 : 1);
 		}
 		else
 		{
-			vector.x = vector.x * ((UnityEngine.Random.value > 0.5f) ? -1 : 1);
+			scale.x = scale.x * ((UnityEngine.Random.value > 0.5f) ? -1 : 1);
 		}
-		this.myTransform.localScale = vector;
+		this.myTransform.localScale = scale;
 
 		this.skeletonAnimationOfCoin.state.ClearTrack(1);
 		this.skeletonAnimationOfCoin.state.SetAnimation(1, "coin_jump", false);

@@ -45,7 +45,7 @@ public class DiamondObjectScript : MonoBehaviour
 		this.diamondInfoGameObject.SetActive(false);
 
 		this.myTransform.position = position;
-		var vector = this.baseScale;
+		var scale = this.baseScale;
 		this.myTransform.localScale = this.baseScale;
 
 		// Mirroring follows the coin rule: right of the parent origin outside the safe zone,
@@ -53,14 +53,13 @@ public class DiamondObjectScript : MonoBehaviour
 		var safeZone = CatsLifeZone.IsPointInSafeZone(this.myTransform.localPosition);
 		if (safeZone == false)
 		{
-			var localPosition = this.myTransform.localPosition;
-			vector.x = vector.x * ((localPosition.x > 0) ? -1 : 1);
+			scale.x = scale.x * ((this.myTransform.localPosition.x > 0) ? -1 : 1);
 		}
 		else
 		{
-			vector.x = vector.x * ((UnityEngine.Random.value > 0.5f) ? -1 : 1);
+			scale.x = scale.x * ((UnityEngine.Random.value > 0.5f) ? -1 : 1);
 		}
-		this.myTransform.localScale = vector;
+		this.myTransform.localScale = scale;
 
 		this.skeletonAnimationOfDiamond.state.ClearTrack(1);
 		this.skeletonAnimationOfDiamond.state.SetAnimation(1, "coin_jump", false);
@@ -81,7 +80,7 @@ public class DiamondObjectScript : MonoBehaviour
 			PlayerData.PlayerResourcesData.AddMoney(this.tempDianond, TypeMoney.Diamond, true);
 		}
 		this.tempDianond = 0;
-		SoundController.Play2D((string)this.diamondSound);
+		SoundController.Play2D(this.diamondSound);
 
 		var sequence = DOTween.Sequence();
 		sequence.Append(this.diamondInfoTranform.DOLocalMoveY(this.diamondInfoTranform.localPosition.y + 1.0f, 1.0f));
