@@ -38,11 +38,11 @@ public class CapsuleRenderingLogic : MonoBehaviour
 
     public void Hide(float timeHidding)
     {
-        Color colorColorCapsule = Color.white;
+        Color capsuleColor = Color.white;
         DOVirtual.Float(1, 0, timeHidding, (value) =>
             {
-                colorColorCapsule = colorColorCapsule.SetAlpha(value);
-                skeletonAnimation.Skeleton.SetColor(colorColorCapsule);
+                capsuleColor = capsuleColor.SetAlpha(value);
+                skeletonAnimation.Skeleton.SetColor(capsuleColor);
             })
             .SetEase(Ease.Linear)
             .OnComplete(()=>
@@ -56,8 +56,8 @@ public class CapsuleRenderingLogic : MonoBehaviour
     
     public void Show()
     {
-        Color colorColorCapsule = Color.white;
+        Color capsuleColor = Color.white;
         
-        skeletonAnimation.Skeleton.SetColor(colorColorCapsule);
+        skeletonAnimation.Skeleton.SetColor(capsuleColor);
     }
 }

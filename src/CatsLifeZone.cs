@@ -34,10 +34,10 @@ public class CatsLifeZone : MonoBehaviour
 
     private void CalculateGameArea()
     {
-        Vector3[] v = new Vector3[4];
-        catsLifeZoneRectTransform.GetWorldCorners(v);
-        var downV = Camera.main.ScreenToWorldPoint(v[0]);
-        var upV = Camera.main.ScreenToWorldPoint(v[2]);
+        Vector3[] corners = new Vector3[4];
+        catsLifeZoneRectTransform.GetWorldCorners(corners);
+        var downV = Camera.main.ScreenToWorldPoint(corners[0]);
+        var upV = Camera.main.ScreenToWorldPoint(corners[2]);
         catsLifeZoneRect = new Rect(downV, upV - downV);
         catsSafeLifeZoneRect = new Rect(current.catsLifeZoneRect);
         catsSafeLifeZoneRect.min *= 0.4f;

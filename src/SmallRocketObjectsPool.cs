@@ -16,7 +16,7 @@ public class SmallRocketObjectsPool : MonoBehaviour
 
     public void Init()
     {
-        for (int i = 0; i < 20f; i++)
+        for (int i = 0; i < 20; i++)
         {
             CreateRocket();
         }
