@@ -37,11 +37,11 @@ public class PlayerProgressDataWrapper
             if (playerProgressData.NumberOfOpenedCatsInRegion == null)
                 return;
             playerProgressData.OpenedCatsInRegion = new List<RegionInfo>(5);
-            for (int index1 = 0; index1 < playerProgressData.NumberOfOpenedCatsInRegion.Count; ++index1)
+            for (int idRegion = 0; idRegion < playerProgressData.NumberOfOpenedCatsInRegion.Count; ++idRegion)
             {
                 playerProgressData.OpenedCatsInRegion.Add(new RegionInfo());
-                for (int index2 = 0; index2 < playerProgressData.NumberOfOpenedCatsInRegion[index1]; ++index2)
-                    playerProgressData.OpenedCatsInRegion[index1].OpenedCats.Add(new OpenedCatInfo());
+                for (int idInRegion = 0; idInRegion < playerProgressData.NumberOfOpenedCatsInRegion[idRegion]; ++idInRegion)
+                    playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats.Add(new OpenedCatInfo());
             }
         }
     }
@@ -71,7 +71,7 @@ public class PlayerProgressDataWrapper
     public ImprovementData GetImprovementData(TypeImprovement typeImprovement)
     {
         var improvement = playerProgressData.improvements.Find(
-          (Predicate<ImprovementData>)(x => x.Id == (int)typeImprovement));
+          x => x.Id == (int)typeImprovement);
         return improvement ?? CreateImprovementData(typeImprovement);
     }
 
@@ -88,10 +88,7 @@ public class PlayerProgressDataWrapper
             playerProgressData.OpenedCatsInRegion.Add(regionInfo);
         }
         playerProgressData.CountOfBoughtCatsForMoney.Add(new CountBoughtCats());
-        Action openedNewCatEvent = OpenedNewCatEvent;
-        if (openedNewCatEvent == null)
-            return;
-        openedNewCatEvent();
+        OpenedNewCatEvent?.Invoke();
     }
 
     public int GetCountOpenedRegions => playerProgressData.OpenedCatsInRegion.Count;
@@ -111,9 +108,9 @@ public class PlayerProgressDataWrapper
 
     public bool IsCatOpened(int idCat, int idCatRegion)
     {
-        int num1 = idCatRegion * 6 - 1;
+        int idCatBeforeRegion = idCatRegion * 6 - 1;
         return IsRegionOpened(idCatRegion)
-              && playerProgressData.OpenedCatsInRegion[idCatRegion].OpenedCats.Count + num1 >= idCat;
+              && playerProgressData.OpenedCatsInRegion[idCatRegion].OpenedCats.Count + idCatBeforeRegion >= idCat;
     }
 
     public bool IsRegionOpened(int idRegion) => GetCountOpenedRegions > idRegion;
@@ -127,14 +124,14 @@ public class PlayerProgressDataWrapper
 
     public bool AreThereAnyNotBoughtTypeCatInStore()
     {
-        int a = Mathf.Clamp(GetCountOpenedCats() - 5, 1, CatsAndUniversesDB.GetCountCatsInUniverse(PlayerData.PlayerProgressData.GetActualUniverse) - 1);
-        for (int index1 = 0; index1 < playerProgressData.OpenedCatsInRegion.Count; ++index1)
+        int countCatsToCheck = Mathf.Clamp(GetCountOpenedCats() - 5, 1, CatsAndUniversesDB.GetCountCatsInUniverse(PlayerData.PlayerProgressData.GetActualUniverse) - 1);
+        for (int idRegion = 0; idRegion < playerProgressData.OpenedCatsInRegion.Count; ++idRegion)
         {
-            for (int index2 = 0; index2 < playerProgressData.OpenedCatsInRegion[index1].OpenedCats.Count; ++index2)
+            for (int idInRegion = 0; idInRegion < playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats.Count; ++idInRegion)
             {
-                if (a-- < 1)
+                if (countCatsToCheck-- < 1)
                     return false;
-                if (!playerProgressData.OpenedCatsInRegion[index1].OpenedCats[index2].IsBoughtInStore)
+                if (!playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats[idInRegion].IsBoughtInStore)
                     return true;
             }
         }
@@ -157,11 +154,11 @@ public class PlayerProgressDataWrapper
 
     public bool AreThereAnyNotShowedTypeCatInWiki()
     {
-        for (int index1 = 0; index1 < playerProgressData.OpenedCatsInRegion.Count; ++index1)
+        for (int idRegion = 0; idRegion < playerProgressData.OpenedCatsInRegion.Count; ++idRegion)
         {
-            for (int index2 = 0; index2 < playerProgressData.OpenedCatsInRegion[index1].OpenedCats.Count; ++index2)
+            for (int idInRegion = 0; idInRegion < playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats.Count; ++idInRegion)
             {
-                if (!playerProgressData.OpenedCatsInRegion[index1].OpenedCats[index2].IsShowedInWiki)
+                if (!playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats[idInRegion].IsShowedInWiki)
                     return true;
             }
         }
@@ -179,19 +176,11 @@ public class PlayerProgressDataWrapper
     {
         if (IsUniverseOpened(idUniverse))
         {
-            List<int> levelsOfUniverses = playerProgressData.LevelsOfUniverses;
-            List<int> intList = levelsOfUniverses;
-            int index1 = idUniverse;
-            int index2 = index1;
-            int num = levelsOfUniverses[index1] + 1;
-            intList[index2] = num;
+            playerProgressData.LevelsOfUniverses[idUniverse]++;
         }
         else
             playerProgressData.LevelsOfUniverses.Add(1);
-        Action levelUniverseUppedEvent = LevelUniverseUppedEvent;
-        if (levelUniverseUppedEvent == null)
-            return;
-        levelUniverseUppedEvent();
+        LevelUniverseUppedEvent?.Invoke();
     }
 
     public int GetActualUniverse => playerProgressData.ActiveUniverse;
@@ -206,10 +195,7 @@ public class PlayerProgressDataWrapper
           regionInfo
         };
         playerProgressData.CountOfBoughtCatsForMoney.Clear();
-        Action openedNewCatEvent = OpenedNewCatEvent;
-        if (openedNewCatEvent == null)
-            return;
-        openedNewCatEvent();
+        OpenedNewCatEvent?.Invoke();
     }
 
     public int GetCountOfBoughtCat(int idCat, TypeMoney typeMoney)
