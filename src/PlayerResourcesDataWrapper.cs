@@ -28,8 +28,8 @@ public class PlayerResourcesDataWrapper
             playerResourcesData.Cats = new List<CatItem>();
         if (playerResourcesData.BoughtHatsForEachCatInUniverse == null)
             playerResourcesData.BoughtHatsForEachCatInUniverse = new List<HatsOfCatItem>();
-        sCoins = (SDouble)playerResourcesData.Money;
-        sDiamond = (SDouble)(double)playerResourcesData.Diamonds;
+        sCoins = playerResourcesData.Money;
+        sDiamond = playerResourcesData.Diamonds;
     }
 
     public float CoinsPerSecond
@@ -38,10 +38,7 @@ public class PlayerResourcesDataWrapper
         set
         {
             coinsPerSecond = value * PlayerData.GetBonusCoinFactor;
-            Action coinsPerSecondChangedEvent = CoinsPerSecondChangedEvent;
-            if (coinsPerSecondChangedEvent == null)
-                return;
-            coinsPerSecondChangedEvent();
+            CoinsPerSecondChangedEvent?.Invoke();
         }
     }
 
@@ -56,17 +53,14 @@ public class PlayerResourcesDataWrapper
         switch (typeGoods)
         {
             case TypeMoney.Coin:
-                sCoins = (SDouble)((double)sCoins + count);
+                sCoins += count;
                 break;
             case TypeMoney.Diamond:
-                sDiamond = (SDouble)((double)sDiamond + count);
+                sDiamond += count;
                 break;
         }
-        Action<double, TypeMoney> addMoneyEvent = AddMoneyEvent;
-        if (addMoneyEvent == null)
-            return;
         if (visual)
-            addMoneyEvent(count, typeGoods);
+            AddMoneyEvent?.Invoke(count, typeGoods);
     }
 
     public bool RemoveMoney(double count, TypeMoney typeGoods, bool visual = true, bool hardRemove = false)
@@ -81,17 +75,14 @@ public class PlayerResourcesDataWrapper
         switch (typeGoods)
         {
             case TypeMoney.Coin:
-                sCoins = (SDouble)((double)sCoins - count);
+                sCoins -= count;
                 break;
             case TypeMoney.Diamond:
-                sDiamond = (SDouble)((double)sDiamond - count);
+                sDiamond -= count;
                 break;
         }
-        Action<double, TypeMoney> removeMoneyEvent = RemoveMoneyEvent;
-        if (removeMoneyEvent == null)
-            return true;
         if (visual)
-            removeMoneyEvent(count, typeGoods);
+            RemoveMoneyEvent?.Invoke(count, typeGoods);
         return true;
     }
 
@@ -100,21 +91,18 @@ public class PlayerResourcesDataWrapper
         switch (typeGoods)
         {
             case TypeMoney.Coin:
-                sCoins = (SDouble)((double)sCoins - count);
-                if ((double)sCoins <= 0.0)
-                    sCoins = (SDouble)0;
+                sCoins -= count;
+                if (sCoins <= 0.0)
+                    sCoins = 0;
                 break;
             case TypeMoney.Diamond:
-                sDiamond = (SDouble)((double)sDiamond - count);
-                if ((double)sDiamond <= 0.0)
-                    sDiamond = (SDouble)0;
+                sDiamond -= count;
+                if (sDiamond <= 0.0)
+                    sDiamond = 0;
                 break;
         }
-        Action<double, TypeMoney> removeMoneyEvent = RemoveMoneyEvent;
-        if (removeMoneyEvent == null)
-            return;
         if (visual)
-            removeMoneyEvent(count, typeGoods);
+            RemoveMoneyEvent?.Invoke(count, typeGoods);
     }
 
     public bool IsEnoughtMoneyForRemove(double count, TypeMoney typeGoods)
@@ -122,30 +110,30 @@ public class PlayerResourcesDataWrapper
         switch (typeGoods)
         {
             case TypeMoney.Coin:
-                return (double)sCoins >= count;
+                return sCoins >= count;
             case TypeMoney.Diamond:
-                return (double)sDiamond >= count;
+                return sDiamond >= count;
             default:
                 return false;
         }
     }
 
-    public double Coins => (double)sCoins;
-    public ulong Diamonds => (ulong)(double)sDiamond;
+    public double Coins => sCoins;
+    public ulong Diamonds => (ulong)sDiamond;
 
     public void RefreshSaveMoney()
     {
-        playerResourcesData.Diamonds = (ulong)(double)sDiamond;
-        playerResourcesData.Money = (double)sCoins;
+        playerResourcesData.Diamonds = (ulong)sDiamond;
+        playerResourcesData.Money = sCoins;
     }
 
     public void AddNewCapsule(CapsuleItem capsule) => playerResourcesData.Capsules.Add(capsule);
     public CapsuleItem GetCapsule(int index, bool withRemove = false)
     {
         CapsuleItem capsuleItem = playerResourcesData.Capsules.FirstOrDefault(
-          (Func<CapsuleItem, bool>)(x => x.Index == index));
+          x => x.Index == index);
         if (withRemove)
-            playerResourcesData.Capsules.RemoveAll((Predicate<CapsuleItem>)(x => x.Index == index));
+            playerResourcesData.Capsules.RemoveAll(x => x.Index == index);
         return capsuleItem;
     }
 
@@ -157,18 +145,18 @@ public class PlayerResourcesDataWrapper
 
     public void RemoveAllCatsInRegion(int idRegion)
     {
-        playerResourcesData.Cats.RemoveAll((Predicate<CatItem>)(x => x.IdRegion == idRegion));
+        playerResourcesData.Cats.RemoveAll(x => x.IdRegion == idRegion);
     }
 
     public CatItem[] GetCatsInRegion(int idRegion)
     {
         return playerResourcesData.Cats.Where(
-          (Func<CatItem, bool>)(x => x.IdRegion == idRegion)).ToArray();
+          x => x.IdRegion == idRegion).ToArray();
     }
 
     public int GetCountCatsById(int idCat)
     {
-        return playerResourcesData.Cats.Count((Func<CatItem, bool>)(x => x.Id == idCat));
+        return playerResourcesData.Cats.Count(x => x.Id == idCat);
     }
 
     public int GetCountCatsByRegion(int idRegion)
@@ -185,8 +173,8 @@ public class PlayerResourcesDataWrapper
     public string GetListOfIdCatsInRegion(int idRegion)
     {
         return string.Join(" | ", playerResourcesData.Cats.Where(
-          (Func<CatItem, bool>)(x => x.IdRegion == idRegion)).Select(
-          (Func<CatItem, string>)(x => x.Id.ToString())).ToArray());
+          x => x.IdRegion == idRegion).Select(
+          x => x.Id.ToString()).ToArray());
     }
 
     public bool IsHatBoughtForCat(int idCat, int idHat)
@@ -219,7 +207,7 @@ public class PlayerResourcesDataWrapper
     private HatsOfCatItem GetHatsOfCatItem(int idUniverse, int idCat)
     {
         return playerResourcesData.BoughtHatsForEachCatInUniverse.FirstOrDefault(
-          (Func<HatsOfCatItem, bool>)(x => x.IdUniverse == idUniverse && x.IdCat == idCat));
+          x => x.IdUniverse == idUniverse && x.IdCat == idCat);
     }
 
     public void SetHatAsActualForCat(int idUniverse, int idCat, int idHat)
@@ -227,11 +215,11 @@ public class PlayerResourcesDataWrapper
         HatsOfCatItem hatsOfCatItem = GetHatsOfCatItem(idUniverse, idCat);
         if (hatsOfCatItem == null && idHat == 0)
             return;
-        int index1 = hatsOfCatItem.BoughtHats.FindIndex((Predicate<int>)(x => x == idHat));
-        if (index1 == -1)
+        int index = hatsOfCatItem.BoughtHats.FindIndex(x => x == idHat);
+        if (index == -1)
             throw new UnityException("PlayerResourcesDataWrapper.SetHatAsActualForCat method. Index not found.");
-        int boughtHat = hatsOfCatItem.BoughtHats[index1];
-        hatsOfCatItem.BoughtHats[index1] = hatsOfCatItem.BoughtHats[0];
+        int boughtHat = hatsOfCatItem.BoughtHats[index];
+        hatsOfCatItem.BoughtHats[index] = hatsOfCatItem.BoughtHats[0];
         hatsOfCatItem.BoughtHats[0] = boughtHat;
     }
 
