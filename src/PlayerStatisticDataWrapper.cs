@@ -8,11 +8,7 @@ public class PlayerStatisticDataWrapper
     {
         Analitics.SessionStart();
         playerStatisticData.Session++;
-        PlayerStatisticDataWrapper statisticDataWrapper = PlayerData.PlayerStatisticData;
-        ulong num = 0;
-        PlayerData.PlayerStatisticData.SpendedDiamond = num;
-        ulong spendedCoins = num;
-        statisticDataWrapper.SpendedCoins = spendedCoins;
+        PlayerData.PlayerStatisticData.SpendedCoins = PlayerData.PlayerStatisticData.SpendedDiamond = 0;
     }
 
     public int GetNowSession() => playerStatisticData.Session;
