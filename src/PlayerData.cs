@@ -181,12 +181,12 @@ public class PlayerData
                 instance.playerSave.ResourcesData.Cats.Add(crazyCat);
             }
 
-            int countRegions = Mathf.CeilToInt(instance.playerDoubtfulSaveData.CatsOpened / 6f);
-            instance.playerSave.ProgressData.OpenedCatsInRegion = new List<RegionInfo>(5);
+            int countRegions = Mathf.CeilToInt(instance.playerDoubtfulSaveData.CatsOpened / (float)Constants.CatsInEachRegion);
+            instance.playerSave.ProgressData.OpenedCatsInRegion = new List<RegionInfo>(Constants.MaxNumberOfRegion);
             for (int i = 0; i < countRegions; i++)
             {
                 instance.playerSave.ProgressData.OpenedCatsInRegion.Add(new RegionInfo());
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < Constants.CatsInEachRegion; j++)
                 {
                     instance.playerSave.ProgressData.OpenedCatsInRegion[i].OpenedCats.Add(new OpenedCatInfo());
                     --instance.playerDoubtfulSaveData.CatsOpened;

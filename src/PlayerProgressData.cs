@@ -22,14 +22,14 @@ public class PlayerProgressData
     public PlayerProgressData()
     {
         improvements = new List<ImprovementData>();
-        OpenedCatsInRegion = new List<RegionInfo>(5);
+        OpenedCatsInRegion = new List<RegionInfo>(Constants.MaxNumberOfRegion);
         LevelsOfUniverses = new List<int>();
         PassedTutorialScenarios = new List<TypeTutorialScenario>();
         OpenedUpgradeShopElements = new List<TypeImprovement>();
 
         #region Obsolete
         CountOfBoughtCats = new List<int>();
-        NumberOfOpenedCatsInRegion = new List<int>(5) { 1 };
+        NumberOfOpenedCatsInRegion = new List<int>(Constants.MaxNumberOfRegion) { 1 };
         #endregion
     }
 }

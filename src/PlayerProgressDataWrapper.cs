@@ -27,7 +27,7 @@ public class PlayerProgressDataWrapper
         {
             RegionInfo regionInfo = new RegionInfo();
             regionInfo.OpenedCats.Add(new OpenedCatInfo());
-            playerProgressData.OpenedCatsInRegion = new List<RegionInfo>(5)
+            playerProgressData.OpenedCatsInRegion = new List<RegionInfo>(Constants.MaxNumberOfRegion)
             {
               regionInfo
             };
@@ -36,7 +36,7 @@ public class PlayerProgressDataWrapper
         {
             if (playerProgressData.NumberOfOpenedCatsInRegion == null)
                 return;
-            playerProgressData.OpenedCatsInRegion = new List<RegionInfo>(5);
+            playerProgressData.OpenedCatsInRegion = new List<RegionInfo>(Constants.MaxNumberOfRegion);
             for (int idRegion = 0; idRegion < playerProgressData.NumberOfOpenedCatsInRegion.Count; ++idRegion)
             {
                 playerProgressData.OpenedCatsInRegion.Add(new RegionInfo());
@@ -108,7 +108,7 @@ public class PlayerProgressDataWrapper
 
     public bool IsCatOpened(int idCat, int idCatRegion)
     {
-        int idCatBeforeRegion = idCatRegion * 6 - 1;
+        int idCatBeforeRegion = idCatRegion * Constants.CatsInEachRegion - 1;
         return IsRegionOpened(idCatRegion)
               && playerProgressData.OpenedCatsInRegion[idCatRegion].OpenedCats.Count + idCatBeforeRegion >= idCat;
     }
@@ -117,8 +117,8 @@ public class PlayerProgressDataWrapper
 
     public bool IsCatBoughtInStore(int idCat)
     {
-        int idRegion = Mathf.FloorToInt(idCat / 6f);
-        int idInRegion = idCat - idRegion * 6;
+        int idRegion = Mathf.FloorToInt(idCat / (float)Constants.CatsInEachRegion);
+        int idInRegion = idCat - idRegion * Constants.CatsInEachRegion;
         return playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats[idInRegion].IsBoughtInStore;
     }
 
@@ -140,15 +140,15 @@ public class PlayerProgressDataWrapper
 
     public bool IsCatShowedInWiki(int idCat)
     {
-        int idRegion = Mathf.FloorToInt(idCat / 6f);
-        int idInRegion = idCat - idRegion * 6;
+        int idRegion = Mathf.FloorToInt(idCat / (float)Constants.CatsInEachRegion);
+        int idInRegion = idCat - idRegion * Constants.CatsInEachRegion;
         return playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats[idInRegion].IsShowedInWiki;
     }
 
     public void SetCatAsShowedInWiki(int idCat)
     {
-        int idRegion = Mathf.FloorToInt(idCat / 6f);
-        int idInRegion = idCat - idRegion * 6;
+        int idRegion = Mathf.FloorToInt(idCat / (float)Constants.CatsInEachRegion);
+        int idInRegion = idCat - idRegion * Constants.CatsInEachRegion;
         playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats[idInRegion].IsShowedInWiki = true;
     }
 
@@ -190,7 +190,7 @@ public class PlayerProgressDataWrapper
         playerProgressData.OpenedCatsInRegion.Clear();
         RegionInfo regionInfo = new RegionInfo();
         regionInfo.OpenedCats.Add(new OpenedCatInfo());
-        playerProgressData.OpenedCatsInRegion = new List<RegionInfo>(5)
+        playerProgressData.OpenedCatsInRegion = new List<RegionInfo>(Constants.MaxNumberOfRegion)
         {
           regionInfo
         };
@@ -226,22 +226,22 @@ public class PlayerProgressDataWrapper
                 playerProgressData.CountOfBoughtCatsForMoney[idCat].ForDiamonds++;
                 break;
         }
-        int idRegion = Mathf.FloorToInt(idCat / 6f);
-        int idInRegion = idCat - idRegion * 6;
+        int idRegion = Mathf.FloorToInt(idCat / (float)Constants.CatsInEachRegion);
+        int idInRegion = idCat - idRegion * Constants.CatsInEachRegion;
         playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats[idInRegion].IsBoughtInStore = true;
     }
 
     public void CatWasSeen(int idCat)
     {
-        int idRegion = Mathf.FloorToInt(idCat / 6f);
-        int idInRegion = idCat - idRegion * 6;
+        int idRegion = Mathf.FloorToInt(idCat / (float)Constants.CatsInEachRegion);
+        int idInRegion = idCat - idRegion * Constants.CatsInEachRegion;
         playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats[idInRegion].IsSeenInStore = true;
     }
 
     public bool IsCatWasSeenAtStore(int idCat)
     {
-        int idRegion = Mathf.FloorToInt(idCat / 6f);
-        int idInRegion = idCat - idRegion * 6;
+        int idRegion = Mathf.FloorToInt(idCat / (float)Constants.CatsInEachRegion);
+        int idInRegion = idCat - idRegion * Constants.CatsInEachRegion;
         if (playerProgressData.OpenedCatsInRegion[idRegion].OpenedCats[idInRegion].IsSeenInStore)
             return true;
         return false;
