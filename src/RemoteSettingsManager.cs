@@ -36,12 +36,12 @@ public class RemoteSettingsManager : MonoBehaviour
 	private IEnumerator LoadRemoteDataCoroutine(string url, string prefsKeyTosave)
 	{
 		var www = new WWW(url);
-		var t = TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.None, 5.0);
+		var timeoutTimer = TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.None, Constants.RemoteSettingsManagerTimeout);
 		while (www.isDone == false)
 		{
 			// A load still running after the 5 s timer counts as failed and leaves the saved
 			// values untouched.
-			if (t.IsDone == true)
+			if (timeoutTimer.IsDone == true)
 			{
 				this.isLoadingError = true;
 				break;
