@@ -20,11 +20,11 @@ public static class OldestSavesImporter
 
         if (PlayerPrefs.GetInt("soundEnabled", 0) != 0)
         {
-            save.SoundVolume = 1f;
+            save.SoundVolume = Constants.SoundVolumeMax;
         }
         if (PlayerPrefs.GetInt("musicEnabled", 0) != 0)
         {
-            save.MusicVolume = 1f;
+            save.MusicVolume = Constants.MusicVolumeMax;
         }
 
         #endregion setting volumes

@@ -114,8 +114,8 @@ public class PlayerData
 
     private static void SetDefaultSettings(SaveData saves)
     {
-        saves.SoundVolume = 1;
-        saves.MusicVolume = 1f;
+        saves.SoundVolume = Constants.SoundVolumeMax;
+        saves.MusicVolume = Constants.MusicVolumeMax;
 
         saves.ResourcesData.Diamonds = 5u;
         saves.ResourcesData.Money = 0u;

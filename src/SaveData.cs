@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class SaveData
 {
-    private int version = 2;
+    private int version = Constants.VersionSaveData;
 
     public uint SaveCount = 0;
 
@@ -31,11 +31,11 @@ public class SaveData
 
     public void UpdateSave()
     {
-        if (version == 2)
+        if (version == Constants.VersionSaveData)
         {
             return;
         }
-        else if (version < 2)
+        else if (version < Constants.VersionSaveData)
         {
             if (version == 1)
             {
