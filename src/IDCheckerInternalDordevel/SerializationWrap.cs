@@ -38,7 +38,7 @@ namespace IDCheckerInternalDordevel {
                     AdMob = platformData.admobUnits
                 };
 
-                tokenData.Tokens[TokenType.DordeVel] = platformData.wazzappAdsToken;
+                tokenData.Tokens[TokenType.Dordevel_Token] = platformData.wazzappAdsToken;
                 tokenData.Tokens[TokenType.Flurry] = platformData.flurryId;
                 tokenData.Tokens[TokenType.Unity] = platformData.unityAdsUnits;
             tokenData.Tokens[TokenType.AdMob_Banner] = platformData.admobUnits.Length > 0 ? platformData.admobUnits[0] : string.Empty;

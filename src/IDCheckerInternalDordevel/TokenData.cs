@@ -50,7 +50,7 @@ public class TokenData {
                 AdMob[2] = admobIds[2];
             }
 
-            Tokens.Add(TokenType.DordeVel, xData["wazzappAdsToken"].ToString().Trim(' '));
+            Tokens.Add(TokenType.Dordevel_Token, xData["wazzappAdsToken"].ToString().Trim(' '));
             Tokens.Add(TokenType.Flurry, xData["flurryId"].ToString().Trim(' '));
             Tokens.Add(TokenType.Unity, xData["unityAdsUnits"].ToString().Trim(' '));
 

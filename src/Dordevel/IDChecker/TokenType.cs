@@ -8,7 +8,6 @@ namespace Dordevel.IDChecker
 		AdMob_Rewarded, 
 		Unity, 
 		Dordevel_Token,
-		DordeVel = Dordevel_Token,
 		Adcolony_app_id,
 		Adcolony_interstitial,
 		Adcolony_rewarded, 
