@@ -79,26 +79,26 @@ namespace Dordevel
                 return;
             }
             DordevelButton dordevelButton = new DordevelButton();
-            object obj = string.Empty;
+            object text = string.Empty;
             // Both "text" and "image" keys are required. If either is missing, the button is
             // dropped and the callback never fires.
-            if (dictionary.TryGetValue("text", out obj))
+            if (dictionary.TryGetValue("text", out text))
             {
-                dordevelButton.Text = (obj as string);
+                dordevelButton.Text = (text as string);
             }
             else
             {
                 Debug.LogError("ButtonText Parse Error");
                 return;
             }
-            object obj2 = string.Empty;
-            if (dictionary.TryGetValue("image", out obj2))
+            object image = string.Empty;
+            if (dictionary.TryGetValue("image", out image))
             {
                 // The 1×1 texture is a starting size that LoadImage replaces with the decoded
                 // image's size. If decoding fails, the error is logged but the button is still
                 // delivered with that texture.
                 Texture2D texture2D = new Texture2D(1, 1, TextureFormat.ARGB32, false);
-                byte[] data = Convert.FromBase64String(obj2 as string);
+                byte[] data = Convert.FromBase64String(image as string);
                 if (data != null && !texture2D.LoadImage(data))
                 {
                     Debug.LogError("ButtonImage Load Error");
@@ -112,7 +112,7 @@ namespace Dordevel
             }
             // Clicking the button goes back through RunButtonAction to the native SDK; nothing
             // else happens in C#.
-            dordevelButton.Action = new Action(this.RunButtonAction);
+            dordevelButton.Action = this.RunButtonAction;
             if (this._onButtonLoadedCallback != null)
             {
                 this._onButtonLoadedCallback(dordevelButton);

@@ -40,11 +40,10 @@ namespace Dordevel
             // The sprite covers the whole texture with its pivot at (0.5, 0.5), the centre. For
             // example, a 128×64 texture gives a 128×64 rect pivoting at its middle. Texture must
             // be set before this is called.
-            Rect rect = new Rect(0f, 0f, (float)this.Texture.width, (float)this.Texture.height);
-            Vector2 vector = Vector2.one;
-            vector /= 2f;
-            Sprite result = Sprite.Create(Texture, rect, vector);
-            return result;
+            Rect rect = new Rect(0f, 0f, this.Texture.width, this.Texture.height);
+            Vector2 pivot = Vector2.one;
+            pivot /= 2f;
+            return Sprite.Create(Texture, rect, pivot);
         }
     }
 }
