@@ -79,9 +79,8 @@ namespace IDCheckerInternalDordevel {
                     IsCompleted = ChangeType.Unchanged;
                 }
 
-                foreach (var data in local.Data) {
+                foreach (var localTokenData in local.Data) {
 
-                TokenData localTokenData = data;
                     var remoteTokenData = remote.Data.Find(tokenData => tokenData.PlatformName == localTokenData.PlatformName);
 
                     if (remoteTokenData == null) {
@@ -90,14 +89,12 @@ namespace IDCheckerInternalDordevel {
                         continue;
                     }
 
-                    var temp = new DiffTokenData(data, remoteTokenData);
-                    DiffData.Add(temp);
-                    Data.Add(temp.Changed);
+                    var diff = new DiffTokenData(localTokenData, remoteTokenData);
+                    DiffData.Add(diff);
+                    Data.Add(diff.Changed);
                 }
 
-                foreach (var data in remote.Data) {
-
-                TokenData remoteTokenData = data;
+                foreach (var remoteTokenData in remote.Data) {
 
                     var localTokenData = local.Data.Find(tokenData => tokenData.PlatformName == remoteTokenData.PlatformName);
 
@@ -107,8 +104,8 @@ namespace IDCheckerInternalDordevel {
                     }
 
                     Data.Add(ChangeType.New);
-                var temp = new DiffTokenData(localTokenData, remoteTokenData);
-                    DiffData.Add(temp);
+                var diff = new DiffTokenData(localTokenData, remoteTokenData);
+                    DiffData.Add(diff);
                 Combined.Data.Add(remoteTokenData);
                 }
             }

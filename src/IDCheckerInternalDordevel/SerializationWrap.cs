@@ -58,9 +58,7 @@ namespace IDCheckerInternalDordevel {
 
         public static SerializationWrap ReadFromLocalStorage() {
 
-        var serializationWrap = Resources.Load(DordevelIDChecker.LocalTokenStoragePath) as SerializationWrap;
-
-            return serializationWrap;
+            return Resources.Load(DordevelIDChecker.LocalTokenStoragePath) as SerializationWrap;
         }
     }
 }
