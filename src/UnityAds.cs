@@ -13,15 +13,15 @@ public class UnityAds : MonoBehaviour {
 	public GameController gamecontroller;
 
 	public UpgradeShopPopup upgShopPopup;
-	public void ShowRewardedAd(int n){
+	public void ShowRewardedAd(int bonusId){
 		if (DordevelLocator.getPlugin().IsRewardedVideoLoaded)
         {
 			// Stored in a field that the ad callback reads later.
-			bonus = n;
+			bonus = bonusId;
 
-            DordevelLocator.getPlugin().ShowRewardedVideoAd((r) =>
+            DordevelLocator.getPlugin().ShowRewardedVideoAd((success) =>
 			{
-				if (r)
+				if (success)
 				{
 					Debug.Log("The ad was successfully shown.");
 					if (bonus == 0)

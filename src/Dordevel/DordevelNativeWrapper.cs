@@ -34,9 +34,9 @@ namespace Dordevel
         /// </summary>
         private float _lastTimeShown = float.MinValue;
 
-        public DordevelNativeWrapper(int nativeMinimalRefreshRate)
+        public DordevelNativeWrapper(int nativeMinimalShowRate)
         {
-            NativeMinimalShowRate = nativeMinimalRefreshRate;
+            NativeMinimalShowRate = nativeMinimalShowRate;
 
             var networksQueue = new[] {
                                           AdNetwork.DordevelAds, AdNetwork.Admob

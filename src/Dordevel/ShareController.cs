@@ -34,10 +34,10 @@ public class ShareController : MonoBehaviour
 		{
 			AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
 
-			AndroidJavaObject uriObject = new AndroidJavaObject ("java.io.File", path);
-			AndroidJavaObject uriFileRef = uriClass.CallStatic<AndroidJavaObject> ("fromFile", uriObject);
+			AndroidJavaObject fileObject = new AndroidJavaObject ("java.io.File", path);
+			AndroidJavaObject uriFileRef = uriClass.CallStatic<AndroidJavaObject> ("fromFile", fileObject);
 
-			bool isExist = uriObject.Call<bool>("exists");
+			bool isExist = fileObject.Call<bool>("exists");
 
 			UnityEngine.Debug.Log (string.Format("File {0} exists: {1}", path, isExist));
 
