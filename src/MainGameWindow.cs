@@ -107,13 +107,13 @@ public class MainGameWindow : MonoBehaviour
 		return Mathf.RoundToInt(90 * Screen.dpi / 160f);
 	}
 
-	public void StretchBorders(bool b)
+	public void StretchBorders(bool adsActive)
 	{
-		int num = this.CalculateBannerHeight();
-		Debug.Log("Banner height: " + num);
-		if (b)
+		int bannerHeight = this.CalculateBannerHeight();
+		Debug.Log("Banner height: " + bannerHeight);
+		if (adsActive)
 		{
-			this.thisRect.offsetMax = new Vector2(0f, (float)(-(float)num));
+			this.thisRect.offsetMax = new Vector2(0f, -bannerHeight);
 		}
 		else
 		{
@@ -123,11 +123,11 @@ public class MainGameWindow : MonoBehaviour
 
 	public void RefreshRegionButtons()
 	{
-		int num = PlayerData.PlayerProgressData.GetCountOpenedRegions;
-		this.regionButtonsController.ShowButtonsExcept(num);
-		num++;
-		this.regionButtonsController.ShowLockButton((num <= 5) ? (num - 1) : -1);
-		this.regionButtonsController.GetLockedButton().transform.SetSiblingIndex(num - 1);
+		int countOpenedRegions = PlayerData.PlayerProgressData.GetCountOpenedRegions;
+		this.regionButtonsController.ShowButtonsExcept(countOpenedRegions);
+		countOpenedRegions++;
+		this.regionButtonsController.ShowLockButton((countOpenedRegions <= 5) ? (countOpenedRegions - 1) : -1);
+		this.regionButtonsController.GetLockedButton().transform.SetSiblingIndex(countOpenedRegions - 1);
 		this.regionButtonsController.SetActiveRegionButton(PlayerData.ActualRegion, false);
 		this.regionButtonsController.ShowRestartGameButton(PlayerData.ActualRegion + 1 == 5);
 	}
@@ -148,8 +148,8 @@ public class MainGameWindow : MonoBehaviour
 		}
 		if (DordevelLocator.getPlugin().IsInterstitialLoaded && !TutorialController.Instance.IsTutorialActive() && AdsBehaviour.CanShowInterstitial)
 		{
-			float num = UnityEngine.Random.Range(0f, 1f);
-			if (num <= 0.3f)
+			float chance = UnityEngine.Random.Range(0f, 1f);
+			if (chance <= 0.3f)
 			{
 				DordevelLocator.getPlugin().ShowInterstitial();
 			}
@@ -291,7 +291,7 @@ public class MainGameWindow : MonoBehaviour
 	{
 		List<CatItem> list = new List<CatItem>();
 		System.Random rand = new System.Random();
-		Dictionary<int, List<CatItem>> dictionary = (from x in PlayerData.PlayerResourcesData.GetCatsInRegion(PlayerData.ActualRegion)
+		Dictionary<int, List<CatItem>> pairsById = (from x in PlayerData.PlayerResourcesData.GetCatsInRegion(PlayerData.ActualRegion)
 		group x by x.Id).Where((IGrouping<int, CatItem> g) => g.Count<CatItem>() >= 2).ToDictionary((IGrouping<int, CatItem> t) => t.Key, (IGrouping<int, CatItem> t) => t.ToList<CatItem>());
 		foreach (CatItem catItem in PlayerData.PlayerResourcesData.GetCatsInRegion(PlayerData.ActualRegion))
 		{
@@ -299,19 +299,19 @@ public class MainGameWindow : MonoBehaviour
 		}
 		Debug.Log(PlayerData.PlayerProgressData.GetCountOpenedRegions);
 		Debug.Log(PlayerData.ActualRegion);
-		if (dictionary.Count == 0)
+		if (pairsById.Count == 0)
 		{
 			return null;
 		}
-		int num = dictionary.Keys.Min();
-		Debug.Log((num + 1) % 6 == 0);
+		int lowestId = pairsById.Keys.Min();
+		Debug.Log((lowestId + 1) % 6 == 0);
 		Debug.Log(PlayerData.ActualRegion + 1 >= PlayerData.PlayerProgressData.GetCountOpenedRegions);
-		Debug.Log(num);
-		if ((num + 1) % 6 == 0 && PlayerData.ActualRegion + 1 >= PlayerData.PlayerProgressData.GetCountOpenedRegions)
+		Debug.Log(lowestId);
+		if ((lowestId + 1) % 6 == 0 && PlayerData.ActualRegion + 1 >= PlayerData.PlayerProgressData.GetCountOpenedRegions)
 		{
 			return null;
 		}
-		List<CatItem> range = (from x in Enumerable.OrderBy(dictionary[num].ToList<CatItem>(), (CatItem x) => rand.Next())
+		List<CatItem> range = (from x in Enumerable.OrderBy(pairsById[lowestId].ToList<CatItem>(), (CatItem x) => rand.Next())
 		select x).Take(2).ToList<CatItem>();
 		list.AddRange(range);
 		return list;
