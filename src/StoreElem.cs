@@ -42,12 +42,7 @@ public class StoreElem : MonoBehaviour
 		{
 			return;
 		}
-		Text text = this.title;
-		string text2 = "???";
-		this.price.text = text2;
-		text2 = text2;
-		this.description.text = text2;
-		text.text = text2;
+		this.title.text = this.description.text = this.price.text = "???";
 		this.moneyVisual.text = this.item.CountGoods.ToString();
 		this.ResizeImage();
 		this.buttonBuyAvailable.SetActive(false);
