@@ -21,8 +21,7 @@ public class GuiUnblurController : MonoBehaviour
 
     public void RefreshMoneyPanelState()
     {
-        var moneyInformationCanvas = canvas;
-        moneyInformationCanvas.sortingOrder = moneyInformationCanvas.sortingOrder;
+        canvas.sortingOrder = canvas.sortingOrder;
     }
 
     public void SetBlurMoneyInformation()
