@@ -200,18 +200,18 @@ public class CatShopElem : MonoBehaviour
     /// <returns>Цена кота в монетах.</returns>
     private Int64 GetCoinsPriceForCat(int idCat, int countBought)
     {
-        double c = BasePrice;
+        double price = BasePrice;
         for (int i = 0; i < idCat; i++)
         {
-            c *= IdCatPriceFacor;
+            price *= IdCatPriceFacor;
         }
 
         for (int i = 0; i < countBought; i++)
         {
-            c *= BaseBoughtCoef;
+            price *= BaseBoughtCoef;
         }
 
-        return (Int64)c;
+        return (Int64)price;
     }
 
     /// <summary>
