@@ -72,7 +72,7 @@ public class CatShopPopup : FallAnimationPopup
 
         freeSlotInRegion += PlayerData.PlayerResourcesData.GetCountCatsByRegion(catInfo.IdRegion);
 
-        if (freeSlotInRegion >= 16 && !TutorialController.Instance.IsTutorialActive())
+        if (freeSlotInRegion >= Constants.MaxNumberOfObjectsInRegion && !TutorialController.Instance.IsTutorialActive())
         {
 
             GuiController.Instance.OpenNoRoomPopup(elem.GetIdCat);

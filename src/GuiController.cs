@@ -181,7 +181,7 @@ public class GuiController: MonoBehaviour
 					popup.GetComponent<DoubleCoinsForAdsPopup>().StopDiamondShine();
 					DordevelLocator.getPlugin().ShowRewardedVideoAd(() => {
 						Analitics.AdsShowDoubleCoins();
-						TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.DoubleCoinsTimer, 2 * 3600);
+						TimeController.Instance.CreateTimer<TimerObject>(TypeTimer.DoubleCoinsTimer, Constants.DoubleCoinsTime);
 						GameController.Instance.ReCalculateCPS();
 						PlayerData.Save();
 					}, null);

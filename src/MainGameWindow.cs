@@ -126,10 +126,10 @@ public class MainGameWindow : MonoBehaviour
 		int countOpenedRegions = PlayerData.PlayerProgressData.GetCountOpenedRegions;
 		this.regionButtonsController.ShowButtonsExcept(countOpenedRegions);
 		countOpenedRegions++;
-		this.regionButtonsController.ShowLockButton((countOpenedRegions <= 5) ? (countOpenedRegions - 1) : -1);
+		this.regionButtonsController.ShowLockButton((countOpenedRegions <= Constants.MaxNumberOfRegion) ? (countOpenedRegions - 1) : -1);
 		this.regionButtonsController.GetLockedButton().transform.SetSiblingIndex(countOpenedRegions - 1);
 		this.regionButtonsController.SetActiveRegionButton(PlayerData.ActualRegion, false);
-		this.regionButtonsController.ShowRestartGameButton(PlayerData.ActualRegion + 1 == 5);
+		this.regionButtonsController.ShowRestartGameButton(PlayerData.ActualRegion + 1 == Constants.MaxNumberOfRegion);
 	}
 
 	public void TryChangeRegion(int idRegion)
@@ -304,10 +304,10 @@ public class MainGameWindow : MonoBehaviour
 			return null;
 		}
 		int lowestId = pairsById.Keys.Min();
-		Debug.Log((lowestId + 1) % 6 == 0);
+		Debug.Log((lowestId + 1) % Constants.CatsInEachRegion == 0);
 		Debug.Log(PlayerData.ActualRegion + 1 >= PlayerData.PlayerProgressData.GetCountOpenedRegions);
 		Debug.Log(lowestId);
-		if ((lowestId + 1) % 6 == 0 && PlayerData.ActualRegion + 1 >= PlayerData.PlayerProgressData.GetCountOpenedRegions)
+		if ((lowestId + 1) % Constants.CatsInEachRegion == 0 && PlayerData.ActualRegion + 1 >= PlayerData.PlayerProgressData.GetCountOpenedRegions)
 		{
 			return null;
 		}

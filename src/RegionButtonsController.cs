@@ -105,7 +105,7 @@ public class RegionButtonsController : MonoBehaviour
         int amountOpenedRegions = PlayerData.PlayerProgressData.GetCountOpenedRegions;
 
 
-        float maxCountCats = Mathf.Pow(2, amountOpenedRegions * 6) - 1;
+        float maxCountCats = Mathf.Pow(2, amountOpenedRegions * Constants.CatsInEachRegion) - 1;
         for (int i = 0; i < amountOpenedRegions; ++i)
         {
             var cats = PlayerData.PlayerResourcesData.GetCatsInRegion(i);
