@@ -75,9 +75,9 @@ public class UpgradeShopPopup : FallAnimationPopup
         // congratulation popup for that index and clears that element's attention mark. It then
         // drops the element's type from the list captured by Init and reopens the shop on either
         // answer of the popup.
-        improvements[0].BuySuccessEvent += IncreaseKittyBankBuySuccessHandler;
+        improvements[0].BuySuccessEvent += OpenTimeUpgradeBoughtPopup;
 
-        void IncreaseKittyBankBuySuccessHandler()
+        void OpenTimeUpgradeBoughtPopup()
         {
             Close();
 
@@ -97,9 +97,9 @@ public class UpgradeShopPopup : FallAnimationPopup
             popupCongratulation.NoEvent += onPopupCongratulationClosed;
             popupCongratulation.YesEvent += onPopupCongratulationClosed;
         }
-        improvements[1].BuySuccessEvent += KittyLevelUpgradeBuyHandler;
+        improvements[1].BuySuccessEvent += OpenKittyBankUpgradeBoughtPopup;
 
-        void KittyLevelUpgradeBuyHandler()
+        void OpenKittyBankUpgradeBoughtPopup()
         {
             Close();
 
@@ -138,9 +138,9 @@ public class UpgradeShopPopup : FallAnimationPopup
             popupCongratulation.NoEvent += onPopupCongratulationClosed;
             popupCongratulation.YesEvent += onPopupCongratulationClosed;
         }
-        improvements[3].BuySuccessEvent += KittyLaboratoryUpgradeBuyHandler;
+        improvements[3].BuySuccessEvent += OpenUseMagnetTimeUpgradeBoughtPopup;
 
-        void KittyLaboratoryUpgradeBuyHandler()
+        void OpenUseMagnetTimeUpgradeBoughtPopup()
         {
             Close();
 
@@ -244,10 +244,10 @@ public class UpgradeShopPopup : FallAnimationPopup
         Close();
 
         BasePopup popupNoDiamonds = GuiController.Instance.OpenNoDiamondsPopup();
-        Action onNoCoinsClosed = delegate
+        Action onNoDiamondsClosed = delegate
         {
             GuiController.Instance.OpenUpgradePopup();
         };
-        popupNoDiamonds.NoEvent += onNoCoinsClosed;
+        popupNoDiamonds.NoEvent += onNoDiamondsClosed;
     }
 }
