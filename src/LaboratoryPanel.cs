@@ -56,12 +56,12 @@ public class LaboratoryPanel : MonoBehaviour
         int availableCatsPostCount = 0;
         int openedAmount = PlayerData.PlayerProgressData.GetCountOpenedCats();
         double myMoney = PlayerData.PlayerResourcesData.Coins;
-        for (int var = 0; var < openedAmount; var++)
+        for (int idCat = 0; idCat < openedAmount; idCat++)
         {
-            if (openedAmount - var > 4 || var == 0)
+            if (openedAmount - idCat > 4 || idCat == 0)
             {
-                int catBoughtState = PlayerData.PlayerProgressData.GetCountOfBoughtCat(var, TypeMoney.Coin);
-                long priceForCat = GetCoinsPriceForCat(var, catBoughtState);
+                int catBoughtState = PlayerData.PlayerProgressData.GetCountOfBoughtCat(idCat, TypeMoney.Coin);
+                long priceForCat = GetCoinsPriceForCat(idCat, catBoughtState);
 
                 if (myMoney > priceForCat)
                 {
